@@ -1,0 +1,1 @@
+public delegate void CasChangedEventHandler(object sender, CasEventArgs e);

@@ -1,0 +1,8 @@
+using System;
+
+public class CasEventArgs : EventArgs
+{
+    public CasEventArgs()
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+namespace Dotnet.Admin
+{
+  public class About_Intro : System.Web.UI.Page
+  {
+    protected void Page_Load(object sender, System.EventArgs e) { }
+  }
+}

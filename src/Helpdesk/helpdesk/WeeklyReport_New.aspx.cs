@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+namespace helpdesk.helpdesk
+{
+    public partial class WeeklyReport_New : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+        public void InitLog(string ids) 
+        { 
+        
+        }
+        protected void btnSubmit_Click(object sender, EventArgs e)
+        {
+            int userid = UserHelper.GetUserId;
+            string userName = UserHelper.GetUserName;
+            string subject = txt_subject.Text;
+            string[] worklogs = Request.Params.GetValues("report");
+            string[] pers = Request.Params.GetValues("per");
+            string[] plans = Request.Params.GetValues("plan");
+            var planstart = txt_planstart.Text;
+            var planend = txt_planend.Text;
+            var reportstart = txt_reportstart.Text;
+            var reportend = txt_reportend.Text;
+            var types = ddl_types.SelectedItem.Value;
+            
+            string sql = @" insert into worklog_report (subject,contents,uid,username, reportstart, reportend, planstart,planend,types) 
+                               values (@subject, @contents,@uid,@username,@reportstart, @reportend, @planstart,@planend,@types);
+      select scope_identity(); ";
+            SqlParameter[] parameters = new SqlParameter[] { new SqlParameter("@contents", txt_contents.Text), 
+            new SqlParameter("@uid", userid),
+            new SqlParameter("@username", userName) ,
+               new SqlParameter("@subject", subject) ,
+                  new SqlParameter("@types",types),
+           new SqlParameter("@reportstart",reportstart),
+           new SqlParameter("@reportend", reportend),
+           new SqlParameter("@planstart", planstart),
+           new SqlParameter("@planend", planend)
+            };
+            object rid = DBHelper.Instance.ExeScalar(sql, parameters);
+            string mm = "";
+            List<SqlParameter> detailParameters = new List<SqlParameter>();
+            int len = worklogs.Length;
+            int len2 = plans.Length;
+
+            for (int i = 0; i < len; i++)
+            {
+                string vv = worklogs[i].Replace("'", "’");
+                string per = pers[i];
+                if (!string.IsNullOrEmpty(vv))
+                {
+                    mm += (" insert into worklog_reportdetail(contents,rid,types,per) values (@report" + i + ", " + rid + ", 'worklog',@per" + i + ")");
+                    detailParameters.Add(new SqlParameter("@report" + i, vv));
+                    detailParameters.Add(new SqlParameter("@per" + i, per ?? ""));
+                }
+            }
+            //计划
+            for (int i = 0; i < len2; i++)
+            {
+                string vv = plans[i].Replace("'", "’");
+                if (!string.IsNullOrEmpty(vv))
+                {
+                    mm += (" insert into worklog_reportdetail(contents,rid,types,per) values (@plan" + i + ", " + rid + ", 'plan','"+"')");
+                    detailParameters.Add(new SqlParameter("@plan" + i, vv));
+                }
+            }
+            if (mm != "")
+            {
+                DBHelper.Instance.ExeNonquery(mm, detailParameters.ToArray());
+            }
+            Helper.Result(this, "添加成功", "WeeklyReport_My.aspx");
+
+        }
+    }
+}

@@ -1,0 +1,6 @@
+public class TheDay
+{
+    public int index;
+    public string dt;
+    public string week;
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+namespace Vote.Admin
+{
+    public class About_Intro : AdmBase
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.Data.SqlClient;
+namespace Worklog.UserControls
+{
+    public partial class Casddl : System.Web.UI.UserControl
+    {
+        public event CasChangedEventHandler CasChanged;
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+            if (!Page.IsPostBack)
+            {
+                DdlHelper.FillProject(ddl_projectname);
+                try
+                {
+                    if (Session["ProjectName"] != null)
+                    {
+                        ddl_projectname.Items.FindByValue(Session["ProjectName"].ToString()).Selected = true;
+                    }
+                }
+                catch { }
+                DdlHelper.FillCatName(ddl_catname, ddl_projectname.SelectedItem.Value);
+                try
+                {
+                    if (Session["CatName"] != null)
+                    {
+                        ddl_catname.Items.FindByValue(Session["CatName"].ToString()).Selected = true;
+                    }
+                }
+                catch { }
+            }
+        }
+
+
+        protected void ddl_projectname_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            Session["ProjectName"] = ddl_projectname.SelectedItem.Value;
+            DdlHelper.FillCatName(ddl_catname, ddl_projectname.SelectedItem.Value);
+            if (ddl_projectname.Enabled == false || ddl_projectname.SelectedItem.Value == "")
+            {
+                ddl_catname.Enabled = false;
+            }
+            else
+            {
+                ddl_catname.Enabled = true;
+            }
+            OnCasChanged(new CasEventArgs());
+        }
+
+
+
+        protected void ddl_catname_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            Session["CatName"] = ddl_catname.SelectedItem.Value;
+            OnCasChanged(new CasEventArgs());//引发自定义事件
+        }
+
+
+        protected void OnCasChanged(CasEventArgs e)
+        {
+            //有没有其它的对象在处理它,如果有，那么执行后面的代码，如果没有，那么直接返回
+            if (CasChanged != null)
+                CasChanged(this, e);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+namespace Worklog.UserControls
+{
+    public partial class kpi : System.Web.UI.UserControl
+    {
+        public int CurrentIndex = 0;
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+
+        public string IsHover(int i)
+        {
+            if (i == CurrentIndex)
+            {
+                return "active";
+            }
+            else return "";
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+namespace Worklog.UserControls
+{
+    public partial class proj : System.Web.UI.UserControl
+    {
+        public int CurrentIndex = 0;
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+
+            if (UserHelper.IsInAnyRoles(WorklogStatus.Supervisor))
+            {
+                pl_proj.Visible = true;
+                pl_new.Visible = true;
+
+            }
+            else {
+                pl_proj.Visible = false;
+                pl_new.Visible = false;
+            }
+        }
+
+        public string IsHover(int i)
+        {
+            if (i == CurrentIndex)
+            {
+                return "active";
+            }
+            else return "";
+        }
+    }
+}

@@ -1,0 +1,53 @@
+namespace Worklog
+{
+    using DNHelper;
+    using System;
+    using System.Web.UI;
+    using System.Web.UI.HtmlControls;
+    using System.Web.UI.WebControls;
+
+    public class chagepwd : Page
+    {
+        protected Button btn_submit;
+        protected HtmlForm form1;
+        protected HtmlHead Head1;
+        protected TextBox pwd;
+        protected RequiredFieldValidator RequiredFieldValidator3;
+
+        protected void btn_submit_Click(object sender, EventArgs e)
+        {
+            string id = base.Request.QueryString["uid"];
+            string code = base.Request.QueryString["code"];
+            string text = this.pwd.Text;
+            if (base.Session["c"] != null)
+            {
+                int num = int.Parse(base.Session["c"].ToString());
+                if (num > 5)
+                {
+                    Helper.Result(this, "你多次修改失败，系统暂停修改密码");
+                    return;
+                }
+                num++;
+                base.Session["c"] = num;
+            }
+            else
+            {
+                base.Session["c"] = 0;
+            }
+            if (UsersHelper.GetPwd(int.Parse(id), code, text))
+            {
+                string str3 = "delete from users_getpwd where display=" + int.Parse(base.Request.QueryString["code"]).ToString() + " and uid=" + int.Parse(base.Request.QueryString["uid"]).ToString();
+                DBHelper.Instance.ExeNonquery(str3);
+                Helper.Result(this, "修改成功", "login.aspx");
+            }
+            else
+            {
+                Helper.Result(this, "修改失败，验证码已经过期");
+            }
+        }
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Worklog.worklog
+{
+    public partial class MyAvtor
+    {
+        protected global::System.Web.UI.WebControls.Image img_avtor;
+    }
+}

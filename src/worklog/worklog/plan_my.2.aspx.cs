@@ -1,0 +1,81 @@
+namespace worklog.worklog
+{
+    using System;
+    using System.Web;
+    using System.Web.UI;
+    using System.Web.UI.WebControls;
+    using DNHelp.common;
+    using DNHelp.sqldal;
+    using DNHelp.entity;
+
+  
+
+    public partial class Plan_My : System.Web.UI.Page
+    {
+
+
+        public int uid = 0;
+        public string username = "";
+        public string sql = "";
+
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            uid = UserHelper.GetUserId;
+            username = UserHelper.GetUserName;
+
+            if (!Page.IsPostBack)
+            {
+                InitListBox();
+
+
+            }
+
+        }
+
+        public void InitListBox()
+        {
+            lb_lists.DataSource = PlanHelper.GetPlanCategory(uid);
+            lb_lists.DataTextField = "catname";
+            lb_lists.DataValueField = "id";
+            lb_lists.DataBind();
+            lb_lists.SelectedIndex = 0;
+
+        }
+
+      
+
+        protected void SqlDataSource1_Selecting(object sender, SqlDataSourceSelectingEventArgs e)
+        {
+            e.Command.Parameters["@uid"].Value = uid;
+        }
+
+
+
+        protected void lb_changestatus_Click(object sender, ImageClickEventArgs e)
+        {
+            int currentstatus = int.Parse(((ImageButton)sender).CommandArgument);
+            int id =  int.Parse(((ImageButton)sender).CommandName); 
+            
+            if (currentstatus == 0)
+            {
+                currentstatus = 1;
+
+
+            }
+            else
+            {
+                currentstatus = 0;
+
+            }
+
+            ((ImageButton)sender).CommandArgument = currentstatus.ToString();
+            ((ImageButton)sender).ImageUrl = "images/" + currentstatus + ".gif";
+
+            DBHelper.Instance.ExeNonquery("  update worklog_plancat set disabled=" + currentstatus +" where id=" + id);
+
+
+        }
+
+    }
+}

@@ -1,0 +1,16 @@
+namespace Worklog.worklog {
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+public class Project_Helper : System.Web.UI.Page {
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        
+    }
+}
+}

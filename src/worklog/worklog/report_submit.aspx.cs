@@ -1,0 +1,18 @@
+namespace Worklog.worklog {
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+public class Report_Submit : System.Web.UI.Page {
+    protected global::Worklog.UserControls.Rpt rpt1;
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+
+    }
+}
+}
