@@ -150,7 +150,7 @@ namespace worklog.worklog
         public string FormatDt(object dt)
         {
             DateTime _dt = DateTime.Parse(dt.ToString());
-            return _dt.ToString("MM-dd") + "(" + WorklogHelper.Week(_dt) + ")";
+            return _dt.ToString("MM-dd") + "(" + CldHelper.Week(_dt) + ")";
 
         }
         public void AddEditCat(string catname)
@@ -215,7 +215,7 @@ namespace worklog.worklog
             string str_ids=Request["hf_ids"];
             if (!string.IsNullOrEmpty(str_ids))
             {
-                str_ids = WorklogHelper.FormatIds( str_ids);
+                str_ids = Helper.FormatIds( str_ids);
                 DBHelper.Instance.ExeNonquery(" delete from worklog_list where id in ( " + str_ids + " ) and uid=" + uid + "; ");
                 lv_logs.DataBind();
             }
@@ -229,7 +229,7 @@ namespace worklog.worklog
             string str_ids = Request["hf_ids"];
             if (!string.IsNullOrEmpty(str_ids))
             {
-                str_ids = WorklogHelper.FormatIds(str_ids);
+                str_ids = Helper.FormatIds(str_ids);
                 DBHelper.Instance.ExeNonquery(" update  worklog_list set istop=" +  (istop ?  "3":"0") +" where id in ( " + str_ids + " ) and uid=" + uid + "; ");
                 lv_logs.DataBind();
             }
@@ -243,7 +243,7 @@ namespace worklog.worklog
             string str_ids = Request["hf_ids"];
             if (!string.IsNullOrEmpty(str_ids))
             {
-                str_ids = WorklogHelper.FormatIds(str_ids);
+                str_ids = Helper.FormatIds(str_ids);
                 DBHelper.Instance.ExeNonquery(" update  worklog_list set ispub=" + (ispub ?  "1" : "0") + " where id in ( " + str_ids + " ) and uid=" + uid + "; ");
                 lv_logs.DataBind();
             }
@@ -272,7 +272,7 @@ namespace worklog.worklog
             string str_ids = Request["hf_ids"];
             if (!string.IsNullOrEmpty(str_ids))
             {
-                str_ids = WorklogHelper.FormatIds(str_ids);
+                str_ids = Helper.FormatIds(str_ids);
                 DBHelper.Instance.ExeNonquery(" update worklog_list set logdate=DATEADD(day,-1,logdate)  where id in ( " + str_ids + " ) and uid=" + uid + "; ");
                 lv_logs.DataBind();
             }
@@ -283,7 +283,7 @@ namespace worklog.worklog
             string str_ids = Request["hf_ids"];
             if (!string.IsNullOrEmpty(str_ids))
             {
-                str_ids = WorklogHelper.FormatIds(str_ids);
+                str_ids = Helper.FormatIds(str_ids);
                 DBHelper.Instance.ExeNonquery(" update worklog_list set logdate=DATEADD(day,1,logdate)  where id in ( " + str_ids + " ) and uid=" + uid + "; ");
                 lv_logs.DataBind();
             }
@@ -293,7 +293,7 @@ namespace worklog.worklog
             string str_ids = Request["hf_ids"];
             if (!string.IsNullOrEmpty(str_ids))
             {
-                str_ids = WorklogHelper.FormatIds(str_ids);
+                str_ids = Helper.FormatIds(str_ids);
                 DBHelper.Instance.ExeNonquery(" update   worklog_list set logdate='" + theday + "' where id in ( " + str_ids + " ) and uid=" + uid + "; ");
                 lv_logs.DataBind();
             }

@@ -282,7 +282,7 @@ set @sql=@sql+ ' select  users_users.uid   from worklog_outlook_secrity inner jo
 
        public string FormatDt(object dt) {
             DateTime _dt = DateTime.Parse(dt.ToString());
-            return _dt.ToString("MM-dd") + "(" + WorklogHelper.Week(_dt) + ")";
+            return _dt.ToString("MM-dd") + "(" + CldHelper.Week(_dt) + ")";
        
        }
 

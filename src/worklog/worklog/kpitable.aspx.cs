@@ -325,7 +325,7 @@ users_users where department in
             col2 = "";
             col3 = "";
 
-             col1 = "<div class=date>"+ dt.ToString("yyyy-MM-dd") +   "</div>" +  WorklogHelper.Week(dt  );
+             col1 = "<div class=date>"+ dt.ToString("yyyy-MM-dd") +   "</div>" +  CldHelper.Week(dt  );
 
              string txt = ds.Tables[idx].Rows[0]["count"].ToString();
              if (txt == "0")
