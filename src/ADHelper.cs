@@ -34,7 +34,7 @@ public class ADHelper
 
     private static DirectoryEntry GetEntry(string username, string password)
     {
-        return new DirectoryEntry(Config("path"), username, password);
+        return new DirectoryEntry(Config("ldappath"), username, password);
     }
 
     /// <summary>

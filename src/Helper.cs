@@ -272,6 +272,7 @@ public class Helper
         mail.IsBodyHtml = true;
         mail.BodyEncoding = Encoding.UTF8;
         SmtpClient client = new SmtpClient(ReadConfigValue(dt, "smtp").ToString(), int.Parse(ReadConfigValue(dt, "port").ToString()));
+        client.EnableSsl = ReadConfigValue(dt, "isssl").ToString() == "1";
         if (ReadConfigValue(dt, "username").ToString() != "")
         {
             client.Credentials = new NetworkCredential(ReadConfigValue(dt, "username").ToString(), ReadConfigValue(dt, "password").ToString());

@@ -10,3 +10,4 @@ namespace DotNet.BLL { }
 namespace Worklog.DAL { }
 namespace Worklog.Model { }
 namespace Worklog.Api { }
+namespace TalriNo.Data { }

@@ -1,0 +1,48 @@
+#!/usr/bin/env bash
+# Builds the site and starts it: the SQL Server stand-in, mono-fastcgi-server4 and nginx, all on 127.0.0.1.
+#   ./run.sh        build and start, then wait (Ctrl-C stops everything)
+#   ./run.sh test   build, start on a fresh database and site, run the tests, stop
+# Settings (environment): WEB_PORT (8080), FCGI_PORT (9000), SQL_PORT (1433), SQL_USER (sa), SQL_PASSWORD (worklog), SQL_DATA (data/sql)
+set -e
+cd "$(dirname "$0")"
+ROOT=$PWD
+export WEB_PORT=${WEB_PORT:-8080} FCGI_PORT=${FCGI_PORT:-9000} SQL_PORT=${SQL_PORT:-1433}
+export SQL_USER=${SQL_USER:-sa} SQL_PASSWORD=${SQL_PASSWORD:-worklog}
+export MONO_IOMAP=all
+MODE=${1:-start}
+RUN=$ROOT/data/run
+if [ "$MODE" = test ]; then
+    export SQL_DATA=$(mktemp -d)
+    rm -rf site/web.config site/Install/lock.txt
+else
+    export SQL_DATA=${SQL_DATA:-$ROOT/data/sql}
+fi
+mkdir -p "$RUN" "$SQL_DATA"
+
+[ -d node_modules/layer-src ] || npm install --no-audit --no-fund
+dotnet build Site.csproj -nologo -v q
+dotnet build stubs/SqlServer/SqlServer.csproj -nologo -v q -o data/sqlserver
+
+PIDS=()
+stop() { for p in "${PIDS[@]}"; do kill "$p" 2>/dev/null || true; done; nginx -p "$RUN/" -c "$RUN/nginx.conf" -s stop 2>/dev/null || true; }
+trap stop EXIT
+
+wait_port() { for i in $(seq 1 120); do (echo > /dev/tcp/127.0.0.1/$1) 2>/dev/null && return 0; sleep 0.5; done; echo "port $1 did not open"; return 1; }
+
+dotnet data/sqlserver/SqlServer.dll > "$RUN/sqlserver.log" 2>&1 & PIDS+=($!)
+wait_port "$SQL_PORT"
+
+fastcgi-mono-server4 /applications=/:"$ROOT/site/" /socket=tcp:127.0.0.1:$FCGI_PORT /printlog=True > "$RUN/fastcgi.log" 2>&1 & PIDS+=($!)
+wait_port "$FCGI_PORT"
+
+sed -e "s#@WEB_PORT@#$WEB_PORT#; s#@FCGI_PORT@#$FCGI_PORT#g; s#@SITE@#$ROOT/site#g" stubs/nginx.conf > "$RUN/nginx.conf"
+mkdir -p "$RUN/logs"
+nginx -p "$RUN/" -c "$RUN/nginx.conf" -g 'daemon off;' & PIDS+=($!)
+wait_port "$WEB_PORT"
+echo "site: http://localhost:$WEB_PORT/  (install: http://localhost:$WEB_PORT/Install/Default.aspx, server 127.0.0.1,$SQL_PORT)"
+
+if [ "$MODE" = test ]; then
+    WEB_URL="http://localhost:$WEB_PORT/" dotnet test tests/Tests.csproj -nologo
+else
+    wait
+fi
