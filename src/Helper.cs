@@ -20,7 +20,15 @@ public class Helper
     #region 提示
     private static void Script(Page page, string script)
     {
-        ScriptManager.RegisterStartupScript(page, page.GetType(), "result", script, true);
+        ScriptManager sm = ScriptManager.GetCurrent(page);
+        if (sm != null && sm.IsInAsyncPostBack)
+        {
+            ScriptManager.RegisterStartupScript(page, page.GetType(), "result", script, true);
+        }
+        else
+        {
+            page.ClientScript.RegisterStartupScript(page.GetType(), "result", script, true);
+        }
     }
 
     public static void Result(Page page, string msg)

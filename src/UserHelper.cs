@@ -22,8 +22,8 @@ public class UserHelper
 
     private static DataRow GetUser()
     {
-        DataSet ds = Helper.GetSession("users_users_me_" + GetUserId, "select * from users_users where uid=" + GetUserId) as DataSet;
-        return ds.Tables[0].Rows.Count > 0 ? ds.Tables[0].Rows[0] : null;
+        DataTable dt = UsersHelper.GetUserInfoById(GetUserId);
+        return dt.Rows.Count > 0 ? dt.Rows[0] : null;
     }
 
     /// <summary>
@@ -57,18 +57,13 @@ public class UserHelper
     {
         get
         {
-            string key = "users_roles_me_" + GetUserId;
-            if (HttpContext.Current.Session[key] == null)
+            string roles = "";
+            DataSet ds = DBHelper.Instance.ExeDataSet("select rolename from users_usersinroles where uid=@uid", new SqlParameter("@uid", GetUserId));
+            foreach (DataRow dr in ds.Tables[0].Rows)
             {
-                string roles = "";
-                DataSet ds = DBHelper.Instance.ExeDataSet("select rolename from users_usersinroles where uid=@uid", new SqlParameter("@uid", GetUserId));
-                foreach (DataRow dr in ds.Tables[0].Rows)
-                {
-                    roles += dr["rolename"] + ";";
-                }
-                HttpContext.Current.Session[key] = roles;
+                roles += dr["rolename"] + ";";
             }
-            return HttpContext.Current.Session[key].ToString();
+            return roles;
         }
     }
 

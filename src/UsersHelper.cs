@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Web;
 using System.Web.Security;
 
 /// <summary>
@@ -47,6 +48,11 @@ public class UsersHelper
     {
         DBHelper.Instance.ExeNonquery("update users_users set lastlogin=getdate() where uid=@uid", new SqlParameter("@uid", uid));
         FormsAuthentication.SetAuthCookie(uid.ToString(), false);
+        // 母版页从 userinfo cookie 读取头像
+        DataTable dt = GetUserInfoById(uid);
+        HttpCookie cookie = new HttpCookie("userinfo");
+        cookie["avtor"] = HttpUtility.UrlEncode(dt.Rows[0]["avtor"].ToString());
+        HttpContext.Current.Response.Cookies.Add(cookie);
     }
 
     public static void Logout()

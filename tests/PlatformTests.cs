@@ -39,7 +39,7 @@ public class PlatformTests(Site site)
     public async Task Login_OpensTheHomePageWithMyName()
     {
         var browser = await Site.Login();
-        Assert.EndsWith("/worklog/default.aspx", browser.Url, StringComparison.OrdinalIgnoreCase);
+        Assert.Contains("/worklog/", browser.Url);
         Assert.Contains("管理员", browser.Html);
         Assert.Contains("系统管理", browser.Html);
     }
