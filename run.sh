@@ -12,8 +12,11 @@ export MONO_IOMAP=all
 MODE=${1:-start}
 RUN=$ROOT/data/run
 if [ "$MODE" = test ]; then
+    # the installed site/web.config and lock.txt are set aside for the test run and put back after it
     export SQL_DATA=$(mktemp -d)
-    rm -rf site/web.config site/Install/lock.txt
+    mkdir -p "$RUN/saved"
+    [ -f site/web.config ] && mv site/web.config "$RUN/saved/"
+    [ -f site/Install/lock.txt ] && mv site/Install/lock.txt "$RUN/saved/"
 else
     export SQL_DATA=${SQL_DATA:-$ROOT/data/sql}
 fi
@@ -24,7 +27,16 @@ dotnet build Site.csproj -nologo -v q
 dotnet build stubs/SqlServer/SqlServer.csproj -nologo -v q -o data/sqlserver
 
 PIDS=()
-stop() { for p in "${PIDS[@]}"; do kill "$p" 2>/dev/null || true; done; nginx -p "$RUN/" -c "$RUN/nginx.conf" -s stop 2>/dev/null || true; }
+stop() {
+    for p in "${PIDS[@]}"; do kill "$p" 2>/dev/null || true; done
+    nginx -p "$RUN/" -c "$RUN/nginx.conf" -s stop 2>/dev/null || true
+    if [ "$MODE" = test ]; then
+        rm -rf "$SQL_DATA" site/web.config site/Install/lock.txt
+        [ -f "$RUN/saved/web.config" ] && mv "$RUN/saved/web.config" site/
+        [ -f "$RUN/saved/lock.txt" ] && mv "$RUN/saved/lock.txt" site/Install/
+    fi
+    return 0
+}
 trap stop EXIT
 
 wait_port() { for i in $(seq 1 120); do (echo > /dev/tcp/127.0.0.1/$1) 2>/dev/null && return 0; sleep 0.5; done; echo "port $1 did not open"; return 1; }

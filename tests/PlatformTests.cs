@@ -61,4 +61,12 @@ public class PlatformTests(Site site)
         await browser.Get("worklog/");
         Assert.EndsWith("/login.aspx", browser.Url);
     }
+
+    [Fact]
+    public async Task ALinkInAnotherCase_ReachesItsPage()
+    {
+        var browser = new Browser();
+        await browser.Get("INSTALL/default.ASPX");
+        Assert.Contains("name=\"svr\"", browser.Html);
+    }
 }

@@ -15,6 +15,12 @@ public class Site
         var browser = new Browser();
         browser.Get("Install/Default.aspx").Wait();
         InstallResult = browser.Submit("Button1", new() { ["svr"] = SqlServer, ["db"] = "worklog", ["uid"] = "sa", ["pwd"] = SqlPassword }).Result;
+        // writing web.config restarts the application: wait until the site answers again
+        for (var i = 0; i < 60 && !browser.Url.EndsWith("login.aspx"); i++)
+        {
+            Thread.Sleep(1000);
+            try { browser.Get("").Wait(); } catch (AggregateException) { }
+        }
         InstalledUrl = browser.Url;
     }
 
