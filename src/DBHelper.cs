@@ -1,3 +1,4 @@
+using System;
 using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
@@ -30,14 +31,14 @@ public class DBHelper
         return ds;
     }
 
-    public int ExeNonquery(string sql, params SqlParameter[] parms)
+    private T Execute<T>(string sql, SqlParameter[] parms, Func<SqlCommand, T> run)
     {
         using (SqlCommand cmd = CreateCommand(sql, parms))
         {
             cmd.Connection.Open();
             try
             {
-                return cmd.ExecuteNonQuery();
+                return run(cmd);
             }
             finally
             {
@@ -47,21 +48,14 @@ public class DBHelper
         }
     }
 
+    public int ExeNonquery(string sql, params SqlParameter[] parms)
+    {
+        return Execute(sql, parms, cmd => cmd.ExecuteNonQuery());
+    }
+
     public object ExeScalar(string sql, params SqlParameter[] parms)
     {
-        using (SqlCommand cmd = CreateCommand(sql, parms))
-        {
-            cmd.Connection.Open();
-            try
-            {
-                return cmd.ExecuteScalar();
-            }
-            finally
-            {
-                cmd.Parameters.Clear();
-                cmd.Connection.Close();
-            }
-        }
+        return Execute(sql, parms, cmd => cmd.ExecuteScalar());
     }
 
     /// <summary>
