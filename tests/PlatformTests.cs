@@ -7,8 +7,9 @@ public class PlatformTests(Site site)
     [Fact]
     public async Task Install_CreatesTheDatabaseAndLocksItself()
     {
-        Assert.DoesNotContain("An error occured", site.InstallResult);
         Assert.EndsWith("login.aspx", site.InstalledUrl);
+        var admin = await Site.Login();
+        Assert.Contains("/worklog/", admin.Url);
 
         var browser = new Browser();
         await browser.Get("Install/Default.aspx");

@@ -7,14 +7,13 @@ public class Site
 {
     public static readonly string SqlServer = "127.0.0.1," + (Environment.GetEnvironmentVariable("SQL_PORT") ?? "1433");
     public static readonly string SqlPassword = Environment.GetEnvironmentVariable("SQL_PASSWORD") ?? "worklog";
-    public string InstallResult { get; }
     public string InstalledUrl { get; }
 
     public Site()
     {
         var browser = new Browser();
         browser.Get("Install/Default.aspx").Wait();
-        InstallResult = browser.Submit("Button1", new() { ["svr"] = SqlServer, ["db"] = "worklog", ["uid"] = "sa", ["pwd"] = SqlPassword }).Result;
+        browser.Submit("Button1", new() { ["svr"] = SqlServer, ["db"] = "worklog", ["uid"] = "sa", ["pwd"] = SqlPassword }).Wait();
         // writing web.config restarts the application: wait until the site answers again
         for (var i = 0; i < 60 && !browser.Url.EndsWith("login.aspx"); i++)
         {
