@@ -102,7 +102,7 @@ namespace Worklog.UserControls
             string filter = WorklogHelper.GetFilter();
             DataSet ds = ProjectHelper.GetMyMateDeptAndUsers(uid);
 
-            DataTable dt = ds.Tables[1];
+            DataTable dt = ds.Tables[0];
             DataRow[] drs = dt.Select("  1=1  " + filter);//所有所管理的用户范围
             string uids = "";
             string usernames = "";

@@ -48,6 +48,7 @@ namespace Worklog.worklog
         {
             uid = UserHelper.GetUserId;
             username = UserHelper.GetUserName;
+            if (IsPostBack) weekindex = txt_weekend.Text;//回发时取当前周次
             if (!IsPostBack)
             {
                 CldHelper.InitYear(ddl_year);
@@ -227,6 +228,14 @@ namespace Worklog.worklog
             System.Web.UI.WebControls.LinkButton lb = sender as System.Web.UI.WebControls.LinkButton;
             lb.CssClass = "btn btn-primary _active_";//激活
             txt_weekend.Text = weekindex = lb.CommandName;
+            BindProject();
+        }
+        /// <summary>
+        /// 页面上的评分写入后，清除本周评分缓存并重新绑定项目
+        /// </summary>
+        protected void fv_point_ItemInserted(object sender, FormViewInsertedEventArgs e)
+        {
+            Helper.RefreshSession(WorklogStatus.Worklog_Project_KPI_Point_List);
             BindProject();
         }
         #endregion

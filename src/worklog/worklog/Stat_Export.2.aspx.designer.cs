@@ -1,7 +1,0 @@
-namespace Worklog.worklog
-{
-    public partial class Stat_Export
-    {
-        protected global::Worklog.UserControls.Stat Stat1;
-    }
-}

@@ -1,0 +1,13 @@
+<%@ Page Language="C#" MasterPageFile="worklog.master" Inherits="Worklog.worklog.MyKPI" Title="我的KPI" %>
+<%@ Register TagPrefix="uc" TagName="basicuserinfo" Src="~/usercontrols/basicuserinfo.ascx" %>
+<asp:Content ContentPlaceHolderID="head" runat="server"><script src="../js/worklog.js"></script></asp:Content>
+<asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+<uc:basicuserinfo ID="basicuserinfo1" runat="server" />
+<div class="months">
+    <asp:DropDownList ID="ddl_year" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddl_year_SelectedIndexChanged" />
+    <asp:PlaceHolder ID="ph_month" runat="server"><asp:LinkButton ID="lb_m1" runat="server" CommandArgument="1" OnClick="lbm_click" Text="1月" /><asp:LinkButton ID="lb_m2" runat="server" CommandArgument="2" OnClick="lbm_click" Text="2月" /><asp:LinkButton ID="lb_m3" runat="server" CommandArgument="3" OnClick="lbm_click" Text="3月" /><asp:LinkButton ID="lb_m4" runat="server" CommandArgument="4" OnClick="lbm_click" Text="4月" /><asp:LinkButton ID="lb_m5" runat="server" CommandArgument="5" OnClick="lbm_click" Text="5月" /><asp:LinkButton ID="lb_m6" runat="server" CommandArgument="6" OnClick="lbm_click" Text="6月" /><asp:LinkButton ID="lb_m7" runat="server" CommandArgument="7" OnClick="lbm_click" Text="7月" /><asp:LinkButton ID="lb_m8" runat="server" CommandArgument="8" OnClick="lbm_click" Text="8月" /><asp:LinkButton ID="lb_m9" runat="server" CommandArgument="9" OnClick="lbm_click" Text="9月" /><asp:LinkButton ID="lb_m10" runat="server" CommandArgument="10" OnClick="lbm_click" Text="10月" /><asp:LinkButton ID="lb_m11" runat="server" CommandArgument="11" OnClick="lbm_click" Text="11月" /><asp:LinkButton ID="lb_m12" runat="server" CommandArgument="12" OnClick="lbm_click" Text="12月" /></asp:PlaceHolder>
+</div>
+<asp:HiddenField ID="hf_dtfrom" runat="server" /><asp:HiddenField ID="hf_dtto" runat="server" />
+<asp:Label ID="lbl_kpi" runat="server" />
+<p><a href="my_kpi.aspx">我的周考评列表</a></p>
+</asp:Content>
