@@ -2,21 +2,24 @@
 # Builds the site and starts it: the SQL Server stand-in, mono-fastcgi-server4 and nginx, all on 127.0.0.1.
 #   ./run.sh        build and start, then wait (Ctrl-C stops everything)
 #   ./run.sh test   build, start on a fresh database and site, run the tests, stop
-# Settings (environment): WEB_PORT (8080), FCGI_PORT (9000), SQL_PORT (1433), SQL_USER (sa), SQL_PASSWORD (worklog), SQL_DATA (data/sql)
+# Settings (environment): WEB_PORT (8080), FCGI_PORT (9000), SQL_PORT (1433), SQL_USER (sa), SQL_PASSWORD (worklog), SQL_DATA (data/sql),
+#   SMTP_PORT (2525): the mail sink keeps every message it gets in the maildir data/run/mail
 set -e
 cd "$(dirname "$0")"
 ROOT=$PWD
-export WEB_PORT=${WEB_PORT:-8080} FCGI_PORT=${FCGI_PORT:-9000} SQL_PORT=${SQL_PORT:-1433}
+export WEB_PORT=${WEB_PORT:-8080} FCGI_PORT=${FCGI_PORT:-9000} SQL_PORT=${SQL_PORT:-1433} SMTP_PORT=${SMTP_PORT:-2525}
 export SQL_USER=${SQL_USER:-sa} SQL_PASSWORD=${SQL_PASSWORD:-worklog}
 export MONO_IOMAP=all
 MODE=${1:-start}
 RUN=$ROOT/data/run
+export MAIL_DIR=$RUN/mail
 if [ "$MODE" = test ]; then
-    # the installed site/web.config and lock.txt are set aside for the test run and put back after it
+    # the installed site/web.config, lock.txt and mail settings are set aside for the test run and put back after it
     export SQL_DATA=$(mktemp -d)
     mkdir -p "$RUN/saved"
     [ -f site/web.config ] && mv site/web.config "$RUN/saved/"
     [ -f site/Install/lock.txt ] && mv site/Install/lock.txt "$RUN/saved/"
+    [ -f site/app_data/email.xml ] && mv site/app_data/email.xml "$RUN/saved/"
 else
     export SQL_DATA=${SQL_DATA:-$ROOT/data/sql}
 fi
@@ -25,6 +28,12 @@ mkdir -p "$RUN" "$SQL_DATA"
 [ -d node_modules/layer-src ] || npm install --no-audit --no-fund
 dotnet build Site.csproj -nologo -v q
 dotnet build stubs/SqlServer/SqlServer.csproj -nologo -v q -o data/sqlserver
+if [ "$MODE" = test ]; then
+    # the test run sends mail, to the sink on $SMTP_PORT
+    sed -i 's#"issendmail" value="0"#"issendmail" value="1"#' site/web.config
+    sed -i "s#<name>port</name><value>[0-9]*</value>#<name>port</name><value>$SMTP_PORT</value>#" site/app_data/email.xml
+    rm -rf "$MAIL_DIR"
+fi
 
 PIDS=()
 stop() {
@@ -34,6 +43,7 @@ stop() {
         rm -rf "$SQL_DATA" site/web.config site/Install/lock.txt
         [ -f "$RUN/saved/web.config" ] && mv "$RUN/saved/web.config" site/
         [ -f "$RUN/saved/lock.txt" ] && mv "$RUN/saved/lock.txt" site/Install/
+        [ -f "$RUN/saved/email.xml" ] && mv "$RUN/saved/email.xml" site/app_data/
     fi
     return 0
 }
@@ -43,6 +53,10 @@ wait_port() { for i in $(seq 1 120); do (echo > /dev/tcp/127.0.0.1/$1) 2>/dev/nu
 
 dotnet data/sqlserver/SqlServer.dll > "$RUN/sqlserver.log" 2>&1 & PIDS+=($!)
 wait_port "$SQL_PORT"
+
+# the mail server: Debian's aiosmtpd, its Mailbox handler keeps each message in the maildir $MAIL_DIR
+/usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:$SMTP_PORT -c aiosmtpd.handlers.Mailbox "$MAIL_DIR" > "$RUN/smtp.log" 2>&1 & PIDS+=($!)
+wait_port "$SMTP_PORT"
 
 fastcgi-mono-server4 /applications=/:"$ROOT/site/" /socket=tcp:127.0.0.1:$FCGI_PORT /printlog=True > "$RUN/fastcgi.log" 2>&1 & PIDS+=($!)
 wait_port "$FCGI_PORT"

@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Web;
 using System.Web.Security;
+using System.Web.UI.WebControls;
 
 /// <summary>
 /// 用户账户:登录、注销和用户信息
@@ -63,5 +64,111 @@ public class UsersHelper
     public static DataTable GetUserInfoById(int uid)
     {
         return DBHelper.Instance.ExeDataSet("select * from users_users where uid=@uid", new SqlParameter("@uid", uid)).Tables[0];
+    }
+    /// <summary>
+    /// 添加用户,用户名已存在时返回 0,否则返回新用户的 uid
+    /// </summary>
+    public static int AddUser(string username, string password, string displayname, string office, string fax, string tel, string email,
+        string department, string avtor, string sex, string title, string staffcode, string intro)
+    {
+        object o = DBHelper.Instance.ExeScalar("select count(*) from users_users where username=@username", new SqlParameter("@username", username));
+        if (Convert.ToInt32(o) > 0)
+        {
+            return 0;
+        }
+        o = DBHelper.Instance.ExeScalar(@"insert into users_users(username,password,displayname,office,fax,tel,email,department,avtor,sex,title,staffcode,intro,isstaff,createdate,lastlogin)
+            values(@username,@password,@displayname,@office,@fax,@tel,@email,@department,@avtor,@sex,@title,@staffcode,@intro,1,getdate(),getdate()); select scope_identity()",
+            new SqlParameter("@username", username), new SqlParameter("@password", Helper.Encrypt(password)), new SqlParameter("@displayname", displayname),
+            new SqlParameter("@office", office), new SqlParameter("@fax", fax), new SqlParameter("@tel", tel), new SqlParameter("@email", email),
+            new SqlParameter("@department", department), new SqlParameter("@avtor", avtor == "" ? "images/avtor.jpg" : avtor), new SqlParameter("@sex", sex),
+            new SqlParameter("@title", title), new SqlParameter("@staffcode", staffcode), new SqlParameter("@intro", intro));
+        return Convert.ToInt32(o);
+    }
+
+    /// <summary>
+    /// 注册:添加用户并像登录一样登记票据
+    /// </summary>
+    public static int Register(string username, string password, string displayname, string office, string fax, string tel, string email,
+        string department, string avtor, string sex, string title, string staffcode, string intro)
+    {
+        int uid = AddUser(username, password, displayname, office, fax, tel, email, department, avtor, sex, title, staffcode, intro);
+        if (uid > 0)
+        {
+            SignIn(uid);
+        }
+        return uid;
+    }
+
+    /// <summary>
+    /// 更新用户资料,密码为空时不修改密码
+    /// </summary>
+    public static void UpdateUser(int uid, string username, string password, string email, string department, string displayname, string tel,
+        string fax, string office, string title, string staffcode, string avtor, string sex, string intro)
+    {
+        UpdateUser(uid, username, password, email, department, displayname, tel, fax, office, title, staffcode, avtor, sex, intro, null, "");
+    }
+
+    /// <summary>
+    /// 同上,另外更新手机;company 为空时不修改
+    /// </summary>
+    public static void UpdateUser(int uid, string username, string password, string email, string department, string displayname, string tel,
+        string fax, string office, string title, string staffcode, string avtor, string sex, string intro, string mobile, string company)
+    {
+        string sql = @"update users_users set username=@username,email=@email,department=@department,displayname=@displayname,tel=@tel,fax=@fax,
+            office=@office,title=@title,staffcode=@staffcode,avtor=@avtor,sex=@sex,intro=@intro";
+        if (password != "") sql += ",password=@password";
+        if (mobile != null) sql += ",mobile=@mobile";
+        if (company != "") sql += ",company=@company";
+        DBHelper.Instance.ExeNonquery(sql + " where uid=@uid",
+            new SqlParameter("@username", username), new SqlParameter("@email", email), new SqlParameter("@department", department),
+            new SqlParameter("@displayname", displayname), new SqlParameter("@tel", tel), new SqlParameter("@fax", fax), new SqlParameter("@office", office),
+            new SqlParameter("@title", title), new SqlParameter("@staffcode", staffcode), new SqlParameter("@avtor", avtor), new SqlParameter("@sex", sex),
+            new SqlParameter("@intro", intro), new SqlParameter("@password", Helper.Encrypt(password)), new SqlParameter("@mobile", mobile ?? ""),
+            new SqlParameter("@company", company), new SqlParameter("@uid", uid));
+        Helper.Refresh("users_users_");
+    }
+
+    /// <summary>
+    /// 找回密码:邮件发送验证码(与 Book.getpassword 相同)
+    /// </summary>
+    public static bool SendCode(string email)
+    {
+        return Book.getpassword.SendCode(email);
+    }
+
+    /// <summary>
+    /// 验证码正确且未超过 24 小时时设置新密码
+    /// </summary>
+    public static bool GetPwd(int uid, string code, string newpwd)
+    {
+        int display;
+        if (!int.TryParse(code, out display))
+        {
+            return false;
+        }
+        object o = DBHelper.Instance.ExeScalar("select count(*) from users_getpwd where uid=@uid and display=@display and datediff(hh,createdate,getdate())<24",
+            new SqlParameter("@uid", uid), new SqlParameter("@display", display));
+        if (Convert.ToInt32(o) == 0)
+        {
+            return false;
+        }
+        DBHelper.Instance.ExeNonquery("update users_users set password=@password where uid=@uid",
+            new SqlParameter("@password", Helper.Encrypt(newpwd)), new SqlParameter("@uid", uid));
+        return true;
+    }
+
+    /// <summary>
+    /// 绑定部门列表,showall 时首项为"全部"
+    /// </summary>
+    public static void BindDept(ListControl ddl, bool showall = true)
+    {
+        ddl.DataSource = DeptHelper.GetDept();
+        ddl.DataTextField = "catname";
+        ddl.DataValueField = "catname";
+        ddl.DataBind();
+        if (showall)
+        {
+            ddl.Items.Insert(0, new ListItem("全部", ""));
+        }
     }
 }

@@ -18,13 +18,22 @@ public class Browser
     public async Task<string> Get(string path) => await Read(await client.GetAsync(path));
 
     /// <summary>Posts the current page's form: every field it renders, the given values over them, and the clicked button.</summary>
-    public async Task<string> Submit(string button, Dictionary<string, string> values = null)
+    /// <param name="files">file inputs: name → (file name, content), posted as multipart/form-data</param>
+    public async Task<string> Submit(string button, Dictionary<string, string> values = null, Dictionary<string, (string, byte[])> files = null)
     {
         var fields = Fields(Html);
         foreach (var kv in values ?? new()) fields[kv.Key] = kv.Value;
         if (button != null) fields[button] = "x";
         var action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
-        return await Read(await client.PostAsync(new Uri(new Uri(Url), action), new FormUrlEncodedContent(fields)));
+        HttpContent content = new FormUrlEncodedContent(fields);
+        if (files != null)
+        {
+            var multipart = new MultipartFormDataContent();
+            foreach (var kv in fields) multipart.Add(new StringContent(kv.Value), kv.Key);
+            foreach (var kv in files) multipart.Add(new ByteArrayContent(kv.Value.Item2), kv.Key, kv.Value.Item1);
+            content = multipart;
+        }
+        return await Read(await client.PostAsync(new Uri(new Uri(Url), action), content));
     }
 
     /// <summary>Raises a control's postback event (LinkButton, AutoPostBack) the way __doPostBack does.</summary>

@@ -31,6 +31,21 @@ public class Site
         await browser.Submit("Button1", new() { ["txt_username"] = username, ["txt_pwd"] = password });
         return browser;
     }
+
+    /// <summary>The body of the newest mail the SMTP sink of run.sh kept for the given address, or null.</summary>
+    public static string Mail(string to)
+    {
+        var dir = Path.Combine(Environment.GetEnvironmentVariable("MAIL_DIR") ?? "data/run/mail", "new");
+        for (var i = 0; i < 20; i++, Thread.Sleep(500))
+        {
+            var file = Directory.Exists(dir) ? new DirectoryInfo(dir).GetFiles().OrderByDescending(f => f.LastWriteTime)
+                .FirstOrDefault(f => File.ReadAllText(f.FullName).Contains("To: " + to)) : null;
+            if (file == null) continue;
+            var parts = File.ReadAllText(file.FullName).Split("\n\n", 2);
+            return parts[0].Contains("base64") ? System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(parts[1])) : parts[1];
+        }
+        return null;
+    }
 }
 
 [CollectionDefinition("site")]

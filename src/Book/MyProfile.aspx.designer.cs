@@ -9,6 +9,7 @@ namespace Book
         protected global::System.Web.UI.WebControls.TextBox password;
         protected global::System.Web.UI.WebControls.TextBox mobile;
         protected global::System.Web.UI.WebControls.TextBox email;
+        protected global::System.Web.UI.WebControls.RegularExpressionValidator RegularExpressionValidator1;
         protected global::System.Web.UI.WebControls.TextBox department;
         protected global::System.Web.UI.WebControls.TextBox txt_displayname;
         protected global::System.Web.UI.WebControls.TextBox tel;

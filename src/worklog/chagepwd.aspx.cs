@@ -6,14 +6,8 @@ namespace Worklog
     using System.Web.UI.HtmlControls;
     using System.Web.UI.WebControls;
 
-    public class chagepwd : Page
+    public partial class chagepwd : Page
     {
-        protected Button btn_submit;
-        protected HtmlForm form1;
-        protected HtmlHead Head1;
-        protected TextBox pwd;
-        protected RequiredFieldValidator RequiredFieldValidator3;
-
         protected void btn_submit_Click(object sender, EventArgs e)
         {
             string id = base.Request.QueryString["uid"];

@@ -1,0 +1,15 @@
+<%@ Page Language="C#" Inherits="Worklog.chagepwd" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" /><title>修改密码</title><link href="css/style.css" rel="stylesheet" /></head>
+<body>
+<form id="form1" runat="server">
+<div class="box">
+    <h2>设置新密码</h2>
+    <p>新密码 <asp:TextBox ID="pwd" runat="server" TextMode="Password" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="pwd" ErrorMessage="请输入新密码" /></p>
+    <p><asp:Button ID="btn_submit" runat="server" Text="修改" OnClick="btn_submit_Click" /></p>
+</div>
+</form>
+</body>
+</html>
