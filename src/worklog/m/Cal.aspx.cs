@@ -41,6 +41,8 @@ namespace Worklog.m
                     str3 = today.AddMonths(1).ToString("yyyy-MM-dd");
                 }
 
+                btn_prev.CommandArgument = str2;
+                btn_next.CommandArgument = str3;
                 year = today.Year;
                 month = today.Month;
                 day = 1;

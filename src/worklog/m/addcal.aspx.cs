@@ -48,7 +48,7 @@ namespace Worklog.m
             string sql = " select id,starttime, name from outlook_list where uid="+uid.ToString()+" and DATEDIFF(DAY,starttime, @date)=0 order by starttime asc";
 
             SqlParameter[] parameters = {
-                              new SqlParameter("@date", date)
+                              new SqlParameter("@date", (object)date ?? DBNull.Value)
             };
 
             DataSet ds = DBHelper.Instance.ExeDataSet(sql, parameters);

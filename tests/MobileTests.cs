@@ -1,0 +1,63 @@
+using System.Text.RegularExpressions;
+
+namespace Tests;
+
+/// <summary>J38-J41 the mobile site under /m/.</summary>
+[Collection("site")]
+public class MobileTests(Site site)
+{
+    static async Task<Browser> MobileLogin()
+    {
+        var browser = new Browser();
+        await browser.Get("m/default.aspx");
+        await browser.Submit("Button1", new() { ["txt_username"] = "admin", ["txt_pwd"] = "admin" });
+        return browser;
+    }
+
+    [Fact]
+    public async Task Home_AnAnonymousVisitorLogsInOnTheMobileLoginAndReturnsHome()
+    {
+        var browser = await MobileLogin();
+        Assert.EndsWith("/m/default.aspx", browser.Url);
+        Assert.Contains("我的日志", browser.Html);
+    }
+
+    [Fact]
+    public async Task Logs_PostedByTheAppHandlers_ShowInMyListAndMonth_AndCanBeDeleted()
+    {
+        var browser = await MobileLogin();
+        var text = "移动" + Guid.NewGuid().ToString("N")[..6];
+        Assert.Equal("1", await browser.Get("m/ajax/log_new_post.aspx?projid=1&pname=P&catid=1&cname=C&entrydate=2026-11-03&during=2&priority=1&types=1&descript=" + Uri.EscapeDataString(text)));
+        Assert.Equal("1", await browser.Get("m/ajax/addlog.aspx?cid=1&pid=1&logdate=2026-11-04&during=1&uid=1&username=admin&pname=P&cname=C&prio=1&types=1&desc=" + Uri.EscapeDataString(text + "b")));
+
+        await browser.Get("m/ajax/getmylog.aspx?pageIndex=1&pagesize=20");
+        Assert.Contains("\"description\":\"" + text + "\"", browser.Html);
+        Assert.Contains("\"logdate\":\"2026.11.03\"", browser.Html);
+        await browser.Get("m/ajax/get_log.aspx?month=2026-11-1");
+        Assert.Contains("{\"description\":\"" + text + "b\",\"date\":\"2026-11-04\"}", browser.Html);
+
+        var id = Regex.Match((await browser.Get("m/ajax/getmylog.aspx")), "\"id\":(\\d+),[^}]*\"" + text + "\"").Groups[1].Value;
+        await browser.Get("m/ajx/del.aspx?id=" + id);
+        Assert.DoesNotContain("\"" + text + "\"", await browser.Get("m/ajax/getmylog.aspx"));
+    }
+
+    [Fact]
+    public async Task Calendar_AnEventAddedOnADay_ShowsInTheMonth_AndCanBeDeleted()
+    {
+        var browser = await MobileLogin();
+        var name = "会" + Guid.NewGuid().ToString("N")[..6];
+        await browser.Get("m/addcal.aspx?date=2026-10-20");
+        await browser.Submit("ctl00$ContentPlaceHolder1$btn_add", new() { ["ctl00$ContentPlaceHolder1$txt_start"] = "09:30",
+            ["ctl00$ContentPlaceHolder1$txt_end"] = "10:30", ["ctl00$ContentPlaceHolder1$txt_content"] = name });
+        Assert.Contains("09:30 " + name, browser.Html);
+
+        await browser.Get("m/cal.aspx?dt=2026-10-01");
+        var id = Regex.Match(browser.Html, "\\{\"cid\":(\\d+),\"thedt\":\"20261020\",\"coursename\":\"" + name + "\"\\}").Groups[1].Value;
+        Assert.NotEqual("", id);
+        await browser.PostBack("ctl00$ContentPlaceHolder1$btn_next");
+        Assert.EndsWith("cal.aspx?dt=2026-11-01", browser.Url);
+
+        await browser.Get("m/ajx/del.aspx?id=" + id + "&t=cal");
+        Assert.DoesNotContain(name, await browser.Get("m/cal.aspx?dt=2026-10-01"));
+    }
+}
