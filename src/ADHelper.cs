@@ -38,7 +38,7 @@ public class ADHelper
     }
 
     /// <summary>
-    /// 以账号和密码绑定目录,成功即通过验证
+    /// 以查询账号找到该账号的条目,再以条目的 DN 和密码绑定目录,成功即通过验证
     /// </summary>
     public static bool LoginByAccount(string username, string password)
     {
@@ -48,10 +48,21 @@ public class ADHelper
         }
         try
         {
-            string domain = Config("domain");
-            using (DirectoryEntry entry = GetEntry(domain == "" ? username : domain + "\\" + username, password))
+            string dn;
+            using (DirectoryEntry entry = GetEntry(Config("username"), Config("password")))
+            using (DirectorySearcher searcher = new DirectorySearcher(entry))
             {
-                object o = entry.NativeObject;
+                searcher.Filter = "(&(objectClass=user)(samaccountname=" + Escape(username) + "))";
+                SearchResult sr = searcher.FindOne();
+                if (sr == null)
+                {
+                    return false;
+                }
+                dn = sr.Path.Substring(sr.Path.IndexOf('/', "LDAP://".Length) + 1);
+            }
+            using (DirectoryEntry entry = GetEntry(dn, password))
+            {
+                entry.RefreshCache();
                 return true;
             }
         }
@@ -59,6 +70,11 @@ public class ADHelper
         {
             return false;
         }
+    }
+
+    private static string Escape(string filter)
+    {
+        return filter.Replace("\\", "\\5c").Replace("*", "\\2a").Replace("(", "\\28").Replace(")", "\\29");
     }
 
     private static string Prop(SearchResult sr, string name)
@@ -72,11 +88,11 @@ public class ADHelper
     public static List<ADUserInfo> SearchAdUsers(string filter)
     {
         List<ADUserInfo> list = new List<ADUserInfo>();
-        string f = filter.Replace("\\", "\\5c").Replace("*", "\\2a").Replace("(", "\\28").Replace(")", "\\29");
+        string f = filter == "" ? "*" : "*" + Escape(filter) + "*";
         using (DirectoryEntry entry = GetEntry(Config("username"), Config("password")))
         using (DirectorySearcher searcher = new DirectorySearcher(entry))
         {
-            searcher.Filter = "(&(objectClass=user)(objectCategory=person)(|(samaccountname=*" + f + "*)(displayname=*" + f + "*)))";
+            searcher.Filter = "(&(objectClass=user)(objectCategory=person)(|(samaccountname=" + f + ")(displayname=" + f + ")))";
             foreach (SearchResult sr in searcher.FindAll())
             {
                 ADUserInfo u = new ADUserInfo();

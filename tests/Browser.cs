@@ -69,7 +69,9 @@ public class Browser
         foreach (Match m in Regex.Matches(form, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
         {
             var options = Regex.Matches(m.Groups[2].Value, "<option([^>]*)value=\"([^\"]*)\"");
-            var chosen = options.FirstOrDefault(o => o.Groups[1].Value.Contains("selected")) ?? options.FirstOrDefault();
+            // a drop-down list posts its first option when none is selected, a list box (size="n") posts nothing
+            var chosen = options.FirstOrDefault(o => o.Groups[1].Value.Contains("selected"))
+                ?? (Regex.IsMatch(m.Value, "^<select[^>]*size=") ? null : options.FirstOrDefault());
             if (chosen != null) fields[m.Groups[1].Value] = WebUtility.HtmlDecode(chosen.Groups[2].Value);
         }
         return fields;
