@@ -17,6 +17,19 @@ public class KpiTests(Site site)
         Regex.Matches(Regex.Match(html, Regex.Escape(header) + "</th>(.*?)</tr>").Groups[1].Value, "<td>(.*?)</td>").Select(m => m.Groups[1].Value).ToArray();
 
     [Fact]
+    public async Task Workbench_ChoosingAMonthListsItsWeeksFromMonday()
+    {
+        var b = await Site.Login();
+        await b.Get("worklog/kpi_kh.aspx");
+        await b.PostBack(P + "ddl_month", values: new() { [P + "ddl_month"] = "3" });
+        var first = new DateTime(DateTime.Today.Year, 3, 1);
+        var monday = first.AddDays(-(((int)first.DayOfWeek + 6) % 7));
+        Assert.Matches($"_active_\"[^>]*>{monday:MM/dd} - {monday.AddDays(6):MM/dd}<", b.Html);
+        Assert.Contains($">{monday.AddDays(28):MM/dd} - {monday.AddDays(34):MM/dd}<", b.Html);
+        Assert.Single(Regex.Matches(b.Html, "_active_"));
+    }
+
+    [Fact]
     public async Task MyKpi_MarksTheDaysIWroteALogInTheChosenMonth()
     {
         var b = await Site.Login();
