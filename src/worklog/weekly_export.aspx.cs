@@ -170,8 +170,8 @@ namespace Worklog
                 rowIndex++;
             }
 
-            string filepath = "../temp/" + "weeklyreport_" + reportId + ".xlsx";
-            FileStream file = File.OpenWrite(HttpContext.Current.Server.MapPath(filepath));
+            string filepath = "~/temp/" + "weeklyreport_" + reportId + ".xlsx";
+            FileStream file = File.Create(HttpContext.Current.Server.MapPath(filepath));
             hssfworkbook.Write(file);
             file.Close();
             Response.Redirect(filepath);

@@ -7,3 +7,32 @@ function ResetImg(small, big) {
     var img = document.getElementById('img_avtor');
     if (img) img.src = small;
 }
+
+// 报告类型改变时(周报/月报/季报/年报),按今天取报告与计划的起止日期
+function GetReportDate(ddl) {
+    var types = ['weekly', 'monthly', 'quarterly', 'yearly'][ddl.selectedIndex];
+    var now = new Date();
+    var dt = now.getFullYear() + '-' + (now.getMonth() + 1) + '-' + now.getDate();
+    $.get('../worklog/ajax/weeklyreport_getdt.aspx', { dt: dt, types: types }, function (s) {
+        var d = eval('(' + s + ')');
+        $('[id$=txt_reportstart]').val(d.d1);
+        $('[id$=txt_reportend]').val(d.d2);
+        $('[id$=txt_planstart]').val(d.d3);
+        $('[id$=txt_planend]').val(d.d4);
+    });
+}
+
+// 表格末尾加一个空行(复制最后一行)
+function AddRow(id) {
+    var table = document.getElementById(id);
+    var row = table.rows[table.rows.length - 1].cloneNode(true);
+    $(row).find('input').val('');
+    table.tBodies[0].appendChild(row);
+}
+
+// 删除选中的报告
+function DeleteReports() {
+    var ids = $('input[name=cb_id]:checked').map(function () { return this.value; }).get().join(',');
+    if (ids == '' || !confirm('确定删除选中的报告?')) return;
+    $.get('../worklog/ajax_delete.aspx', { ids: ids }, function () { location.href = location.href; });
+}

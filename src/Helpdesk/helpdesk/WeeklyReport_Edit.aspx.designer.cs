@@ -11,7 +11,7 @@ namespace helpdesk.helpdesk
         protected global::System.Web.UI.WebControls.TextBox txt_reportend;
         protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator2;
         protected global::System.Web.UI.WebControls.Literal _lt_worklog;
-        protected HtmlEdit txt_contents;
+        protected global::Dotnet.Controls.HtmlEdit txt_contents;
         protected global::System.Web.UI.WebControls.TextBox txt_planstart;
         protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator3;
         protected global::System.Web.UI.WebControls.TextBox txt_planend;

@@ -1,0 +1,9 @@
+<%@ Page Language="C#" Inherits="helpdesk.helpdesk.Export_Data" %>
+<!DOCTYPE html>
+<html><head><meta charset="utf-8" /><title>导出数据</title><link href="../css/style.css" rel="stylesheet" /></head>
+<body><form id="form1" runat="server"><div class="box">
+    <h3><asp:Label ID="lbl_title" runat="server" /></h3>
+    <asp:HiddenField ID="hf_sql" runat="server" />
+    <asp:Button ID="Button1" runat="server" Text="导出" OnClick="Button1_Click" />
+    <asp:Button ID="Button2" runat="server" Text="返回" OnClientClick="history.back();return false;" />
+</div></form></body></html>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Worklog.Worklog.ajax_delete" %>
