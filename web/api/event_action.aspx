@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Worklog.API.Event_Action" %>

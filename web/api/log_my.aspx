@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Worklog.API.Log_My" %>
