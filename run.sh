@@ -38,6 +38,11 @@ if [ "$MODE" = test ]; then
     sed -i "s#<name>port</name><value>[0-9]*</value>#<name>port</name><value>$SMTP_PORT</value>#" site/app_data/email.xml
     rm -rf "$MAIL_DIR" "$EWS_DIR"
 fi
+if [ "$MODE" = test ]; then
+    # the test run's app key and secret (web.config apikey/apisec); the tests build the app's API calls from them
+    export API_KEY=test-apikey API_SEC=test-apisec
+    sed -i "s#\"apikey\" value=\"\"#\"apikey\" value=\"$API_KEY\"#; s#\"apisec\" value=\"\"#\"apisec\" value=\"$API_SEC\"#" site/web.config
+fi
 
 PIDS=()
 stop() {

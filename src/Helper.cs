@@ -223,11 +223,18 @@ public class Helper
     }
 
     /// <summary>
-    /// 客户端以 Base64 传送的字符串
+    /// 客户端以 Base64 传送的字符串,无法解码(没有传或不是 Base64)时为空串
     /// </summary>
     public static string SimpleDecryptStr(string str)
     {
-        return Encoding.UTF8.GetString(Convert.FromBase64String(str));
+        try
+        {
+            return Encoding.UTF8.GetString(Convert.FromBase64String(str));
+        }
+        catch
+        {
+            return "";
+        }
     }
 
     private static Random rand = new Random();

@@ -29,7 +29,7 @@ namespace Worklog.API
             string month = Request["month"];
 
             if (month.Length > 9)
-                month = month.Substring(0, 8);
+                month = month.Substring(0, 7);
 
             string sql = " select  description, CONVERT(nvarchar(10),entrydate,120) as date ,uid, username  from worklog_project_log  where  uid in (" + idsnow + ") and  DATEDIFF(mm, entrydate,@month)=0  order by entrydate asc  ";
 

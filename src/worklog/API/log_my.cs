@@ -19,7 +19,7 @@ namespace Worklog.API
             string month = Request["month"];
 
             if (month.Length > 9)
-                month = month.Substring(0, 8);
+                month = month.Substring(0, 7);
 
             string sql = " select  description, CONVERT(nvarchar(10),entrydate,120) as date  from worklog_project_log  where  uid=" + uid.ToString() + " and  DATEDIFF(mm, entrydate,@month)=0  order by entrydate asc  ";
 
