@@ -7,3 +7,11 @@ function ResetImg(small, big) {
     var img = document.getElementById('img_avtor');
     if (img) img.src = small;
 }
+
+// 把选中的复选框(name 为 name)的值以逗号连接写入隐藏域 hf_ids
+function setids(name) {
+    var ids = [];
+    $('input[name=' + name + ']:checked').each(function () { ids.push(this.value); });
+    $('#hf_ids').val(ids.join(','));
+    return ids.length > 0;
+}

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Worklog.worklog.ajax.ajax_setread" %>
