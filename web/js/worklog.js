@@ -8,6 +8,14 @@ function ResetImg(small, big) {
     if (img) img.src = small;
 }
 
+// 把选中的复选框(name 为 name)的值以逗号连接写入隐藏域 hf_ids
+function setids(name) {
+    var ids = [];
+    $('input[name=' + name + ']:checked').each(function () { ids.push(this.value); });
+    $('#hf_ids').val(ids.join(','));
+    return ids.length > 0;
+}
+
 // 报告类型改变时(周报/月报/季报/年报),按今天取报告与计划的起止日期
 function GetReportDate(ddl) {
     var types = ['weekly', 'monthly', 'quarterly', 'yearly'][ddl.selectedIndex];
