@@ -17,6 +17,29 @@ public class KpiTests(Site site)
         Regex.Matches(Regex.Match(html, Regex.Escape(header) + "</th>(.*?)</tr>").Groups[1].Value, "<td>(.*?)</td>").Select(m => m.Groups[1].Value).ToArray();
 
     [Fact]
+    public async Task Workbench_ScoresAProjectWeekThatThenShowsInMyScoreList()
+    {
+        var b = await Site.Login();
+        var pid = Random.Shared.Next(10000, 99999);
+        await AddLog(b, DateTime.Today.ToString("yyyy-MM-dd"), "3", "本周工作", pid, "考评项目" + pid);
+        await b.Get("worklog/addlotuser.aspx");
+        await b.Submit("Close", new() { ["BhMover1"] = "1:admin" });
+        await b.Get("worklog/kpi_user.aspx");
+        Assert.Contains("<td>管理员</td>", b.Html);
+
+        await b.Get("worklog/kpi_kh.aspx");
+        var item = P + "rpt_project$" + Regex.Match(b.Html, $"<input(?=[^>]*value=\"{pid}\")[^>]*rpt_project\\$(ctl\\d+)\\$hf_projid\"").Groups[1].Value + "$";
+        await b.Submit(item + "fv_point$btn_point", new() { [item + "fv_point$ddl_point"] = "9", [item + "fv_point$txt_comm"] = "按时完成" + pid });
+        Assert.Contains($"<div class=comtxt>按时完成{pid} by.管理员</div> <img class=a_comm1 src=images/audit/9.gif>", b.Html);
+
+        await b.Get("worklog/kpi_kh.aspx");
+        Assert.Contains($"按时完成{pid} by.管理员", b.Html);
+        Assert.DoesNotContain(item + "fv_point", b.Html);
+        await b.Get("worklog/my_kpi.aspx");
+        Assert.Matches($"<td>考评项目{pid}</td><td>9</td><td>按时完成{pid}</td><td>管理员</td>", b.Html);
+    }
+
+    [Fact]
     public async Task Workbench_ChoosingAMonthListsItsWeeksFromMonday()
     {
         var b = await Site.Login();

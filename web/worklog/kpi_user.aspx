@@ -2,7 +2,7 @@
 <%@ Register TagPrefix="uc" TagName="kpi" Src="~/usercontrols/kpi.ascx" %>
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <uc:kpi ID="kpi1" runat="server" CurrentIndex="1" />
-<p><a href="#" onclick="window.open('../admin/addlotuser.aspx', 'addlotuser', 'width=700,height=500');return false;">添加考核人员</a></p>
+<p><a href="addlotuser.aspx" onclick="window.open(this.href,'addlotuser','width=600,height=450');return false;">添加考核人员</a></p>
 <asp:ListView ID="lv_member" runat="server" DataSourceID="SqlDataSource1">
     <LayoutTemplate><table class="list"><tr><th>姓名</th><th>登录名</th><th>部门</th></tr><tr runat="server" id="itemPlaceholder" /></table></LayoutTemplate>
     <ItemTemplate><tr><td><%# Eval("displayname") %></td><td><%# Eval("username") %></td><td><%# Eval("department") %></td></tr></ItemTemplate>
