@@ -7,12 +7,6 @@ using Worklog.BLL;
 
 namespace Worklog.UserControls
 {
-    public delegate void CasChangedEventHandler(object sender, CasEventArgs e);//自定义代理
-    public class CasEventArgs : EventArgs
-    {
-    }
-
-
     /// <summary>
     /// 二级联动
     /// </summary>

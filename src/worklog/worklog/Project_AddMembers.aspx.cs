@@ -38,6 +38,8 @@ namespace Worklog.Worklog
             {
                 empcode = li.Value;
                 empcode = empcode.Split('$')[0];
+                int memberId;
+                if (!int.TryParse(empcode, out memberId)) continue;
                 temp = temp + "        \r\n                if (not exists(select * from worklog_projectmembers where uid=@uid" + n + " and pid=@pid))\r\n                begin\r\n                insert into worklog_projectmembers(uid,pid)values(@uid" + n + ",@pid)\r\n                end; \r\n            ";
                 sqlpara.Add(new SqlParameter("@uid" + n, empcode));
                 n++;

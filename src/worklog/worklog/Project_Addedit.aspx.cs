@@ -234,7 +234,7 @@ namespace Worklog.Worklog
             }
             else
             {
-                Response.Redirect("project_list.aspx");
+                Response.Redirect("Project_home.aspx");
             }
         }
     }

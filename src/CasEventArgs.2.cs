@@ -1,8 +1,0 @@
-using System;
-
-public class CasEventArgs : EventArgs
-{
-    public CasEventArgs()
-    {
-    }
-}
