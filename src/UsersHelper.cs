@@ -171,4 +171,83 @@ public class UsersHelper
             ddl.Items.Insert(0, new ListItem("全部", ""));
         }
     }
+
+    /// <summary>
+    /// 删除用户及其角色
+    /// </summary>
+    public static void DeleteUser(int uid)
+    {
+        DBHelper.Instance.ExeNonquery("delete from users_usersinroles where uid=@uid; delete from users_users where uid=@uid", new SqlParameter("@uid", uid));
+        Helper.Refresh("users_users_");
+    }
+
+    /// <summary>
+    /// 按关键字(登录名、姓名、拼音首字母)查找用户,关键字为空时返回全部
+    /// </summary>
+    public static DataSet GetAllUsers(string key)
+    {
+        return DBHelper.Instance.ExeDataSet("select * from users_users where username+displayname like @key or pinyin like @key order by displayname asc",
+            new SqlParameter("@key", "%" + key + "%"));
+    }
+
+    /// <summary>
+    /// 所有角色:id, rolename, issystem
+    /// </summary>
+    public static DataTable GetAllRoles()
+    {
+        return DBHelper.Instance.ExeDataSet("select id,rolename,issystem from users_roles order by id asc").Tables[0];
+    }
+
+    /// <summary>
+    /// 用户的角色,以分号分隔
+    /// </summary>
+    public static string GetUserRolesString(int uid)
+    {
+        string roles = "";
+        DataSet ds = DBHelper.Instance.ExeDataSet("select rolename from users_usersinroles where uid=@uid", new SqlParameter("@uid", uid));
+        foreach (DataRow dr in ds.Tables[0].Rows)
+        {
+            roles += dr["rolename"] + ";";
+        }
+        return roles;
+    }
+
+    /// <summary>
+    /// 用户的角色改为给定的角色
+    /// </summary>
+    public static void UpdateUserRoles(int uid, string[] rolenames)
+    {
+        DBHelper.Instance.ExeNonquery("delete from users_usersinroles where uid=@uid", new SqlParameter("@uid", uid));
+        foreach (string rolename in rolenames)
+        {
+            if (rolename != "")
+            {
+                DBHelper.Instance.ExeNonquery("if(not exists(select * from users_usersinroles where uid=@uid and rolename=@rolename)) insert into users_usersinroles(uid,rolename) values(@uid,@rolename)",
+                    new SqlParameter("@uid", uid), new SqlParameter("@rolename", rolename));
+            }
+        }
+    }
+
+    /// <summary>
+    /// 角色改名,用户的角色随之改名
+    /// </summary>
+    public static void UpdateRoles(int id, string rolename)
+    {
+        DBHelper.Instance.ExeNonquery(@"update users_usersinroles set rolename=@rolename where rolename=(select rolename from users_roles where id=@id);
+            update users_roles set rolename=@rolename where id=@id", new SqlParameter("@id", id), new SqlParameter("@rolename", rolename));
+    }
+
+    /// <summary>
+    /// 删除角色及用户的该角色
+    /// </summary>
+    public static void DeleteRoles(int id)
+    {
+        DBHelper.Instance.ExeNonquery(@"delete from users_usersinroles where rolename=(select rolename from users_roles where id=@id);
+            delete from users_roles where id=@id", new SqlParameter("@id", id));
+    }
+
+    public static void CreateRoles(string rolename)
+    {
+        DBHelper.Instance.ExeNonquery("insert into users_roles(rolename) values(@rolename)", new SqlParameter("@rolename", rolename));
+    }
 }

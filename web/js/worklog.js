@@ -7,3 +7,25 @@ function ResetImg(small, big) {
     var img = document.getElementById('img_avtor');
     if (img) img.src = small;
 }
+
+// 收集勾选的 cb_id 复选框的值,以逗号分隔写入隐藏域 hf_ids 并返回
+function SetIds() {
+    var ids = [];
+    $("input[name=cb_id]:checked").each(function () { ids.push(this.value); });
+    $("#hf_ids").val(ids.join(","));
+    return ids.join(",");
+}
+
+// 向列表框添加一项,已有同值的项时不再添加
+function AddListItem(list, text, value) {
+    for (var i = 0; i < list.options.length; i++) {
+        if (list.options[i].value == value) return;
+    }
+    list.options.add(new Option(text, value));
+}
+
+// 部门选择:点击部门列表中的项(li a[rel] 或 div.menuItem),写入部门文本框
+if (window.jQuery) $(function () {
+    $(document).on("click", "li a[rel]", function () { $("input[id$=txt_department]").val($(this).attr("rel")); return false; });
+    $(document).on("click", "div.menuItem", function () { $("input[id$=txt_department]").val($(this).text()); });
+});

@@ -28,7 +28,7 @@ namespace Book.Admin
                 this.ctlRoles.DataSource = UsersHelper.GetAllRoles().DefaultView;
                 this.ctlRoles.DataField = "RoleName";
                 ArrayList values = new ArrayList();
-                this.ctlRoles.SelectedItems = UsersHelper.GetUserRolesString(uid).Split(',');
+                this.ctlRoles.SelectedItems = UsersHelper.GetUserRolesString(uid).Split(';');
 
                 this.ctlRoles.DataBind();
 

@@ -1,0 +1,13 @@
+<%@ Page Language="C#" Inherits="Appform.Admin.Reset_Dept" %>
+<!DOCTYPE html>
+<html>
+<head><meta charset="utf-8" /><title>重建部门</title><link href="../css/style.css" rel="stylesheet" /></head>
+<body>
+<form id="form1" runat="server">
+<div class="box">
+    <h2>由用户资料重建部门</h2>
+    <p><asp:Button ID="Button1" runat="server" Text="重建部门" OnClick="Button1_Click" OnClientClick="return confirm('确定重建部门?');" /></p>
+</div>
+</form>
+</body>
+</html>
