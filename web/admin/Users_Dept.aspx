@@ -4,7 +4,7 @@
     <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txt_catname" ErrorMessage="请输入部门名称" />
     顺序 <asp:TextBox ID="txt_orderid" runat="server" Text="0" Width="40" />
     <asp:Button ID="btn_add" runat="server" Text="添加" OnClick="btn_add_Click" />
-    <asp:LinkButton ID="lb_delete" runat="server" CausesValidation="false" OnClientClick="SetIds(); return confirm('确定删除选中的部门?');" OnClick="lb_delete_Click">删除</asp:LinkButton>
+    <asp:LinkButton ID="lb_delete" runat="server" CausesValidation="false" OnClientClick="setids('cb_id'); return confirm('确定删除选中的部门?');" OnClick="lb_delete_Click">删除</asp:LinkButton>
     <asp:LinkButton ID="lb_update_order" runat="server" CausesValidation="false" OnClick="lb_update_order_Click">更新顺序</asp:LinkButton>
     <input type="hidden" id="hf_ids" name="hf_ids" /></p>
 <asp:GridView ID="GridView1" runat="server" DataSourceID="SqlDataSource1" AutoGenerateColumns="false">

@@ -3,11 +3,11 @@
 <p>部门 <asp:DropDownList ID="ddl_dept" runat="server" AppendDataBoundItems="true"><asp:ListItem Value="">全部</asp:ListItem></asp:DropDownList>
     姓名 <asp:TextBox ID="txtsearchname" runat="server" /> <asp:Button ID="btn_search" runat="server" Text="查询" />
     <a href="Users_EditUser.aspx">添加用户</a>
-    <asp:LinkButton ID="btn_del" runat="server" OnClientClick="SetIds(); return confirm('确定删除选中的用户?');" OnClick="btn_del_Click">删除</asp:LinkButton>
+    <asp:LinkButton ID="btn_del" runat="server" OnClientClick="setids('cb_id'); return confirm('确定删除选中的用户?');" OnClick="btn_del_Click">删除</asp:LinkButton>
     <asp:LinkButton ID="btn_export" runat="server" OnClick="btn_export_Click">导出</asp:LinkButton>
-    <a href="#" onclick="window.open('EditUser_batch.aspx?uids=' + SetIds()); return false;">批量编辑</a>
-    <a href="#" onclick="window.open('User_MoveDept.aspx?uids=' + SetIds()); return false;">移动部门</a>
-    <a href="#" onclick="window.open('Users_SetRight.aspx?uids=' + SetIds()); return false;">设置角色</a>
+    <a href="#" onclick="setids('cb_id'); window.open('EditUser_batch.aspx?uids=' + $('#hf_ids').val()); return false;">批量编辑</a>
+    <a href="#" onclick="setids('cb_id'); window.open('User_MoveDept.aspx?uids=' + $('#hf_ids').val()); return false;">移动部门</a>
+    <a href="#" onclick="setids('cb_id'); window.open('Users_SetRight.aspx?uids=' + $('#hf_ids').val()); return false;">设置角色</a>
     <input type="hidden" id="hf_ids" name="hf_ids" /></p>
 <asp:GridView ID="GridView1" runat="server" DataSourceID="SqlDataSource1" AutoGenerateColumns="false" DataKeyNames="uid">
     <Columns>

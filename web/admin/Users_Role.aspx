@@ -3,7 +3,7 @@
 <p>角色名 <asp:TextBox ID="txt_catname" runat="server" />
     <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txt_catname" ErrorMessage="请输入角色名" />
     <asp:Button ID="btn_add" runat="server" Text="添加" OnClick="btn_add_Click" />
-    <asp:LinkButton ID="lb_delete" runat="server" CausesValidation="false" OnClientClick="SetIds(); return confirm('确定删除选中的角色?');" OnClick="lb_delete_Click">删除</asp:LinkButton>
+    <asp:LinkButton ID="lb_delete" runat="server" CausesValidation="false" OnClientClick="setids('cb_id'); return confirm('确定删除选中的角色?');" OnClick="lb_delete_Click">删除</asp:LinkButton>
     <input type="hidden" id="hf_ids" name="hf_ids" /></p>
 <asp:GridView ID="RoleList" runat="server" DataSourceID="SqlDataSource1" AutoGenerateColumns="false">
     <Columns>

@@ -8,12 +8,12 @@ function ResetImg(small, big) {
     if (img) img.src = small;
 }
 
-// 收集勾选的 cb_id 复选框的值,以逗号分隔写入隐藏域 hf_ids 并返回
-function SetIds() {
+// 把选中的复选框(name 为 name)的值以逗号连接写入隐藏域 hf_ids
+function setids(name) {
     var ids = [];
-    $("input[name=cb_id]:checked").each(function () { ids.push(this.value); });
-    $("#hf_ids").val(ids.join(","));
-    return ids.join(",");
+    $('input[name=' + name + ']:checked').each(function () { ids.push(this.value); });
+    $('#hf_ids').val(ids.join(','));
+    return ids.length > 0;
 }
 
 // 向列表框添加一项,已有同值的项时不再添加
