@@ -44,3 +44,16 @@ function DeleteReports() {
     if (ids == '' || !confirm('确定删除选中的报告?')) return;
     $.get('../worklog/ajax_delete.aspx', { ids: ids }, function () { location.href = location.href; });
 }
+// 向列表框添加一项,已有同值的项时不再添加
+function AddListItem(list, text, value) {
+    for (var i = 0; i < list.options.length; i++) {
+        if (list.options[i].value == value) return;
+    }
+    list.options.add(new Option(text, value));
+}
+
+// 部门选择:点击部门列表中的项(li a[rel] 或 div.menuItem),写入部门文本框
+if (window.jQuery) $(function () {
+    $(document).on("click", "li a[rel]", function () { $("input[id$=txt_department]").val($(this).attr("rel")); return false; });
+    $(document).on("click", "div.menuItem", function () { $("input[id$=txt_department]").val($(this).text()); });
+});
