@@ -7,3 +7,53 @@ function ResetImg(small, big) {
     var img = document.getElementById('img_avtor');
     if (img) img.src = small;
 }
+
+// 把选中的复选框(name 为 name)的值以逗号连接写入隐藏域 hf_ids
+function setids(name) {
+    var ids = [];
+    $('input[name=' + name + ']:checked').each(function () { ids.push(this.value); });
+    $('#hf_ids').val(ids.join(','));
+    return ids.length > 0;
+}
+
+// 报告类型改变时(周报/月报/季报/年报),按今天取报告与计划的起止日期
+function GetReportDate(ddl) {
+    var types = ['weekly', 'monthly', 'quarterly', 'yearly'][ddl.selectedIndex];
+    var now = new Date();
+    var dt = now.getFullYear() + '-' + (now.getMonth() + 1) + '-' + now.getDate();
+    $.get('../worklog/ajax/weeklyreport_getdt.aspx', { dt: dt, types: types }, function (s) {
+        var d = eval('(' + s + ')');
+        $('[id$=txt_reportstart]').val(d.d1);
+        $('[id$=txt_reportend]').val(d.d2);
+        $('[id$=txt_planstart]').val(d.d3);
+        $('[id$=txt_planend]').val(d.d4);
+    });
+}
+
+// 表格末尾加一个空行(复制最后一行)
+function AddRow(id) {
+    var table = document.getElementById(id);
+    var row = table.rows[table.rows.length - 1].cloneNode(true);
+    $(row).find('input').val('');
+    table.tBodies[0].appendChild(row);
+}
+
+// 删除选中的报告
+function DeleteReports() {
+    var ids = $('input[name=cb_id]:checked').map(function () { return this.value; }).get().join(',');
+    if (ids == '' || !confirm('确定删除选中的报告?')) return;
+    $.get('../worklog/ajax_delete.aspx', { ids: ids }, function () { location.href = location.href; });
+}
+// 向列表框添加一项,已有同值的项时不再添加
+function AddListItem(list, text, value) {
+    for (var i = 0; i < list.options.length; i++) {
+        if (list.options[i].value == value) return;
+    }
+    list.options.add(new Option(text, value));
+}
+
+// 部门选择:点击部门列表中的项(li a[rel] 或 div.menuItem),写入部门文本框
+if (window.jQuery) $(function () {
+    $(document).on("click", "li a[rel]", function () { $("input[id$=txt_department]").val($(this).attr("rel")); return false; });
+    $(document).on("click", "div.menuItem", function () { $("input[id$=txt_department]").val($(this).text()); });
+});
