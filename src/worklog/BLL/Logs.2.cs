@@ -46,8 +46,7 @@ namespace Worklog.BLL
             // ispub=1 to both halves.
             if (isall)
             {
-                // The outer filter keeps only rows starting strictly after @start and ending
-                // strictly before @end, so an entry touching or crossing either bound is left out.
+                // The outer filter keeps the rows that overlap the window from @start to @end.
                 _sql = @" select * from 
  ( 
 select starttime,endtime,name,id,color,eventtype, uid as buid from outlook_list  where uid=@uid
@@ -55,7 +54,7 @@ union all
 select  starttime,endtime,name,outlook_list.id,color,eventtype,outlook_list.uid as buid   from outlook_list 
  inner join outlook_meetingrequest on outlook_list.id=outlook_meetingrequest.meetingid where outlook_meetingrequest.uid=@uid
  ) A 
- where   NOT (([starttime] <= @start) or ([endtime] >= @end)) ";
+ where   NOT (([endtime] <= @start) or ([starttime] >= @end)) ";
             }
             else
             { _sql = @" select * from 
@@ -65,7 +64,7 @@ union all
 select  starttime,endtime,name,outlook_list.id,color,eventtype,outlook_list.uid as buid   from outlook_list 
  inner join outlook_meetingrequest on outlook_list.id=outlook_meetingrequest.meetingid where outlook_meetingrequest.uid=@uid and ispub=1 
  ) A 
- where   NOT (([starttime] <= @start) or ([endtime] >= @end)) ";
+ where   NOT (([endtime] <= @start) or ([starttime] >= @end)) ";
             }
                 return DBHelper.Instance.ExeDataSet(_sql, parms);
         }

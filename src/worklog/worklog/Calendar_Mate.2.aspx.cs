@@ -15,7 +15,7 @@ using DayPilot.Web.Ui.Events;
     using Worklog;    
 using System.Data.SqlClient;
 
-using global::Worklog.UserControls;
+using UserInfoControl = global::Worklog.UserControls.UserInfoControl;
 
 
     public partial class Calendar_Mate : System.Web.UI.Page
@@ -66,7 +66,7 @@ using global::Worklog.UserControls;
                 if (this.dsUser.Tables[0].Rows.Count > 0)
                 {
                     this.ViewState["uid"] = this.dsUser.Tables[0].Rows[0]["uid"].ToString();
-                    this.lbl_currentname.Text = this.dsUser.Tables[0].Rows[0]["displayname"].ToString();
+                    this.ViewState["currentname"] = this.lbl_currentname.Text = this.dsUser.Tables[0].Rows[0]["displayname"].ToString();
                     DataTable dt = Logs.GetMatLogData(int.Parse(this.ViewState["uid"].ToString()), DateTime.Now, 2).Tables[0];
                     this.dpc.DataSource = dt;
                     this.dpc.Visible = true;
