@@ -43,13 +43,15 @@ namespace DayPilot.Web.Ui
         public event EventHandler<EventMoveEventArgs> EventMove;
         public event EventHandler<EventResizeEventArgs> EventResize;
 
+        // the day asked for (the navigator shows its month); StartDate moves it to its week's Monday in the week view
+        internal DateTime SelectedDate
+        {
+            get { return ViewState["StartDate"] == null ? DateTime.Today : ((DateTime)ViewState["StartDate"]).Date; }
+        }
+
         public DateTime StartDate
         {
-            get
-            {
-                DateTime d = ViewState["StartDate"] == null ? DateTime.Today : ((DateTime)ViewState["StartDate"]).Date;
-                return ViewType == "Week" ? d.AddDays(-(((int)d.DayOfWeek + 6) % 7)) : d;
-            }
+            get { return ViewType == "Week" ? SelectedDate.AddDays(-(((int)SelectedDate.DayOfWeek + 6) % 7)) : SelectedDate; }
             set { ViewState["StartDate"] = value; }
         }
 
@@ -249,7 +251,7 @@ var dpc_menu_selection = null;
 function dpc_init(id, uid, menu) {
     var root = document.getElementById(id), drag = null;
     root.scrollTop = 16 * 20;
-    function slotAt(ev) { var t = document.elementFromPoint(ev.clientX, ev.clientY); return t && t.className == 'dpc_slot' ? t : null; }
+    function slotAt(ev) { return document.elementsFromPoint(ev.clientX, ev.clientY).filter(function (t) { return t.className == 'dpc_slot'; })[0]; }
     function post(o) { __doPostBack(uid, JSON.stringify(o)); }
     function mark(d, on) {
         var slots = d.day.getElementsByClassName('dpc_slot');
@@ -260,7 +262,7 @@ function dpc_init(id, uid, menu) {
         var t = ev.target, e = t.closest('.dpc_e');
         if (t.className == 'dpc_x') { if (confirm('确定删除?')) post({ type: 'delete', value: e.getAttribute('data-value') }); return false; }
         if (t.className == 'dpc_r') { drag = { type: 'resize', e: e }; return false; }
-        if (e) { var s = slotAt(ev); e.style.pointerEvents = 'none'; drag = { type: 'move', e: e, from: s && s.getAttribute('data-start') }; if (!e.getAttribute('data-move')) drag = null; e.style.pointerEvents = ''; return !drag; }
+        if (e) { if (!e.getAttribute('data-move')) return; var s = slotAt(ev); drag = { type: 'move', e: e, from: s && s.getAttribute('data-start') }; return false; }
         if (t.className == 'dpc_slot' && menu) { drag = { type: 'select', day: t.parentNode, a: index(t), b: index(t) }; mark(drag, true); return false; }
     };
     root.onmousemove = function (ev) {
@@ -269,9 +271,7 @@ function dpc_init(id, uid, menu) {
     document.addEventListener('mouseup', function (ev) {
         if (!drag) return;
         var d = drag; drag = null;
-        if (d.e) d.e.style.display = 'none';
         var s = slotAt(ev);
-        if (d.e) d.e.style.display = '';
         if (d.type == 'select') {
             var slots = d.day.getElementsByClassName('dpc_slot');
             dpc_menu_selection = { start: slots[Math.min(d.a, d.b)].getAttribute('data-start'), end: slots[Math.max(d.a, d.b)].getAttribute('data-end') };
@@ -328,7 +328,7 @@ function dpc_menu_run(a, js) {
         protected override void Render(HtmlTextWriter w)
         {
             DayPilotCalendar cal = (DayPilotCalendar)NamingContainer.FindControl(BoundDayPilotID);
-            DateTime start = cal.StartDate, month = new DateTime(start.Year, start.Month, 1);
+            DateTime start = cal.StartDate, month = new DateTime(cal.SelectedDate.Year, cal.SelectedDate.Month, 1);
             w.Write("<table id=\"" + ClientID + "\" class=\"dpn\" style=\"border-collapse:collapse;text-align:center\"><tr>"
                 + "<td>" + Link(cal, month.AddMonths(-1), "&lt;") + "</td><td colspan=\"5\">" + month.ToString("yyyy年M月") + "</td><td>" + Link(cal, month.AddMonths(1), "&gt;") + "</td></tr><tr>");
             foreach (string d in new[] { "一", "二", "三", "四", "五", "六", "日" }) w.Write("<th>" + d + "</th>");
