@@ -6,11 +6,13 @@ namespace Tests;
 [Collection("site")]
 public class MobileTests(Site site)
 {
-    static async Task<Browser> MobileLogin()
+    const string P = "ctl00$ContentPlaceHolder1$";
+
+    static async Task<Browser> MobileLogin(string username = "admin", string password = "admin")
     {
         var browser = new Browser();
         await browser.Get("m/default.aspx");
-        await browser.Submit("Button1", new() { ["txt_username"] = "admin", ["txt_pwd"] = "admin" });
+        await browser.Submit("Button1", new() { ["txt_username"] = username, ["txt_pwd"] = password });
         return browser;
     }
 
@@ -59,5 +61,37 @@ public class MobileTests(Site site)
 
         await browser.Get("m/ajx/del.aspx?id=" + id + "&t=cal");
         Assert.DoesNotContain(name, await browser.Get("m/cal.aspx?dt=2026-10-01"));
+    }
+
+    [Fact]
+    public async Task NewLog_WithAnAttachment_ShowsInTheProjectsLogs_AndToMyMates()
+    {
+        string Name(string prefix) => prefix + Guid.NewGuid().ToString("N")[..6];
+        var (writer, mate) = (Name("mw"), Name("mm"));
+        var writerid = await ProjectTests.AddUser(writer);
+        var mateid = await ProjectTests.AddUser(mate);
+        var admin = await Site.Login();
+        var pid = await ProjectTests.AddProject(admin, Name("移动项目"), await ProjectTests.AddUser(Name("mp"), "manager"));
+        await admin.Submit(P + "lb_addcat", new() { [P + "txt_catname"] = "移动类", [P + "txt_orderid"] = "1" });
+        await ProjectTests.AddMembers(admin, pid, writerid, mateid);
+
+        var browser = await MobileLogin(writer, "p1");
+        await browser.Get("m/new.aspx");
+        await browser.PostBack(P + "ddl_projectlist", "", new() { [P + "ddl_projectlist"] = pid });
+        var catid = Regex.Match(browser.Html, "<option value=\"(\\d+)\">移动类<").Groups[1].Value;
+        var text = Name("手机日志");
+        await browser.Submit(P + "btn_add", new() { [P + "ddl_projectlist"] = pid, [P + "ddl_categoryList"] = catid, [P + "txt_description"] = text, ["total"] = "3" },
+            new() { ["file1"] = ("纪要.txt", "内容"u8.ToArray()) });
+        Assert.Equal("添加成功", browser.Alert);
+
+        await browser.Get("m/projlog.aspx");
+        var entry = Regex.Match(browser.Html, text + @"\s*<a href=""(\.\./uploads/[^""]+\.txt)"">纪要.txt</a>");
+        Assert.True(entry.Success);
+        Assert.Equal("内容", await new HttpClient().GetStringAsync(new Uri(new Uri(Browser.BaseUrl + "m/"), entry.Groups[1].Value)));
+
+        var other = await MobileLogin(mate, "p1");
+        await other.Get("m/_matelog.aspx");
+        Assert.Matches("mateids='[^']*\\b" + writerid + ";", other.Html);
+        Assert.Contains(text, await other.Get("m/ajax/getmatelog.aspx?sub=0&ids=" + writerid));
     }
 }

@@ -13,7 +13,7 @@ public class ProjectTests(Site site)
     static bool Alerted(Browser page, string message) => page.Html.Contains("alert('" + message + "')");
 
     /// <summary>A user added by the admin in the given department, with the given role; returns the uid.</summary>
-    static async Task<string> AddUser(string name, string role = null, string dept = "默认部门")
+    internal static async Task<string> AddUser(string name, string role = null, string dept = "默认部门")
     {
         var admin = await Site.Login();
         if (dept != "默认部门")
@@ -36,7 +36,7 @@ public class ProjectTests(Site site)
     }
 
     /// <summary>Creates a project on Project_Addedit as the given user, managed by the given uid; returns its pid.</summary>
-    static async Task<string> AddProject(Browser user, string name, string mgrid, string startdate = "")
+    internal static async Task<string> AddProject(Browser user, string name, string mgrid, string startdate = "")
     {
         await user.Get("worklog/Project_Addedit.aspx");
         await user.Submit(P + "lb_addProj", new() { [P + "txt_projectname"] = name, [P + "txt_description"] = "说明" + name,
@@ -47,7 +47,7 @@ public class ProjectTests(Site site)
         return pid;
     }
 
-    static async Task AddMembers(Browser user, string pid, params string[] uids)
+    internal static async Task AddMembers(Browser user, string pid, params string[] uids)
     {
         await user.Get("worklog/Project_AddMembers.aspx?pid=" + pid);
         var items = uids.Select(uid => Regex.Match(user.Html, "<option value=\"(" + uid + "\\$[^\"]*)\">([^<]*)<"))
