@@ -8,32 +8,6 @@ function ResetImg(small, big) {
     if (img) img.src = small;
 }
 
-// 弹出层打开页面
-function Pop(url, w, h, title) {
-    layer.open({ type: 2, title: title, area: [w + 'px', h + 'px'], content: url });
-}
-
-// 统计图:data 为 [{name:月份, y:数值, group:分组}],每组一行条形
-function drawChart(id, data) {
-    var el = document.getElementById(id), groups = {}, html = '';
-    if (!el || !data) return;
-    for (var i = 0; i < data.length; i++) {
-        var g = data[i].group;
-        (groups[g] = groups[g] || []).push(data[i]);
-    }
-    for (var g in groups) {
-        var max = 0;
-        for (var i = 0; i < groups[g].length; i++) max = Math.max(max, Number(groups[g][i].y));
-        html += '<div class="chartgroup"><b>' + g + '</b>';
-        for (var i = 0; i < groups[g].length; i++) {
-            var d = groups[g][i], w = max > 0 ? Math.round(Number(d.y) * 100 / max) : 0;
-            html += '<div class="chartbar"><span>' + d.name + '月</span><i style="display:inline-block;background:#3a6ea5;height:10px;width:' + w + '%"></i> ' + d.y + '</div>';
-        }
-        html += '</div>';
-    }
-    el.innerHTML = html;
-}
-
 // 把选中的复选框(name 为 name)的值以逗号连接写入隐藏域 hf_ids
 function setids(name) {
     var ids = [];
@@ -69,6 +43,58 @@ function DeleteReports() {
     var ids = $('input[name=cb_id]:checked').map(function () { return this.value; }).get().join(',');
     if (ids == '' || !confirm('确定删除选中的报告?')) return;
     $.get('../worklog/ajax_delete.aspx', { ids: ids }, function () { location.href = location.href; });
+}
+// 向列表框添加一项,已有同值的项时不再添加
+function AddListItem(list, text, value) {
+    for (var i = 0; i < list.options.length; i++) {
+        if (list.options[i].value == value) return;
+    }
+    list.options.add(new Option(text, value));
+}
+
+// 部门选择:点击部门列表中的项(li a[rel] 或 div.menuItem),写入部门文本框
+if (window.jQuery) $(function () {
+    $(document).on("click", "li a[rel]", function () { $("input[id$=txt_department]").val($(this).attr("rel")); return false; });
+    $(document).on("click", "div.menuItem", function () { $("input[id$=txt_department]").val($(this).text()); });
+});
+// 在 layer 弹出层中打开页面;页面用 Modal.Close 关闭自己时回调 onclosed(result)
+function ModalShow(url, title, onclosed) {
+    window.ModalClosed = onclosed;
+    layer.open({ type: 2, title: title, area: ['560px', '380px'], content: url });
+}
+
+// 颜色选择:选中的颜色写入隐藏域 hf_color
+function SetColor(color, el) {
+    document.getElementById('hf_color').value = color;
+    var all = el.parentNode.getElementsByTagName('a');
+    for (var i = 0; i < all.length; i++) all[i].style.outline = all[i] == el ? '2px solid #333' : '';
+    return false;
+}
+
+// 弹出层打开页面
+function Pop(url, w, h, title) {
+    layer.open({ type: 2, title: title, area: [w + 'px', h + 'px'], content: url });
+}
+
+// 统计图:data 为 [{name:月份, y:数值, group:分组}],每组一行条形
+function drawChart(id, data) {
+    var el = document.getElementById(id), groups = {}, html = '';
+    if (!el || !data) return;
+    for (var i = 0; i < data.length; i++) {
+        var g = data[i].group;
+        (groups[g] = groups[g] || []).push(data[i]);
+    }
+    for (var g in groups) {
+        var max = 0;
+        for (var i = 0; i < groups[g].length; i++) max = Math.max(max, Number(groups[g][i].y));
+        html += '<div class="chartgroup"><b>' + g + '</b>';
+        for (var i = 0; i < groups[g].length; i++) {
+            var d = groups[g][i], w = max > 0 ? Math.round(Number(d.y) * 100 / max) : 0;
+            html += '<div class="chartbar"><span>' + d.name + '月</span><i style="display:inline-block;background:#3a6ea5;height:10px;width:' + w + '%"></i> ' + d.y + '</div>';
+        }
+        html += '</div>';
+    }
+    el.innerHTML = html;
 }
 
 // class="layer" 的链接在弹出层中打开(计划目标、任务评分)
