@@ -53,6 +53,42 @@ public class KpiTests(Site site)
     }
 
     [Fact]
+    public async Task ProjectRate_SavesTheWeightsAndSkipsOneThatIsNoNumber()
+    {
+        var name = "权重" + Guid.NewGuid().ToString("N")[..6];
+        var mgrid = await ProjectTests.AddUser(name, "manager");
+        var admin = await Site.Login();
+        var pid = await ProjectTests.AddProject(admin, name, mgrid);
+        var other = await ProjectTests.AddProject(admin, name + "乙", mgrid);
+        await admin.Get("worklog/kpi_proj_rate.aspx");
+        Match Rate(string id) => Regex.Match(admin.Html, $"<td>{id}</td><td>[^<]*</td><td>[^<]*</td><td><input[^>]*value=\"([^\"]*)\" name=\"([^\"]*txt_rate)\"");
+        var otherRate = Rate(other).Groups[1].Value;
+        await admin.Submit(P + "lb_update", new() { [Rate(pid).Groups[2].Value] = "1.5", [Rate(other).Groups[2].Value] = "abc" });
+        Assert.Contains("alert('操作成功')", admin.Html);
+        await admin.Get("worklog/kpi_proj_rate.aspx");
+        Assert.Equal("1.50", Rate(pid).Groups[1].Value);
+        Assert.Equal(otherRate, Rate(other).Groups[1].Value);
+    }
+
+    [Fact]
+    public async Task ProjectRate_ShowsAllProjectsToAnAdministratorAndOthersOnlyTheirOwn()
+    {
+        var name = "rate" + Guid.NewGuid().ToString("N")[..6];
+        var mgrid = await ProjectTests.AddUser("m" + name, "manager");
+        await ProjectTests.AddUser(name, "supervisor");
+        var user = await Site.Login(name, "p1");
+        await ProjectTests.AddProject(user, "自建" + name, mgrid);
+        var admin = await Site.Login();
+        await ProjectTests.AddProject(admin, "他建" + name, mgrid);
+        await user.Get("worklog/kpi_proj_rate.aspx");
+        Assert.Contains("自建" + name, user.Html);
+        Assert.DoesNotContain("他建" + name, user.Html);
+        await admin.Get("worklog/kpi_proj_rate.aspx");
+        Assert.Contains("自建" + name, admin.Html);
+        Assert.Contains("他建" + name, admin.Html);
+    }
+
+    [Fact]
     public async Task MyKpi_MarksTheDaysIWroteALogInTheChosenMonth()
     {
         var b = await Site.Login();
