@@ -23,11 +23,11 @@ public class Helper
         ScriptManager sm = ScriptManager.GetCurrent(page);
         if (sm != null && sm.IsInAsyncPostBack)
         {
-            ScriptManager.RegisterStartupScript(page, page.GetType(), "result", script, true);
+            ScriptManager.RegisterStartupScript(page, page.GetType(), script, script, true);
         }
         else
         {
-            page.ClientScript.RegisterStartupScript(page.GetType(), "result", script, true);
+            page.ClientScript.RegisterStartupScript(page.GetType(), script, script, true);
         }
     }
 

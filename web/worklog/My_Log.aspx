@@ -21,7 +21,7 @@
     <tr><td>类型</td><td><asp:RadioButtonList ID="rbl_types" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow">
             <asp:ListItem Selected="True">日志</asp:ListItem><asp:ListItem>计划</asp:ListItem><asp:ListItem>问题反馈</asp:ListItem></asp:RadioButtonList></td></tr>
     <tr><td>内容</td><td><asp:TextBox ID="txt_description" runat="server" TextMode="MultiLine" Rows="4" Columns="60" /></td></tr>
-    <tr><td>附件</td><td><asp:TextBox ID="txt_attach" runat="server" CssClass="hidden" style="display:none" />
+    <tr><td>附件</td><td><asp:TextBox ID="txt_attach" runat="server" CssClass="txt_attach" style="display:none" />
         <span id="atta"></span> <a href="javascript:void(0)" onclick="Pop('../SimlpeUploadFile.aspx?f=worklog','420','200','上传附件')">上传附件</a></td></tr>
     <tr><td></td><td><asp:LinkButton ID="AddEntry" runat="server" Text="提交日志" OnClick="AddEntry_Click" /></td></tr>
 </table>
@@ -37,7 +37,7 @@
 <asp:GridView ID="gv_list" runat="server" DataSourceID="SqlDataSource1" DataKeyNames="id" AutoGenerateColumns="false" AllowPaging="true" PageSize="20"
     OnRowDataBound="gv_list_RowDataBound" EmptyDataText="没有日志">
     <Columns>
-        <asp:BoundField DataField="entrydate" HeaderText="日期" DataFormatString="{0:yyyy-MM-dd}" />
+        <asp:BoundField DataField="entrydate" HeaderText="日期" DataFormatString="{0:yyyy-MM-dd}" ApplyFormatInEditMode="true" />
         <asp:BoundField DataField="pname" HeaderText="项目" ReadOnly="true" />
         <asp:BoundField DataField="cname" HeaderText="类别" ReadOnly="true" />
         <asp:BoundField DataField="types" HeaderText="类型" ReadOnly="true" />

@@ -144,7 +144,7 @@ namespace Worklog.Worklog
 
         protected void AddEntry_Click(object sender, EventArgs e)
         {
-            if(ddl_categoryList.SelectedItem==null)
+            if(ddl_categoryList.SelectedItem==null || ddl_categoryList.SelectedItem.Value=="")
             {
                 Helper.Result(this, "请先设置项目类别");
                 return;

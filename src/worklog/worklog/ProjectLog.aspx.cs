@@ -60,7 +60,7 @@ namespace Worklog.Worklog
         public void BindCat() {
             if (ddl_projectlist.SelectedItem != null)
             {
-                ddl_categoryList.DataSource = BLL.ProjectHelper.GetProjectCat(int.Parse(ddl_projectlist.SelectedItem.Value));
+                ddl_categoryList.DataSource = BLL.ProjectHelper.GetMyProjectCat(int.Parse(ddl_projectlist.SelectedItem.Value));
                 ddl_categoryList.DataTextField = "catname";
                 ddl_categoryList.DataValueField = "id";
                 ddl_categoryList.DataBind();
