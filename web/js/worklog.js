@@ -24,3 +24,29 @@ function SetHtml(html) {
 function restoreatta() {
     $('#atta').html($('.txt_attach').val());
 }
+
+// 把勾选的 .chk_id 收集到隐藏框 hf_ids(逗号分隔),没有勾选时返回 false
+function getids() {
+    var ids = [];
+    $('.chk_id:checked').each(function () { ids.push(this.value); });
+    $('#hf_ids').val(ids.join(','));
+    return ids.length > 0;
+}
+
+// 选择颜色写入隐藏框 hf_color
+function setcolor(c) {
+    $('#hf_color').val(c);
+}
+
+// 查询日期记入 cookie(cookielogdt1/cookielogdt2),下次打开页面时带出
+function setdtcookie(name, value) {
+    document.cookie = name + '=' + encodeURIComponent(value) + ';path=/';
+}
+
+$(function () {
+    // 系统分类:点击写入系统分类框
+    $('.syscat a').click(function () {
+        $('.txt_syscat').val($(this).attr('data-value'));
+        return false;
+    });
+});

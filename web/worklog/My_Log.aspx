@@ -27,7 +27,7 @@
 </table>
 </ContentTemplate></asp:UpdatePanel>
 <h3>我的日志</h3>
-<p>从 <asp:TextBox ID="txt_from" runat="server" /> 到 <asp:TextBox ID="txt_end" runat="server" />
+<p>从 <asp:TextBox ID="txt_from" runat="server" onchange="setdtcookie('cookielogdt1',this.value)" /> 到 <asp:TextBox ID="txt_end" runat="server" onchange="setdtcookie('cookielogdt2',this.value)" />
     关键字 <asp:TextBox ID="txt_key" runat="server" />
     <asp:DropDownList ID="ddl_priority2" runat="server"><asp:ListItem Value="">所有优先级</asp:ListItem><asp:ListItem>一般</asp:ListItem><asp:ListItem>重要</asp:ListItem><asp:ListItem>紧急</asp:ListItem></asp:DropDownList>
     <asp:DropDownList ID="ddl_types2" runat="server"><asp:ListItem Value="">所有类型</asp:ListItem><asp:ListItem>日志</asp:ListItem><asp:ListItem>计划</asp:ListItem><asp:ListItem>问题反馈</asp:ListItem></asp:DropDownList>
