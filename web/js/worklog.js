@@ -50,3 +50,8 @@ $(function () {
         return false;
     });
 });
+
+// 考评后(ajax_comm.aspx 经 parent 调用):考评链接换成所给的分数
+function setcomm(key, point) {
+    $('#comm_' + key).html('<img src="images/audit/' + point + '.gif" alt="' + point + '" />');
+}

@@ -10,71 +10,11 @@ using Worklog.BLL;
 
 using System.Data;
 using System.IO;
-using TalriNo.Data;
 
 namespace Worklog.worklog
 {
     public partial class ViewMyLog : System.Web.UI.Page
     {
-        public bool isself = false;
-        public bool ismgr = false;
-        public int myid = 0;
-        public int uid = 0;
-        protected void Page_Load(object sender, EventArgs e)
-        {
-            myid = UserHelper.GetUserId;
-            uid = int.Parse(Request.QueryString["uid"]);
-            //看权限，如果是管理员，就可以审核其他人
-            if (UserHelper.IsInAnyRoles(WorklogStatus.Supervisor))
-            {
-                ismgr = true;
-            }
-            else
-            {
-                if (myid == uid)
-                {
-                    ismgr = false;
-                    isself = true;
-                }
-            }
-
-
-            string dt = Server.UrlDecode(Request.QueryString["dt"]);
-            string dtsql = (dt ?? "").Replace("'", "''");
-            string pid = Request["pid"];
-            if (string.IsNullOrEmpty(pid))
-            {
-                pid = "0";
-            }
-            string sql1 = " SELECT   *  FROM  worklog_project_log where uid=" + uid + " and entrydate='" + dtsql + "'  ";
-
-            int projid;
-            if (pid != "" && pid != "0" && int.TryParse(pid, out projid))
-            {
-                sql1 += (" and projid=" + projid);
-            }
-
-            sql1 += (" order by projid desc ");
-
-            string sql2 = " select * from worklog_kpi where khuid=" + uid + " and khdate='" + dtsql + "'";
-            DataSet ds = DBHelper.Instance.ExeDataSet(sql1);
-            DataSet dsAudit = DBHelper.Instance.ExeDataSet(sql2);
-        
-
-            DataSet dts = ProjectHelper.GetSimpleAllUser();
-            DataRow[] k = dts.Tables[0].Select("uid=" + uid);
-            string avtor = "images/avtor.jpg";
-            string displayname = "";
-            if (k.Length > 0)
-            {
-                avtor = k[0]["avtor"].ToString();
-                displayname = k[0]["displayname"].ToString();
-            }
-             string strlogs = BindUserDateLog(ds, dsAudit, dt, uid.ToString(), ismgr, avtor, displayname);
-
-             lbl_logs.Text = strlogs;
-        }
-
         //获得某个人某天得日志 dt 格式为 2014-12-3
 
         public string BindUserDateLog(DataSet ds, DataSet dsAudit, string dt, string uid, bool ismgr, string avtor, string displayname)

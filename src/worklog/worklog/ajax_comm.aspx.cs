@@ -68,7 +68,7 @@ namespace Worklog.Worklog
                                                            };
             DBHelper.Instance.ExeNonquery(" update worklog_project_log set islock=1 where  entrydate=@entrydate and uid=@uid", parms3);
 
-            this.Page.RegisterClientScriptBlock("close", "<script> parent.setcomm('" + khuid + "-" + khdate + "'," + point + ");  var index = parent.layer.getFrameIndex(window.name);parent.layer.close(index); </script>");
+            this.Page.RegisterClientScriptBlock("close", "<script> parent.setcomm('" + HttpUtility.JavaScriptStringEncode(khuid + "-" + khdate) + "'," + point + ");  var index = parent.layer.getFrameIndex(window.name);parent.layer.close(index); </script>");
         }
 
         public string GetComm(string point)
