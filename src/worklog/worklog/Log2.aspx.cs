@@ -45,6 +45,10 @@ namespace worklog.worklog
                 Bind();
              
             }
+            else if (ViewState["sql"] != null)
+            {
+                sqldatasource1.SelectCommand = ViewState["sql"].ToString();//翻页时沿用所选的查询
+            }
         }
 
        
@@ -218,6 +222,7 @@ set @sql=@sql+ ' select  users_users.uid   from worklog_outlook_secrity inner jo
             }
 
                 sqldatasource1.SelectCommand = sql;
+                ViewState["sql"] = sql;
                
                 lv_logs.DataBind();
         }
@@ -276,6 +281,7 @@ set @sql=@sql+ ' select  users_users.uid   from worklog_outlook_secrity inner jo
             }
      
             sqldatasource1.SelectCommand = sql3;
+            ViewState["sql"] = sql3;
             
             lv_logs.DataBind();
         }
