@@ -87,7 +87,7 @@ namespace Worklog.worklog
             StringBuilder sb = new StringBuilder();
             sb.Append("<table id=tblrpt class='table table-bordered'>");
             sb.Append("<tr>");
-            sb.Append("<th width=80px>日期</th>");
+            sb.Append("<th width=80px>姓名/日期</th>");
             for (int i = 1; i <= dtcount; i++)//本月每天
             {
                 theday = (TheDay)dts[i - 1];
