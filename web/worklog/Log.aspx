@@ -27,15 +27,15 @@
     <asp:Button ID="AddEntry" runat="server" Text="添加" OnClick="AddEntry_Click" ValidationGroup="add" /></p>
 </asp:Panel>
 <p><input type="hidden" id="hf_ids" name="hf_ids" />
-    <asp:LinkButton ID="lb_deletes" runat="server" Text="删除" OnClick="lb_deletes_click" OnClientClick="return getids() && confirm('确定删除吗？');" />
-    <asp:LinkButton ID="lb_top" runat="server" Text="置顶" CommandArgument="setTop" OnClick="lb_top_Click" OnClientClick="return getids();" />
-    <asp:LinkButton ID="lb_top2" runat="server" Text="取消置顶" CommandArgument="unTop" OnClick="lb_top_Click" OnClientClick="return getids();" />
-    <asp:LinkButton ID="lb_pub" runat="server" Text="公开" CommandArgument="setPub" OnClick="lb_pub_Click" OnClientClick="return getids();" />
-    <asp:LinkButton ID="lb_pub2" runat="server" Text="取消公开" CommandArgument="unPub" OnClick="lb_pub_Click" OnClientClick="return getids();" />
-    <asp:LinkButton ID="lb_mingtian" runat="server" Text="调到明天" OnClick="lb_mingtian_Click" OnClientClick="return getids();" />
-    <asp:LinkButton ID="lb_houtian" runat="server" Text="调到后天" OnClick="lb_houtian_Click" OnClientClick="return getids();" />
-    <asp:LinkButton ID="LinkButton1" runat="server" Text="提前一天" OnClick="lb_3_Click" OnClientClick="return getids();" />
-    <asp:LinkButton ID="LinkButton2" runat="server" Text="推后一天" OnClick="lb_4_Click" OnClientClick="return getids();" /></p>
+    <asp:LinkButton ID="lb_deletes" runat="server" Text="删除" OnClick="lb_deletes_click" OnClientClick="return setids('chk_id') && confirm('确定删除吗？');" />
+    <asp:LinkButton ID="lb_top" runat="server" Text="置顶" CommandArgument="setTop" OnClick="lb_top_Click" OnClientClick="return setids('chk_id');" />
+    <asp:LinkButton ID="lb_top2" runat="server" Text="取消置顶" CommandArgument="unTop" OnClick="lb_top_Click" OnClientClick="return setids('chk_id');" />
+    <asp:LinkButton ID="lb_pub" runat="server" Text="公开" CommandArgument="setPub" OnClick="lb_pub_Click" OnClientClick="return setids('chk_id');" />
+    <asp:LinkButton ID="lb_pub2" runat="server" Text="取消公开" CommandArgument="unPub" OnClick="lb_pub_Click" OnClientClick="return setids('chk_id');" />
+    <asp:LinkButton ID="lb_mingtian" runat="server" Text="调到明天" OnClick="lb_mingtian_Click" OnClientClick="return setids('chk_id');" />
+    <asp:LinkButton ID="lb_houtian" runat="server" Text="调到后天" OnClick="lb_houtian_Click" OnClientClick="return setids('chk_id');" />
+    <asp:LinkButton ID="LinkButton1" runat="server" Text="提前一天" OnClick="lb_3_Click" OnClientClick="return setids('chk_id');" />
+    <asp:LinkButton ID="LinkButton2" runat="server" Text="推后一天" OnClick="lb_4_Click" OnClientClick="return setids('chk_id');" /></p>
 <p>从 <asp:TextBox ID="txt_from" runat="server" onchange="setdtcookie('cookielogdt1',this.value)" />
     到 <asp:TextBox ID="txt_end" runat="server" onchange="setdtcookie('cookielogdt2',this.value)" />
     关键字 <asp:TextBox ID="txt_key" runat="server" />
@@ -48,7 +48,7 @@
     </LayoutTemplate>
     <ItemTemplate>
         <tr style="background:<%# Eval("color") %>">
-            <td><input type="checkbox" class="chk_id" value="<%# Eval("id") %>" /></td>
+            <td><input type="checkbox" name="chk_id" value="<%# Eval("id") %>" /></td>
             <td><%# FormatDt(Eval("logdate")) %></td>
             <td><%# Eval("istop").ToString()=="3" ? "[顶] " : "" %><%# Eval("name") %></td>
             <td><%# Eval("during") %></td>

@@ -3,7 +3,7 @@
 <asp:Content ID="Content1" ContentPlaceHolderID="head" runat="server"></asp:Content>
 <asp:Content ID="Content2" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <asp:ScriptManager ID="ScriptManager1" runat="server" />
-<uc:proj ID="proj1" runat="server" CurrentIndex="1" />
+<uc:proj ID="proj1" runat="server" CurrentIndex="2" />
 <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate>
 <p>项目 <asp:DropDownList ID="ddl_projectlist" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddl_projectlist_Project" />
     类别 <asp:DropDownList ID="ddl_categoryList" runat="server" /></p>
