@@ -12,12 +12,7 @@ using System.Data.SqlClient;
 {
     public partial class basicuserinfo : System.Web.UI.UserControl
     {
-        public int uid = 0;
-        protected void Page_Load(object sender, EventArgs e)
-        {
-
-            Bind();
-        }
+        protected FormView fv_user;
 
 
 
