@@ -238,13 +238,14 @@ public class WorkLogTests(Site site)
     }
 
     [Fact]
-    public async Task WeeklyReport_ListsTheWeeksEntriesByCategory()
+    public async Task WeeklyReport_ListsTheWeeksEntriesByCategory_ForAllOrOneProject()
     {
         var name = Unique("p");
         var (pid, cat1, _) = Project(name);
         var text = Unique("周报");
         var browser = await WriteLog(pid, cat1, text, Today);
         await browser.Get("worklog/report.aspx");
+        Assert.Matches(name + @"开发</h4>\s*<table><tr><td>" + text, browser.Html);
         await browser.PostBack(C + "lb_lists", "", new() { [C + "lb_lists"] = pid });
         Assert.Matches(name + @"开发</h4>\s*<table><tr><td>" + text + "</td><td>管理员</td><td>1.00</td>", browser.Html);
         Assert.Contains(name + "测试</h4>", browser.Html);

@@ -125,7 +125,22 @@ namespace Worklog.worklog
             dsLog = DBHelper.Instance.ExeDataSet(sql);
 
 
-            DataSet ds = ProjectHelper.GetMyProjectCat(projid);
+            DataSet ds;
+            if (projid == 0)//所有项目:取我的各个项目的类别
+            {
+                string pids = "0";
+                SqlParameter[] ps = new SqlParameter[lb_lists.Items.Count];
+                for (int i = 0; i < ps.Length; i++)
+                {
+                    pids += ",@p" + i;
+                    ps[i] = new SqlParameter("@p" + i, int.Parse(lb_lists.Items[i].Value));
+                }
+                ds = DBHelper.Instance.ExeDataSet(" select id, catname from worklog_projectcat where pid in (" + pids + ") and visible=N'可见' order by pid, orderid asc ", ps);
+            }
+            else
+            {
+                ds = ProjectHelper.GetMyProjectCat(projid);
+            }
             dl_cat.DataSource = ds;
             dl_cat.DataBind();
 
