@@ -1,5 +1,4 @@
 using System.Text.RegularExpressions;
-using Microsoft.Data.Sqlite;
 
 namespace Tests;
 
@@ -11,25 +10,20 @@ public class WorkLogTests(Site site)
     static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N")[..8];
     static string Today => DateTime.Today.ToString("yyyy-MM-dd");
 
-    /// <summary>A project with the admin as member and two categories. Projects and members are another area's pages,
-    /// so the test puts them straight into the SQL Server stand-in's database file.</summary>
-    static (string pid, string cat1, string cat2) Project(string name)
+    static readonly Lazy<Task<string>> Manager = new(() => ProjectTests.AddUser(Unique("pm"), "manager"));
+
+    /// <summary>A project (Project_Addedit, Project_AddMembers) with the admin as member and two categories; returns their ids.</summary>
+    static async Task<(string pid, string cat1, string cat2)> Project(string name)
     {
-        var dir = Environment.GetEnvironmentVariable("SQL_DATA") ?? "../../../../data/sql";
-        using var db = new SqliteConnection("Data Source=" + Path.Combine(dir, "worklog.db"));
-        db.Open();
-        long Insert(string sql)
-        {
-            using var cmd = db.CreateCommand();
-            cmd.CommandText = sql + "; select last_insert_rowid();";
-            cmd.Parameters.AddWithValue("$name", name);
-            return (long)cmd.ExecuteScalar();
-        }
-        var pid = Insert("insert into worklog_projects (projectname, visible, porder, status) values ($name, '可见', 0, '进行中')");
-        Insert($"insert into worklog_projectmembers (pid, uid) values ({pid}, 1)");
-        var cat1 = Insert($"insert into worklog_projectcat (pid, catname, visible, orderid) values ({pid}, $name || '开发', '可见', 0)");
-        var cat2 = Insert($"insert into worklog_projectcat (pid, catname, visible, orderid) values ({pid}, $name || '测试', '可见', 1)");
-        return (pid.ToString(), cat1.ToString(), cat2.ToString());
+        var admin = await Site.Login();
+        var pid = await ProjectTests.AddProject(admin, name, await Manager.Value);
+        await admin.Submit(C + "lb_addcat", new() { [C + "txt_catname"] = name + "开发", [C + "txt_orderid"] = "1" });
+        await admin.Submit(C + "lb_addcat", new() { [C + "txt_catname"] = name + "测试", [C + "txt_orderid"] = "2" });
+        await ProjectTests.AddMembers(admin, pid, "1");
+        await admin.Get("worklog/My_Log.aspx");
+        await admin.PostBack(C + "ddl_projectlist", "", new() { [C + "ddl_projectlist"] = pid });
+        string Cat(string cat) => Regex.Match(admin.Html, "<option value=\"(\\d+)\">" + cat + "</option>").Groups[1].Value;
+        return (pid, Cat(name + "开发"), Cat(name + "测试"));
     }
 
     /// <summary>Writes a project log entry through My_Log.aspx and returns the browser on that page.</summary>
@@ -46,7 +40,7 @@ public class WorkLogTests(Site site)
     [Fact]
     public async Task MyLog_WritesSearchesEditsDeletesAndExportsMyEntries()
     {
-        var (pid, cat1, _) = Project(Unique("p"));
+        var (pid, cat1, _) = await Project(Unique("p"));
         var text = Unique("日志");
         var browser = await WriteLog(pid, cat1, text, Today);
         Assert.Contains(text, browser.Html);
@@ -73,7 +67,7 @@ public class WorkLogTests(Site site)
     [Fact]
     public async Task MyLog_RefusesAnEntryWithoutCategory()
     {
-        var (pid, _, _) = Project(Unique("p"));
+        var (pid, _, _) = await Project(Unique("p"));
         var text = Unique("无类别");
         var browser = await WriteLog(pid, "", text, Today);
         Assert.Contains("alert('请先设置项目类别')", browser.Html);
@@ -96,7 +90,7 @@ public class WorkLogTests(Site site)
     [Fact]
     public async Task ProjectLog_OlderFormWritesAnEntry()
     {
-        var (pid, _, _) = Project(Unique("p"));
+        var (pid, _, _) = await Project(Unique("p"));
         var text = Unique("旧版");
         var browser = await Site.Login();
         await browser.Get("worklog/ProjectLog.aspx");
@@ -157,7 +151,7 @@ public class WorkLogTests(Site site)
     [Fact]
     public async Task LogCalendar_LinksALoggedDayToItsView()
     {
-        var (pid, cat1, _) = Project(Unique("p"));
+        var (pid, cat1, _) = await Project(Unique("p"));
         var browser = await WriteLog(pid, cat1, Unique("日历"), Today);
         await browser.Get("worklog/My_Log_Calendar.aspx");
         Assert.Contains("<a href=viewmylog.aspx?t=myview&uid=1&dt=" + Today + " target=_blank", browser.Html);
@@ -166,7 +160,7 @@ public class WorkLogTests(Site site)
     [Fact]
     public async Task Review_RatesADay_ShowsItInTheDayView_AndLocksTheEntries()
     {
-        var (pid, cat1, _) = Project(Unique("p"));
+        var (pid, cat1, _) = await Project(Unique("p"));
         var day = new DateTime(2024, 1, 1).AddDays(Random.Shared.Next(360)).ToString("yyyy-MM-dd");
         var text = Unique("考评");
         var plan = Unique("计划");
@@ -197,7 +191,7 @@ public class WorkLogTests(Site site)
     [Fact]
     public async Task MateLog_ShowsMatesLogsOverTheChosenDates()
     {
-        var (pid, cat1, _) = Project(Unique("p"));
+        var (pid, cat1, _) = await Project(Unique("p"));
         var day = new DateTime(2023, 1, 1).AddDays(Random.Shared.Next(360));
         var text = Unique("同事");
         var browser = await WriteLog(pid, cat1, text, day.ToString("yyyy-MM-dd"));
@@ -229,7 +223,7 @@ public class WorkLogTests(Site site)
     [Fact]
     public async Task TeamMatrix_ShowsTheLoggedDayOfAMember()
     {
-        var (pid, cat1, _) = Project(Unique("p"));
+        var (pid, cat1, _) = await Project(Unique("p"));
         var browser = await WriteLog(pid, cat1, Unique("矩阵"), Today);
         await browser.Get("worklog/Project_Log_Calendar.aspx");
         await browser.PostBack(C + "lb_lists", "", new() { [C + "lb_lists"] = pid });
@@ -241,7 +235,7 @@ public class WorkLogTests(Site site)
     public async Task WeeklyReport_ListsTheWeeksEntriesByCategory_ForAllOrOneProject()
     {
         var name = Unique("p");
-        var (pid, cat1, _) = Project(name);
+        var (pid, cat1, _) = await Project(name);
         var text = Unique("周报");
         var browser = await WriteLog(pid, cat1, text, Today);
         await browser.Get("worklog/report.aspx");

@@ -57,6 +57,19 @@ if (window.jQuery) $(function () {
     $(document).on("click", "li a[rel]", function () { $("input[id$=txt_department]").val($(this).attr("rel")); return false; });
     $(document).on("click", "div.menuItem", function () { $("input[id$=txt_department]").val($(this).text()); });
 });
+// 在 layer 弹出层中打开页面;页面用 Modal.Close 关闭自己时回调 onclosed(result)
+function ModalShow(url, title, onclosed) {
+    window.ModalClosed = onclosed;
+    layer.open({ type: 2, title: title, area: ['560px', '380px'], content: url });
+}
+
+// 颜色选择:选中的颜色写入隐藏域 hf_color
+function SetColor(color, el) {
+    document.getElementById('hf_color').value = color;
+    var all = el.parentNode.getElementsByTagName('a');
+    for (var i = 0; i < all.length; i++) all[i].style.outline = all[i] == el ? '2px solid #333' : '';
+    return false;
+}
 
 // 弹出层打开页面
 function Pop(url, w, h, title) {
@@ -73,11 +86,6 @@ function SetHtml(html) {
 // 按附件框的内容重新显示附件
 function restoreatta() {
     $('#atta').html($('.txt_attach').val());
-}
-
-// 选择颜色写入隐藏框 hf_color
-function setcolor(c) {
-    $('#hf_color').val(c);
 }
 
 // 查询日期记入 cookie(cookielogdt1/cookielogdt2),下次打开页面时带出

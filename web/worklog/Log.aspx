@@ -19,10 +19,10 @@
 <p>事项 <asp:TextBox ID="txt_description" runat="server" Columns="60" />
     <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txt_description" ErrorMessage="请输入事项" ValidationGroup="add" />
     <input type="hidden" id="hf_color" name="hf_color" value="#ffebcd" />
-    <a href="javascript:setcolor('#ffebcd')" style="background:#ffebcd">&nbsp;&nbsp;&nbsp;</a>
-    <a href="javascript:setcolor('#ff9999')" style="background:#ff9999">&nbsp;&nbsp;&nbsp;</a>
-    <a href="javascript:setcolor('#99cc99')" style="background:#99cc99">&nbsp;&nbsp;&nbsp;</a>
-    <a href="javascript:setcolor('#99ccff')" style="background:#99ccff">&nbsp;&nbsp;&nbsp;</a>
+    <a href="#" onclick="return SetColor('#ffebcd', this)" style="background:#ffebcd">&nbsp;&nbsp;&nbsp;</a>
+    <a href="#" onclick="return SetColor('#ff9999', this)" style="background:#ff9999">&nbsp;&nbsp;&nbsp;</a>
+    <a href="#" onclick="return SetColor('#99cc99', this)" style="background:#99cc99">&nbsp;&nbsp;&nbsp;</a>
+    <a href="#" onclick="return SetColor('#99ccff', this)" style="background:#99ccff">&nbsp;&nbsp;&nbsp;</a>
     <asp:CheckBox ID="cb_ispub" runat="server" Text="公开" />
     <asp:Button ID="AddEntry" runat="server" Text="添加" OnClick="AddEntry_Click" ValidationGroup="add" /></p>
 </asp:Panel>
