@@ -12,6 +12,8 @@ ROOT=$PWD
 export WEB_PORT=${WEB_PORT:-8080} FCGI_PORT=${FCGI_PORT:-9000} SQL_PORT=${SQL_PORT:-1433} SMTP_PORT=${SMTP_PORT:-2525} EWS_PORT=${EWS_PORT:-2526} LDAP_PORT=${LDAP_PORT:-3389}
 export SQL_USER=${SQL_USER:-sa} SQL_PASSWORD=${SQL_PASSWORD:-worklog}
 export MONO_IOMAP=all
+# every page is a configuration path: with Mono's default cache of 100 paths its evictions crash the server
+export MONO_ASPNET_WEBCONFIG_CACHESIZE=5000
 MODE=${1:-start}
 RUN=$ROOT/data/run
 export MAIL_DIR=$RUN/mail EWS_DIR=$RUN/ews

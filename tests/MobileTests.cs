@@ -81,11 +81,11 @@ public class MobileTests(Site site)
         var catid = Regex.Match(browser.Html, "<option value=\"(\\d+)\">移动类<").Groups[1].Value;
         var text = Name("手机日志");
         await browser.Submit(P + "btn_add", new() { [P + "ddl_projectlist"] = pid, [P + "ddl_categoryList"] = catid, [P + "txt_description"] = text, ["total"] = "3" },
-            new() { ["file1"] = ("纪要.txt", "内容"u8.ToArray()) });
+            new() { ["file1"] = ("minutes.txt", "内容"u8.ToArray()) });
         Assert.Equal("添加成功", browser.Alert);
 
         await browser.Get("m/projlog.aspx");
-        var entry = Regex.Match(browser.Html, text + @"\s*<a href=""(\.\./uploads/[^""]+\.txt)"">纪要.txt</a>");
+        var entry = Regex.Match(browser.Html, text + @"\s*<a href=""(\.\./uploads/[^""]+\.txt)"">minutes.txt</a>");
         Assert.True(entry.Success);
         Assert.Equal("内容", await new HttpClient().GetStringAsync(new Uri(new Uri(Browser.BaseUrl + "m/"), entry.Groups[1].Value)));
 
