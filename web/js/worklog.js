@@ -76,6 +76,33 @@ function Pop(url, w, h, title) {
     layer.open({ type: 2, title: title, area: [w + 'px', h + 'px'], content: url });
 }
 
+// 上传附件后(SimlpeUploadFile.aspx 经 parent 调用):附件链接加入附件框并显示
+function SetHtml(html) {
+    var t = $('.txt_attach');
+    t.val(t.val() + html);
+    restoreatta();
+}
+
+// 按附件框的内容重新显示附件
+function restoreatta() {
+    $('#atta').html($('.txt_attach').val());
+}
+
+// 查询日期记入 cookie(cookielogdt1/cookielogdt2),下次打开页面时带出
+function setdtcookie(name, value) {
+    document.cookie = name + '=' + encodeURIComponent(value) + ';path=/';
+}
+
+// 系统分类:点击写入系统分类框
+if (window.jQuery) $(function () {
+    $(document).on('click', '.syscat a', function () { $('.txt_syscat').val($(this).attr('data-value')); return false; });
+});
+
+// 考评后(ajax_comm.aspx 经 parent 调用):考评链接换成所给的分数
+function setcomm(key, point) {
+    $('#comm_' + key).html('<img src="images/audit/' + point + '.gif" alt="' + point + '" />');
+}
+
 // 统计图:data 为 [{name:月份, y:数值, group:分组}],每组一行条形
 function drawChart(id, data) {
     var el = document.getElementById(id), groups = {}, html = '';
@@ -112,7 +139,3 @@ function InitClick() {
     });
 }
 
-// 评分后(ajax_comm_task.aspx 经 parent 调用):显示该执行人的新评分
-function setcomm(uid, point) {
-    $('#point_' + uid).text(point);
-}
