@@ -8,9 +8,24 @@ public class KpiTests(Site site)
 {
     const string P = "ctl00$ContentPlaceHolder1$";
 
-    /// <summary>Writes a project log entry for the admin the way the mobile client does.</summary>
-    static Task AddLog(Browser b, string date, string hours, string desc, int pid = 0, string pname = "") =>
-        b.Get($"m/ajax/addlog.aspx?cid=0&pid={pid}&pname={Uri.EscapeDataString(pname)}&cname=&uid=1&username=admin&logdate={date}&during={hours}&desc={Uri.EscapeDataString(desc)}&prio=&types=");
+    /// <summary>Writes a project log entry for a user the way the mobile client does.</summary>
+    static Task AddLog(Browser b, string date, string hours, string desc, int pid = 0, string pname = "", string uid = "1") =>
+        b.Get($"m/ajax/addlog.aspx?cid=0&pid={pid}&pname={Uri.EscapeDataString(pname)}&cname=&uid={uid}&username=u{uid}&logdate={date}&during={hours}&desc={Uri.EscapeDataString(desc)}&prio=&types=");
+
+    /// <summary>A new user, in a project with the admin, who logged a day in June four years ago that the admin scored 9; returns (name, uid, day).</summary>
+    static async Task<(string, string, DateTime)> ScoredDay()
+    {
+        var name = "kh" + Guid.NewGuid().ToString("N")[..6];
+        var uid = await ProjectTests.AddUser(name);
+        var admin = await Site.Login();
+        var pid = await ProjectTests.AddProject(admin, "考核" + name, await ProjectTests.AddUser("m" + name, "manager"));
+        await ProjectTests.AddMembers(admin, pid, "1", uid);
+        var day = new DateTime(DateTime.Today.Year - 4, 6, 10);
+        await AddLog(admin, day.ToString("yyyy-MM-dd"), "2", "六月的日志", uid: uid);
+        await admin.Get($"worklog/ajax_comm.aspx?khuid={uid}&khdate={day:yyyy-MM-dd}");
+        await admin.Submit("btnsubmit", new() { ["point"] = "rbl_9", ["txt_comm"] = "好样的" + name });
+        return (name, uid, day);
+    }
 
     /// <summary>The cells of the table row that starts with the given header.</summary>
     static string[] Row(string html, string header) =>
@@ -89,27 +104,54 @@ public class KpiTests(Site site)
     }
 
     [Fact]
-    public async Task MyKpi_MarksTheDaysIWroteALogInTheChosenMonth()
+    public async Task DailyScore_ShowsInMyKpiMonthAndMyYearlyStatistics()
     {
-        var b = await Site.Login();
-        var year = DateTime.Today.Year - 2;
-        await AddLog(b, $"{year}-03-09", "2", "三月的日志");
+        var (name, uid, day) = await ScoredDay();
+        var b = await Site.Login(name, "p1");
         await b.Get("worklog/mykpi.aspx");
-        await b.PostBack(P + "ddl_year", values: new() { [P + "ddl_year"] = year.ToString() });
-        await b.PostBack(P + "lb_m3");
-        Assert.Contains($"Pop('viewmylog.aspx?uid=1&dt={year}-03-09'", b.Html);
-        Assert.Contains("<td>31日</td>", b.Html);
-        Assert.Matches("class=\"btn btn-flat btn-xs bg-green\"[^>]*>3月<", b.Html);
+        await b.PostBack(P + "ddl_year", values: new() { [P + "ddl_year"] = day.Year.ToString() });
+        await b.PostBack(P + "lb_m6");
+        Assert.Matches("class=\"btn btn-flat btn-xs bg-green\"[^>]*>6月<", b.Html);
+        Assert.Contains($"<td>10日</td><td><img src=images/0.gif title='已写日志'></td><td><img src=images/audit/9.s.gif></td><td>管理员</td><td>{DateTime.Today:MM-dd}</td><td>好样的{name}</td>", b.Html);
+        Assert.Contains($"Pop('viewmylog.aspx?uid={uid}&dt={day:yyyy-MM-dd}'", b.Html);
+        Assert.Contains("<td>30日</td>", b.Html);
+        Assert.DoesNotContain("<td>31日</td>", b.Html);
+
+        await b.Get("worklog/stat_report.aspx");
+        await b.PostBack(P + "lb_m4");
+        Assert.Equal("9.00", Row(b.Html, "考评分数")[5]);
+        Assert.Equal("1", Row(b.Html, "日志数量(个)")[5]);
+    }
+
+    [Fact]
+    public async Task DailyScore_ShowsInTheYearlyMatrixAndTheTeamCalendarOfMyProjectMates()
+    {
+        var (name, uid, day) = await ScoredDay();
+        var b = await Site.Login();
+        await b.Get($"worklog/kpi_rpt.aspx?year={day.Year}");
+        Assert.Matches($"<tr><td>名{name}</td>(<td></td>){{5}}<td>9分</td>(<td></td>){{6}}</tr>", b.Html);
+
+        await b.Get("worklog/rpt_intro.aspx");
+        await b.PostBack(P + "ddl_year", values: new() { [P + "ddl_year"] = day.Year.ToString() });
+        await b.PostBack(P + "lb_m6");
+        var row = Regex.Match(b.Html, $"<tr><td>名{name}</td>(.*?)</tr>").Groups[1].Value;
+        var cells = Regex.Matches(row, "<td[^>]*>(.*?)</td>").Select(m => m.Groups[1].Value).ToArray();
+        Assert.Equal(30, cells.Length);
+        Assert.Contains($"Pop('viewmylog.aspx?uid={uid}&dt={day:yyyy-MM-dd}'", cells[9]);
+        Assert.Contains("data-point=9><br>9分", cells[9]);
+        Assert.Equal("&nbsp;", cells[10]);
     }
 
     [Fact]
     public async Task StatReport_CountsMyLogsAndHoursPerMonthOfTheChosenYear()
     {
-        var b = await Site.Login();
+        var name = "st" + Guid.NewGuid().ToString("N")[..6];
+        var uid = await ProjectTests.AddUser(name);
+        var b = await Site.Login(name, "p1");
         var year = DateTime.Today.Year - 3;
-        await AddLog(b, $"{year}-05-12", "2.5", "统计一");
-        await AddLog(b, $"{year}-11-13", "1", "统计二");
-        await AddLog(b, $"{year}-11-14", "3", "统计三");
+        await AddLog(b, $"{year}-05-12", "2.5", "统计一", uid: uid);
+        await AddLog(b, $"{year}-11-13", "1", "统计二", uid: uid);
+        await AddLog(b, $"{year}-11-14", "3", "统计三", uid: uid);
         await b.Get("worklog/stat_report.aspx");
         await b.PostBack(P + "lb_m5");
         Assert.Matches($"bg-green\"[^>]*>{year}<", b.Html);

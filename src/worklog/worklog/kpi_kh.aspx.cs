@@ -93,6 +93,7 @@ namespace Worklog.worklog
                 selectUid = lb_lists.SelectedItem.Value;
                 DataTable dt = KPIHelper.GetProjectLogList(year1, month1, selectUid).Tables[0];
                 DataView dv = new DataView(dt);
+                dv.RowFilter = "projid is not null";//没有项目的日志不按项目考核
                 rpt_project.DataSource = dv;
                 rpt_project.DataBind();
 
