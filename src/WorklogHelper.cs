@@ -2,6 +2,7 @@ using System.Web;
 using System.Web.SessionState;
 using System.Data;
 using System;
+using System.Web.UI.WebControls;
 
 
 public static class WorklogHelper
@@ -52,5 +53,35 @@ public static class WorklogHelper
         }
 
         return strFilter;
+    }
+
+    // 按 id/parentid 递归生成树,节点链接到 pageUrl?id=
+    public static void CreateTreeViewRecursive(TreeView tv, DataTable dt, int parentId, string pageUrl)
+    {
+        AddNodes(tv.Nodes, dt, parentId, pageUrl);
+    }
+
+    private static void AddNodes(TreeNodeCollection nodes, DataTable dt, int parentId, string pageUrl)
+    {
+        foreach (DataRow dr in dt.Select("parentid=" + parentId))
+        {
+            TreeNode node = new TreeNode(dr["name"].ToString(), dr["id"].ToString(), "", pageUrl + "?id=" + dr["id"], "");
+            nodes.Add(node);
+            AddNodes(node.ChildNodes, dt, Convert.ToInt32(dr["id"]), pageUrl);
+        }
+    }
+
+    // 所有项目,作为计划树的顶层节点
+    public static DataTable GetAllProject()
+    {
+        return DBHelper.Instance.ExeDataSet(" select id, projectname as name, 0 as parentid from worklog_projects order by porder asc ").Tables[0];
+    }
+
+    // 日期显示为 yyyy-MM-dd,空值和 1900 年显示为空
+    public static string FormatDt(object dt)
+    {
+        DateTime d;
+        if (!DateTime.TryParse(Convert.ToString(dt), out d) || d.Year == 1900) return "";
+        return d.ToString("yyyy-MM-dd");
     }
 }

@@ -1,104 +1,145 @@
 namespace Reporting.Admin
 {
-    using DNHelper;
     using System;
     using System.Data;
+    using System.Configuration;
+    using System.Linq;
+    using System.Web;
+    using System.Web.Security;
     using System.Web.UI;
     using System.Web.UI.HtmlControls;
     using System.Web.UI.WebControls;
-    using Worklog;
+    using System.Web.UI.WebControls.WebParts;
+    using System.Web.Configuration;using Worklog;
 
-    public class addlotuser : Page
+    public partial class addlotuser : System.Web.UI.Page
+{
+  protected void Page_Load(object sender, EventArgs e)
     {
-        protected HtmlForm form1;
-        protected Zalvatro.Controls.xMover BhMover1;
-        protected Button Close;
-        protected HtmlHead Head1;
-        protected HiddenField hf_types;
-        protected TextBox txt_username;
-        protected Button Search;
-
-        protected void Add_Click(object sender, EventArgs e)
-        {
-            if (base.Request.QueryString["page"] == "plan_createplan")
-            {
-                this.AddPlanUser();
-            }
-            else
-            {
-                this.AddKPIUser();
-            }
-        }
-
-        public void AddKPIUser()
-        {
-            int getUserId = UserHelper.GetUserId;
-            this.BhMover1.LeftItems.Clear();
-            string str = "";
-            foreach (ListItem item in this.BhMover1.RightItems)
-            {
-                string kid = int.Parse(item.Value).ToString();
-                str = str + "\r\n        \r\nif (not exists(select * from worklog_kpi_users where kid=" + kid + " and cuid=" + getUserId.ToString() + "))\r\nbegin\r\n  insert into worklog_kpi_users(kid, cuid)values(" + kid + "," + getUserId.ToString() + " )\r\nend\r\n \r\n \r\n            ";
-            }
-            if (str != "")
-            {
-                DBHelper.Instance.ExeNonquery(str);
-                base.Session[WorklogStatus.Worklog_KPI_Users] = null;
-            }
-            base.Page.RegisterClientScriptBlock("op", "<script>window.opener.location=window.opener.location;window.close();</script>");
-        }
-
-        public void AddPlanUser()
-        {
-            int num = int.Parse(base.Request.QueryString["planid"]);
-            this.BhMover1.LeftItems.Clear();
-            string str = "只读";
-            if (base.Request.QueryString["t"] == "w")
-            {
-                str = "读写";
-            }
-            string str2 = "";
-            foreach (ListItem item in this.BhMover1.RightItems)
-            {
-                string itemUid = int.Parse(item.Value).ToString();
-                str2 = str2 + "\r\n        \r\nif (not exists(select * from worklog_plan_sec where uid=" + itemUid + " and planid=" + num.ToString() + "))\r\nbegin\r\n  insert into worklog_plan_sec(uid, planid,types)values(" + itemUid + "," + num.ToString() + ", '" + str + "' )\r\nend\r\nelse\r\nbegin \r\n update worklog_plan_sec set types='" + str + "' where uid=" + itemUid + " and planid=" + num.ToString() + " \r\n  \r\nend\r\n            ";
-            }
-            if (str2 != "")
-            {
-                DBHelper.Instance.ExeNonquery(str2);
-            }
-            base.Page.RegisterClientScriptBlock("op", "<script>window.opener.location='plan_createplan.aspx?id=" + num.ToString() + "';window.close();</script>");
-        }
-
-        protected void Page_Load(object sender, EventArgs e)
-        {
-            if (!this.Page.IsPostBack)
-            {
-                this.BhMover1.LeftItems.Clear();
-                this.SearchUser();
-            }
-        }
-
-        protected void Search_Click(object sender, EventArgs e)
+        if (!Page.IsPostBack)
         {
             this.BhMover1.LeftItems.Clear();
-            this.SearchUser();
-        }
+            SearchUser();
 
-        private void SearchUser()
-        {
-            string text = this.txt_username.Text;
-            string sql = " SELECT Uid, department+'-'+DisplayName+'('+UserName+')' as username   from users_users  where 1=1 ";
-            if (text != "")
-            {
-                sql = sql + " and username like N'%" + text.Replace("'", "''") + "%'  ";
-            }
-            sql = sql + "   order by department asc  ";
-            DataSet set = DBHelper.Instance.ExeDataSet(sql);
-            this.BhMover1.LeftListDataSource = set;
-            this.BhMover1.LeftListDataValueField = "uid";
-            this.BhMover1.LeftListDataTextField = "username";
-            this.BhMover1.DataBind();
         }
     }
+
+
+    protected void Add_Click(object sender, EventArgs e)
+    {
+        if (Request.QueryString["page"] == "plan_createplan")
+        {
+            AddPlanUser();
+        }
+        else
+        {
+            AddKPIUser();
+        }
+    }
+
+
+
+  public void AddKPIUser()
+  {
+      int UserID = UserHelper.GetUserId;
+      BhMover1.LeftItems.Clear();
+      string sql = "";
+      foreach (ListItem li in BhMover1.RightItems)
+      {
+          int kid;
+          if (!int.TryParse(li.Value, out kid))
+          {
+              continue;
+          }
+          sql += @"
+        
+if (not exists(select * from worklog_kpi_users where kid="+kid+" and cuid="+UserID+@"))
+begin
+  insert into worklog_kpi_users(kid, cuid)values("+kid+"," + UserID + @" )
+end
+ 
+ 
+            ";
+      }
+
+      if (sql != "")
+      {
+          DBHelper.Instance.ExeNonquery(sql);
+          Session[WorklogStatus.Worklog_KPI_Users] = null;
+      }
+      
+      Page.RegisterClientScriptBlock("op", "<script>window.opener.location=window.opener.location;window.close();</script>");
+  
+  }
+  
+  public void AddPlanUser()
+  {
+      int PlanID = int.Parse(Request.QueryString["planid"]);
+      BhMover1.LeftItems.Clear();
+
+      string types = "只读";
+      if (Request.QueryString["t"] == "w")
+      {
+          types = "读写";
+      }
+      string sql = "";
+      foreach (ListItem li in BhMover1.RightItems)
+      {
+          int userId;
+          if (!int.TryParse(li.Value, out userId))
+          {
+              continue;
+          }
+          sql += @"
+        
+if (not exists(select * from worklog_plan_sec where uid=" + userId + " and planid=" + PlanID + @"))
+begin
+  insert into worklog_plan_sec(uid, planid,types)values(" + userId + "," + PlanID + ", '"+types+@"' )
+end
+else
+begin 
+ update worklog_plan_sec set types='"+types+"' where uid=" + userId + " and planid=" + PlanID + @" 
+  
+end
+            ";
+      }
+
+      if (sql != "")
+      {
+          DBHelper.Instance.ExeNonquery(sql);
+      }
+
+      Page.RegisterClientScriptBlock("op", "<script>window.opener.location='plan_createplan.aspx?id="+PlanID+"';window.close();</script>");
+
+  }
+
+
+
+  protected void Search_Click(object sender, EventArgs e)
+    {
+        this.BhMover1.LeftItems.Clear();
+        SearchUser();
+    }
+
+
+
+
+    private void SearchUser()
+    {
+
+        string fieldvalue =this.txt_username.Text;
+        
+        string sql = " SELECT Uid, department+'-'+DisplayName+'('+UserName+')' as username   from users_users  where 1=1 ";
+        if (fieldvalue != "")
+        {
+            sql += " and username like N'%" + fieldvalue.Replace("'", "''") + "%'  ";
+        }
+        sql += "   order by department asc  ";
+        DataSet ds =DBHelper.Instance.ExeDataSet(sql);
+        this.BhMover1.LeftListDataSource = ds;
+        this.BhMover1.LeftListDataValueField = "uid";
+        this.BhMover1.LeftListDataTextField = "username";
+        this.BhMover1.DataBind();
+    }
+}
 }

@@ -13,15 +13,6 @@ namespace Worklog.Worklog
         public string mid = "0";
         public int uid = 0;
         public string sql = "";
-        protected void Page_Load(object sender, EventArgs e)
-        {
-            mid = Request.QueryString["mid"];
-            uid = UserHelper.GetUserId;
-            if (!this.Page.IsPostBack)
-            {
-                InitMid();
-            }
-        }
         public void InitMid()
         {
             sql = " select * from  worklog_plan_info where id=" + int.Parse(mid);

@@ -143,7 +143,7 @@ INSERT INTO [worklog_tasks]    ([uid]  ,[username]  ,[begintime] ,[endtime]   ,[
             string ids = Request["hf_ids"];
             if (!string.IsNullOrEmpty(ids))
             {
-                ids = WorklogHelper.FormatIds(ids);
+                ids = Helper.FormatIds(ids);
                 DBHelper.Instance.ExeNonquery(" delete from worklog_tasks where uid=" + uid + " and tid in ( " + ids + " ); ");
                 lv_task.DataBind();
             }
@@ -166,7 +166,7 @@ INSERT INTO [worklog_tasks]    ([uid]  ,[username]  ,[begintime] ,[endtime]   ,[
 
             if (!string.IsNullOrEmpty(ids))
             {
-                ids = WorklogHelper.FormatIds(ids);
+                ids = Helper.FormatIds(ids);
                 DBHelper.Instance.ExeNonquery(" update worklog_tasks set status='" + status + "' where uid=" + uid + " and tid in ( " + ids + " ); ");
                 lv_task.DataBind();
             }

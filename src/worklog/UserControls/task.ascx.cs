@@ -1,19 +1,14 @@
 using System;
 using System.Web;
-using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using System.Web.UI.WebControls.WebParts;
-using System.Web.UI.HtmlControls;
+
 namespace Worklog.UserControls
 {
-    public partial class plan : System.Web.UI.UserControl
+    // 任务菜单
+    public partial class task : System.Web.UI.UserControl
     {
         public int CurrentIndex = 0;
-        protected void Page_Load(object sender, EventArgs e)
-        {
-
-        }
 
         public string IsHover(int i)
         {
@@ -21,7 +16,8 @@ namespace Worklog.UserControls
             {
                 return "active";
             }
-            else return "";
+            else
+                return "";
         }
     }
 }
