@@ -99,7 +99,7 @@ namespace Worklog.Worklog
                 }
                 else
                 {
-                    sql = " select id , planid,  milestone, isclose, islock, ismilestone  from  worklog_plan_info where planid=" + int.Parse(ddl_planname.SelectedItem.Value) + "  order by orderid asc  , milestone asc  ";
+                    sql = " select id , planid,  milestone, isclose, islock, ismilestone  from  worklog_plan_info where planid=" + int.Parse(ddl_planname.SelectedItem.Value) + " and ismilestone=1 order by orderid asc  , milestone asc  ";
                 }
             }
 
