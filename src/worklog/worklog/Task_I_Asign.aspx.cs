@@ -196,7 +196,7 @@ INSERT INTO [worklog_tasks]    ([uid]  ,[username]  ,[begintime] ,[endtime]   ,[
                 {
                     if (dtime < DateTime.Now)
                     {
-                        if (status != "unfinished" && isclose == "0")
+                        if (status == "unfinished" && isclose == "0")
                         {
                             lb.Text = " <img src=images/red.jpg title='时间超时'>";
                         }
