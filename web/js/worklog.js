@@ -98,9 +98,11 @@ if (window.jQuery) $(function () {
     $(document).on('click', '.syscat a', function () { $('.txt_syscat').val($(this).attr('data-value')); return false; });
 });
 
-// 考评后(ajax_comm.aspx 经 parent 调用):考评链接换成所给的分数
+// 考评后(ajax_comm.aspx 经 parent 调用):考评链接换成所给的分数;
+// 任务评分后(ajax_comm_task.aspx 经 parent 调用,key 为执行人):显示该执行人的新评分
 function setcomm(key, point) {
     $('#comm_' + key).html('<img src="images/audit/' + point + '.gif" alt="' + point + '" />');
+    $('#point_' + key).text(point);
 }
 
 // 统计图:data 为 [{name:月份, y:数值, group:分组}],每组一行条形
@@ -138,4 +140,3 @@ function InitClick() {
         $('#hf_ids').val($('input.chk:checked').map(function () { return this.value; }).get().join(','));
     });
 }
-
