@@ -8,7 +8,7 @@ public class AdminToolsTests(Site site)
 {
     static string Env(string name, string value) => Environment.GetEnvironmentVariable(name) ?? value;
 
-    static async Task<string> Sql(Browser admin, string sql)
+    internal static async Task<string> Sql(Browser admin, string sql)
     {
         await admin.Get("admin/DB_Mgr.aspx");
         return await admin.Submit("btn_exe", new() { ["txt_sql"] = sql });

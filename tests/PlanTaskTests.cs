@@ -155,12 +155,23 @@ public class PlanTaskTests(Site site)
     }
 
     [Fact]
-    public async Task ProjectPlanTree_ShowsTheProjectTree_AndDeletingAnUnknownMilestoneLeavesThePage()
+    public async Task ProjectPlanTree_ShowsANodesMilestonesAndTargets_AndDeletesAMilestoneWithItsAuditRows()
     {
-        var browser = await Site.Login();
-        await browser.Get("worklog/Project_plan.aspx?id=0&mid=0");
-        Assert.Contains("ContentPlaceHolder1_tv_dept", browser.Html);
-        Assert.Contains("id=\"ctl00_ContentPlaceHolder1_content\"", browser.Html);
+        // nothing in the site writes the legacy plan: the administrator puts one in through the SQL console
+        var admin = await Site.Login();
+        var milestone = Unique("里程碑");
+        await AdminToolsTests.Sql(admin, $"insert into tb_milestones(treeid,userid,milestonetype,milestones) values(4242,1,N'阶段',N'{milestone}')");
+        var mid = Regex.Match(await AdminToolsTests.Sql(admin, $"select id from tb_milestones where milestones=N'{milestone}'"), @"<td>(\d+)</td>").Groups[1].Value;
+        await AdminToolsTests.Sql(admin, $"insert into tb_target(mid,target,percentage) values({mid},N'目标{milestone}',30); insert into tb_target(mid,target) values({mid},N'次目标')");
+
+        await admin.Get("worklog/Project_plan.aspx?id=4242");
+        Assert.Contains("ContentPlaceHolder1_tv_dept", admin.Html);
+        Assert.Contains(milestone, admin.Html);
+        Assert.Contains("目标" + milestone, admin.Html);
+
+        await admin.Get($"worklog/Project_plan.aspx?id=4242&mid={mid}");
+        Assert.DoesNotContain(milestone, admin.Html);
+        Assert.Contains("<td>2</td>", await AdminToolsTests.Sql(admin, $"select count(*) from tb_UpdateLogs where mid={mid} and operate='Delete'"));
     }
 
     [Fact]
