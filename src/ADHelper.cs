@@ -23,7 +23,7 @@ public class ADUserInfo
 }
 
 /// <summary>
-/// 活动目录:LDAP 路径、域和查询账号保存在 ~/app_data/ad.xml
+/// 活动目录:LDAP 路径和查询账号保存在 ~/app_data/ad.xml
 /// </summary>
 public class ADHelper
 {

@@ -20,13 +20,6 @@ public class ApiTests(Site site)
         return $"apidt={dt}&apikey={Uri.EscapeDataString(B64(md5))}&secuid={Uri.EscapeDataString(B64("app-" + uid))}";
     }
 
-    /// <summary>Runs a statement in the admin's database manager.</summary>
-    static async Task<string> Sql(Browser admin, string sql)
-    {
-        await admin.Get("admin/DB_Mgr.aspx");
-        return await admin.Submit("btn_exe", new() { ["txt_sql"] = sql });
-    }
-
     static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N")[..6];
 
     [Fact]
@@ -34,9 +27,9 @@ public class ApiTests(Site site)
     {
         var admin = await Site.Login();
         var project = Unique("项目");
-        await Sql(admin, $"insert into worklog_projects(projectname,uid,username,visible) values (N'{project}',1,N'管理员',N'可见')");
-        await Sql(admin, $"insert into worklog_projectmembers(pid,uid) select id,1 from worklog_projects where projectname=N'{project}'");
-        await Sql(admin, $"insert into worklog_projectcat(pid,catname,visible) select id,N'开发',N'可见' from worklog_projects where projectname=N'{project}'");
+        await AdminToolsTests.Sql(admin, $"insert into worklog_projects(projectname,uid,username,visible) values (N'{project}',1,N'管理员',N'可见')");
+        await AdminToolsTests.Sql(admin, $"insert into worklog_projectmembers(pid,uid) select id,1 from worklog_projects where projectname=N'{project}'");
+        await AdminToolsTests.Sql(admin, $"insert into worklog_projectcat(pid,catname,visible) select id,N'开发',N'可见' from worklog_projects where projectname=N'{project}'");
 
         var app = new Browser();
         await app.Get("api/MyNewLogCat.aspx?" + App(1));
@@ -108,9 +101,9 @@ public class ApiTests(Site site)
         var admin = await Site.Login();
         var mgr = Unique("mgr");
         var project = Unique("部门项目");
-        await Sql(admin, $"insert into users_users(username,displayname,department) values (N'{mgr}',N'经理{mgr}',N'默认部门')");
-        await Sql(admin, $"insert into users_usersinroles(uid,rolename) select uid,N'manager' from users_users where username=N'{mgr}'");
-        await Sql(admin, $"insert into worklog_projects(projectname,uid,username,visible) values (N'{project}',1,N'管理员',N'可见')");
+        await AdminToolsTests.Sql(admin, $"insert into users_users(username,displayname,department) values (N'{mgr}',N'经理{mgr}',N'默认部门')");
+        await AdminToolsTests.Sql(admin, $"insert into users_usersinroles(uid,rolename) select uid,N'manager' from users_users where username=N'{mgr}'");
+        await AdminToolsTests.Sql(admin, $"insert into worklog_projects(projectname,uid,username,visible) values (N'{project}',1,N'管理员',N'可见')");
 
         await admin.Get("admin/dept_log.aspx");
         var id = Regex.Match(admin.Html, "<td>" + project + "</td>.*?update_dept_log.aspx\\?id=(\\d+)", RegexOptions.Singleline).Groups[1].Value;
@@ -143,7 +136,7 @@ public class ApiTests(Site site)
     {
         var admin = await Site.Login();
         var name = Unique("禁止");
-        await Sql(admin, $"insert into worklog_outlook_secrity(uid,name,attribute) values (7,N'{name}',N'user')");
+        await AdminToolsTests.Sql(admin, $"insert into worklog_outlook_secrity(uid,name,attribute) values (7,N'{name}',N'user')");
         await admin.Get("admin/denyuser.aspx?uid=7");
         var row = Regex.Matches(admin.Html, "<tr>.*?</tr>", RegexOptions.Singleline).Select(m => m.Value).ToList().FindIndex(r => r.Contains(name)) - 1;
         Assert.True(row >= 0);
