@@ -199,16 +199,17 @@ public class Helper
 
     #region 工具
     /// <summary>
-    /// 整理逗号分隔的 id 列表:去掉空项,空列表返回 0
+    /// 整理逗号分隔的 id 列表:只留下数字,空列表返回 0
     /// </summary>
     public static string FormatIds(string ids)
     {
         List<string> list = new List<string>();
         foreach (string id in (ids ?? "").Split(','))
         {
-            if (id.Trim() != "")
+            int i;
+            if (int.TryParse(id.Trim(), out i))
             {
-                list.Add(id.Trim());
+                list.Add(i.ToString());
             }
         }
         return list.Count == 0 ? "0" : string.Join(",", list.ToArray());

@@ -47,7 +47,7 @@ public class UsersHelper
 
     private static void SignIn(int uid)
     {
-        DBHelper.Instance.ExeNonquery("update users_users set lastlogin=getdate() where uid=@uid", new SqlParameter("@uid", uid));
+        DBHelper.Instance.ExeNonquery("update users_users set lastlogin=getdate(), logintimes=logintimes+1 where uid=@uid", new SqlParameter("@uid", uid));
         FormsAuthentication.SetAuthCookie(uid.ToString(), false);
         // 母版页从 userinfo cookie 读取头像
         DataTable dt = GetUserInfoById(uid);

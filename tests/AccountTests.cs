@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 
 namespace Tests;
 
-/// <summary>J04 register, J05 forgot password, J06 my profile and avatar.</summary>
+/// <summary>Register, forgot password, my profile and avatar.</summary>
 [Collection("site")]
 public class AccountTests(Site site)
 {

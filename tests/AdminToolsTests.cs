@@ -2,16 +2,17 @@ using System.Text.RegularExpressions;
 
 namespace Tests;
 
-/// <summary>J53 directory import, J54 Excel import, J55 mail settings, J56 maintenance, J57 file and database managers.</summary>
+/// <summary>Directory import, Excel import, mail settings, maintenance, file and database managers.</summary>
 [Collection("site")]
 public class AdminToolsTests(Site site)
 {
+    const string P = "ctl00$ContentPlaceHolder1$";
     static string Env(string name, string value) => Environment.GetEnvironmentVariable(name) ?? value;
 
     internal static async Task<string> Sql(Browser admin, string sql)
     {
         await admin.Get("admin/DB_Mgr.aspx");
-        return await admin.Submit("btn_exe", new() { ["txt_sql"] = sql });
+        return await admin.Submit(P + "btn_exe", new() { [P + "txt_sql"] = sql });
     }
 
     [Fact]
@@ -20,7 +21,7 @@ public class AdminToolsTests(Site site)
         var admin = await Site.Login();
         var to = "smtp" + Guid.NewGuid().ToString("N")[..6] + "@example.com";
         await admin.Get("admin/Config_Email.aspx");
-        await admin.Submit("test", new() { ["txt_smtp"] = "127.0.0.1", ["txt_port"] = Env("SMTP_PORT", "2525"), ["txt_testemail"] = to });
+        await admin.Submit(P + "test", new() { [P + "txt_smtp"] = "127.0.0.1", [P + "txt_port"] = Env("SMTP_PORT", "2525"), [P + "txt_testemail"] = to });
         Assert.Equal("系统已经发送邮件，请检测收件箱", admin.Alert);
         Assert.Contains("您收到此邮件说明邮件配置正确", Site.Mail(to));
     }
@@ -31,9 +32,15 @@ public class AdminToolsTests(Site site)
         var admin = await Site.Login();
         var to = "ews" + Guid.NewGuid().ToString("N")[..6] + "@example.com";
         await admin.Get("admin/Config_Email_EWS.aspx");
-        await admin.Submit("btn_test", new() { ["txt_ews_exchangewebservice"] = $"http://127.0.0.1:{Env("EWS_PORT", "2526")}/EWS/Exchange.asmx", ["txt_text"] = to });
+        // saving writes email.xml and web.config, which restarts the site; the test mail goes to the saved address
+        await admin.Submit(P + "Button1", new() { [P + "txt_ews_exchangewebservice"] = $"http://127.0.0.1:{Env("EWS_PORT", "2526")}/EWS/Exchange.asmx" });
+        await admin.Get("admin/Config_Email_EWS.aspx");
+        await admin.Submit(P + "btn_test", new() { [P + "txt_text"] = to });
         Assert.Equal("请检查邮箱", admin.Alert);
         Assert.Contains(Directory.GetFiles(Env("EWS_DIR", "data/run/ews")), f => File.ReadAllText(f).Contains("<t:EmailAddress>" + to));
+        // the other tests' mail goes through SMTP again
+        await admin.Get("admin/Config_Email.aspx");
+        await admin.Submit(P + "save");
     }
 
     /// <summary>Uploads and crops a picture (the avatar pages): a file in uploads/yyyy-MM/ and one in temp/.</summary>
@@ -60,12 +67,12 @@ public class AdminToolsTests(Site site)
         var admin = await Site.Login();
         await UploadPicture(admin);
         await admin.Get("admin/tool.aspx");
-        await admin.Submit("btn_back");
+        await admin.Submit(P + "btn_back");
         var bak = Regex.Match(admin.Html, @"location.href='\.\./(dbback/worklog_\d+\.bak)'").Groups[1].Value;
         var response = await new HttpClient().GetAsync(new Uri(new Uri(Browser.BaseUrl), bak));
         Assert.True(response.IsSuccessStatusCode && (await response.Content.ReadAsByteArrayAsync()).Length > 0);
 
-        await admin.Submit("btn_clear");
+        await admin.Submit(P + "btn_clear");
         Assert.Equal("操作成功", admin.Alert);
         await OpenFolders(admin, "temp");
         Assert.DoesNotContain("btnItemName", admin.Html);

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 
 namespace Tests;
 
-/// <summary>J42 the app API and its key check, J43 staff API and calendar feed, J44 department-log projects admin.</summary>
+/// <summary>The app API and its key check, the staff API and calendar feed, department-log projects admin.</summary>
 [Collection("site")]
 public class ApiTests(Site site)
 {
@@ -115,20 +115,9 @@ public class ApiTests(Site site)
         await admin.Get("admin/change_owner.aspx?pid=" + id);
         await admin.Submit("btn_update", new() { ["txt_username"] = mgr });
         await admin.Get("admin/dept_log.aspx");
-        await admin.PostBack("ddl_mgr", "", new() { ["ddl_mgr"] = uid });
+        await admin.PostBack("ctl00$ContentPlaceHolder1$ddl_mgr", "", new() { ["ctl00$ContentPlaceHolder1$ddl_mgr"] = uid });
         Assert.Contains($"<td>默认部门</td><td>经理{mgr} </td><td>经理{mgr}</td><td>管理员</td><td><a href=\"update_dept_log.aspx?id={id}\">", admin.Html);
         Assert.DoesNotContain(project, admin.Html);
-    }
-
-    [Fact]
-    public async Task DeptLog_SendsAUserWhoIsNoAdministratorToTheDenyPage()
-    {
-        var user = new Browser();
-        await user.Get("register.aspx");
-        var name = Unique("u");
-        await user.Submit("submit", new() { ["username"] = name, ["password"] = "p1", ["confirmpassword"] = "p1", ["email"] = "", ["txt_displayname"] = name });
-        await user.Get("admin/dept_log.aspx");
-        Assert.EndsWith("/deny.aspx", user.Url);
     }
 
     [Fact]

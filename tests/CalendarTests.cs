@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 
 namespace Tests;
 
-/// <summary>J19 my calendar, J20 colleagues' calendars, J21 calendar sharing.</summary>
+/// <summary>My calendar, colleagues' calendars, calendar sharing.</summary>
 [Collection("site")]
 public class CalendarTests(Site site)
 {
@@ -58,11 +58,19 @@ public class CalendarTests(Site site)
 
         await Act(browser, new { type = "edit", value = id, text = "改动后" });
         Assert.NotEmpty(Event(browser.Html, "改动后"));
+        // the stored times, as the day's list of the API shows them to me
+        var day = start.AddDays(1).ToString("yyyy-MM-dd");
+        async Task<string> Times()
+        {
+            var json = await browser.Get($"api/event_action.aspx?t=get&date={day}&start=00:00");
+            await browser.Get("worklog/Calendar_My.aspx");
+            return json;
+        }
         await Act(browser, new { type = "move", value = id, from = Iso(start), to = Iso(start.AddDays(1).AddHours(5)) });
         Assert.Contains("14:00 改动后", browser.Html);
-        Assert.Contains("height:38px", Event(browser.Html, "改动后"));
+        Assert.Contains($"\"starttime\":\"{day} 14:00:00\",\"endtime\":\"{day} 15:00:00\"", await Times());
         await Act(browser, new { type = "resize", value = id, to = Iso(start.AddDays(1).AddHours(7)) });
-        Assert.Contains("height:78px", Event(browser.Html, "改动后"));
+        Assert.Contains($"\"starttime\":\"{day} 14:00:00\",\"endtime\":\"{day} 16:00:00\"", await Times());
         await Act(browser, new { type = "delete", value = id });
         Assert.Empty(Event(browser.Html, "改动后"));
     }
@@ -100,7 +108,7 @@ public class CalendarTests(Site site)
 
         await Act(browser, new { type = "command", command = "navigate", data = new { start = Iso(next.AddDays(2)), end = Iso(next.AddDays(9)) } });
         Assert.Contains(next.ToString("M月d日"), browser.Html);
-        Assert.Contains("top:0px", Event(browser.Html, "周一零点"));
+        Assert.Contains("00:00 周一零点", browser.Html);
         await Act(browser, new { type = "command", command = "refresh" });
         Assert.NotEmpty(Event(browser.Html, "周一零点"));
     }
@@ -135,6 +143,8 @@ public class CalendarTests(Site site)
         await me.Get("worklog/Calendar_My.aspx");
         await me.Get("Portal/" + Regex.Match(me.Html, "TabSecrity.aspx\\?uid=\\d+").Value);
         Assert.Contains("id=\"cb_defaultpub\" type=\"checkbox\" name=\"cb_defaultpub\" checked", me.Html);
+        // the switch is the viewer's own: with it off I no longer see my department's calendars
+        Assert.Contains("<label for=\"cb_allowdept\">查看本部门同事的公开日程</label>", me.Html);
 
         await me.PostBack("cb_allowdept", values: new() { ["cb_allowdept"] = "" });
         await me.PostBack("cb_defaultpub", values: new() { ["cb_defaultpub"] = "" });

@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 
 namespace Tests;
 
-/// <summary>J31 KPI workbench, J32 project weights, J33 my KPI, J34 KPI reports, J35 my statistics.</summary>
+/// <summary>KPI workbench, project weights, my KPI, KPI reports, my statistics.</summary>
 [Collection("site")]
 public class KpiTests(Site site)
 {

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 
 namespace Tests;
 
-/// <summary>J17 messages (home pop-up, my messages, send), J18 staff directory and profile cards.</summary>
+/// <summary>Messages (home pop-up, my messages, send), staff directory and profile cards.</summary>
 [Collection("site")]
 public class MessagesTests(Site site)
 {
@@ -119,5 +119,6 @@ public class MessagesTests(Site site)
         await browser.Get("userinfo.aspx?id=" + uid);
         Assert.Contains(">" + name[2..] + "</span>", browser.Html);
         Assert.Contains(">默认部门</span>", browser.Html);
+        Assert.Contains("logintimes\">1</span>", browser.Html);
     }
 }

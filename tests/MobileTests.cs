@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 
 namespace Tests;
 
-/// <summary>J38-J41 the mobile site under /m/.</summary>
+/// <summary>The mobile site under /m/: home, writing a log, my and my mates' logs, calendar.</summary>
 [Collection("site")]
 public class MobileTests(Site site)
 {

@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 
 namespace Tests;
 
-/// <summary>J26 plan categories, plans and sharing; J27 milestones and targets; J28 traffic lights; J29 plan tree; J30 tasks.</summary>
+/// <summary>Plan categories, plans and sharing; milestones and targets; traffic lights; plan tree; tasks.</summary>
 [Collection("site")]
 public class PlanTaskTests(Site site)
 {

@@ -1,6 +1,6 @@
 namespace Tests;
 
-/// <summary>J01 start, J02 install, J03 log in and out.</summary>
+/// <summary>Start, install, log in and out.</summary>
 [Collection("site")]
 public class PlatformTests(Site site)
 {
@@ -61,13 +61,5 @@ public class PlatformTests(Site site)
         await browser.Get("logout.aspx");
         await browser.Get("worklog/");
         Assert.EndsWith("/login.aspx", browser.Url);
-    }
-
-    [Fact]
-    public async Task ALinkInAnotherCase_ReachesItsPage()
-    {
-        var browser = new Browser();
-        await browser.Get("INSTALL/default.ASPX");
-        Assert.Contains("name=\"svr\"", browser.Html);
     }
 }

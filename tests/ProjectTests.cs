@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 
 namespace Tests;
 
-/// <summary>J22–J25: projects, their categories and members, my projects, project logs, gantt, statistics and help.</summary>
+/// <summary>Projects, their categories and members, my projects, project logs, gantt, statistics and help.</summary>
 [Collection("site")]
 public class ProjectTests(Site site)
 {
@@ -211,14 +211,23 @@ public class ProjectTests(Site site)
         var catid = Regex.Match(admin.Html, "<option value=\"(\\d+)\">统计类</option>").Groups[1].Value;
         await admin.Get($"m/ajax/log_new_post.aspx?projid={pid}&pname=P&catid={catid}&cname=C&entrydate=2026-05-06&during=3.5&priority=1&types=1&descript=x");
 
-        await admin.Get("worklog/project_gantt.aspx");
+        // each page is reached from 我的项目 through the project menu, and stat_project from stat_proj
+        async Task Follow(string href)
+        {
+            Assert.Contains("<a href=\"" + href + "\">", admin.Html);
+            await admin.Get("worklog/" + href);
+        }
+        await admin.Get("worklog/Project_home.aspx");
+        await Follow("project.aspx");
+        await Follow("Project_Addedit.aspx");
+        await Follow("project_gantt.aspx");
         Assert.Contains("项目进度", admin.Html);
         Assert.Matches(new Regex(project + "</td>(?:(?!</tr>).)*<td>2026-05-04</td><td>10.00</td>", RegexOptions.Singleline), admin.Html);
-        await admin.Get("worklog/stat_proj.aspx");
-        Assert.Matches(project + "</td>.*<td>1</td><td>1</td><td>3.50</td>", admin.Html);
-        await admin.Get("worklog/stat_project.aspx");
-        Assert.Matches(project + "</td><td>统计类</td><td>1</td><td>1</td><td>3.50</td>", admin.Html);
-        await admin.Get("worklog/proj_Helper.aspx");
+        await Follow("proj_Helper.aspx");
         Assert.Contains("项目帮助", admin.Html);
+        await Follow("stat_proj.aspx");
+        Assert.Matches(project + "</td>.*<td>1</td><td>1</td><td>3.50</td>", admin.Html);
+        await Follow("stat_project.aspx");
+        Assert.Matches(project + "</td><td>统计类</td><td>1</td><td>1</td><td>3.50</td>", admin.Html);
     }
 }

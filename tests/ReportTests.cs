@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 
 namespace Tests;
 
-/// <summary>J36 weekly reports: write, edit, list, read, delete; J37 a report and my data to Excel.</summary>
+/// <summary>Weekly reports: write, edit, list, read, delete; a report and my data to Excel.</summary>
 [Collection("site")]
 public class ReportTests(Site site)
 {
@@ -76,6 +76,8 @@ public class ReportTests(Site site)
         await b.Get("helpdesk/WeeklyReport_My.aspx");
         Assert.DoesNotContain(s1, b.Html);
         Assert.Contains(s2, b.Html);
+        await b.Get("helpdesk/WeeklyReport_Detail.aspx?id=" + id1);
+        Assert.DoesNotContain("接口完成", b.Html);
     }
 
     [Theory]
@@ -83,13 +85,12 @@ public class ReportTests(Site site)
     [InlineData("monthly", "2026-12-01", "2026-12-31", "2027-01-01", "2027-1-31")]
     [InlineData("quarterly", "2026-10-01", "2026-12-31", "2027-01-01", "2027-03-31")]
     [InlineData("yearly", "2026-01-01", "2026-12-31", "2027-01-01", "2027-12-31")]
+    [InlineData("daily", null, null, null, null)]
     public async Task ReportDates_CoverThePeriodOfTheDayAndTheNextOne(string types, string d1, string d2, string d3, string d4)
     {
         var b = await Site.Login();
         await b.Get("worklog/ajax/weeklyreport_getdt.aspx?dt=2026-12-20&types=" + types);
-        Assert.Equal($"{{ 'd1':'{d1}', 'd2':'{d2}' ,  'd3':'{d3}', 'd4':'{d4}' }} ", b.Html);
-        await b.Get("worklog/ajax/weeklyreport_getdt.aspx?dt=2026-12-20&types=daily");
-        Assert.Equal("{}", b.Html);
+        Assert.Equal(d1 == null ? "{}" : $"{{ 'd1':'{d1}', 'd2':'{d2}' ,  'd3':'{d3}', 'd4':'{d4}' }} ", b.Html);
     }
 
     [Fact]

@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 
 namespace Tests;
 
-/// <summary>J45–J52: users, roles and departments admin, directory views, admin home.</summary>
+/// <summary>Users, roles and departments admin, directory views, admin home.</summary>
 [Collection("site")]
 public class UserAdminTests(Site site)
 {
@@ -266,8 +266,16 @@ public class UserAdminTests(Site site)
         await admin.PostBack("lb_lists", "", new() { ["lb_lists"] = "默认部门" });
         Assert.Contains("<td>" + name + "</td>", admin.Html);
 
+        var dept = Name("部");
+        await admin.Get("admin/Users_Dept.aspx");
+        await admin.Submit(P + "btn_add", new() { [P + "txt_catname"] = dept, [P + "txt_orderid"] = "0" });
+        var other = Name("dw");
+        await AddUser(admin, other, "丑", dept);
         await admin.Get("admin/Dept_User.aspx");
         Assert.Contains("<td>" + name + "</td>", admin.Html);
+        await admin.PostBack(Regex.Match(admin.Html, @"__doPostBack\(&#39;([^&]*)&#39;,&#39;&#39;\)"">" + dept + "<").Groups[1].Value);
+        Assert.Contains("<td>" + other + "</td>", admin.Html);
+        Assert.DoesNotContain("<td>" + name + "</td>", admin.Html);
 
         await admin.Get("Addin/stafflist/default.aspx");
         await admin.Submit("Button1", new() { ["txt_username"] = name });

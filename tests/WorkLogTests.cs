@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 
 namespace Tests;
 
-/// <summary>J07-J16 work logs: project log, work items, log calendar, day view and review, mates' logs, team matrix, weekly report, summaries.</summary>
+/// <summary>Work logs: project log, work items, log calendar, day view and review, mates' logs, team matrix, weekly report, summaries.</summary>
 [Collection("site")]
 public class WorkLogTests(Site site)
 {
@@ -44,9 +44,12 @@ public class WorkLogTests(Site site)
         var text = Unique("日志");
         var browser = await WriteLog(pid, cat1, text, Today);
         Assert.Contains(text, browser.Html);
+        var other = Unique("日志");
+        await WriteLog(pid, cat1, other, Today);
 
         await browser.Submit(C + "btn_search", new() { [C + "txt_key"] = text });
-        Assert.Contains(text, browser.Html);
+        Assert.Contains("<td>" + text + "</td>", browser.Html);
+        Assert.DoesNotContain("<td>" + other + "</td>", browser.Html);
         await browser.Submit(C + "btn_search", new() { [C + "txt_key"] = text, [C + "ddl_types2"] = "计划" });
         Assert.Contains("没有日志", browser.Html);
 
@@ -96,7 +99,8 @@ public class WorkLogTests(Site site)
         await browser.Get("worklog/ProjectLog.aspx");
         await browser.PostBack(C + "ddl_projectlist", "", new() { [C + "ddl_projectlist"] = pid });
         await browser.Submit(C + "AddEntry", new() { [C + "txt_description"] = text });
-        Assert.Contains(text, browser.Html);
+        await browser.Get("worklog/ProjectLog.aspx");
+        Assert.Contains("<td>" + text + "</td>", browser.Html);
     }
 
     static string ItemId(Browser browser, string text) =>
@@ -123,6 +127,8 @@ public class WorkLogTests(Site site)
         Assert.Contains(text, browser.Html);
 
         await browser.Get("worklog/Log.aspx");
+        await browser.PostBack(C + "lb_deletes", "", new() { ["hf_ids"] = "0) or (1=1" });
+        Assert.Contains(text, browser.Html);
         await browser.PostBack(C + "lb_deletes", "", new() { ["hf_ids"] = id });
         Assert.DoesNotContain(text, browser.Html);
     }
@@ -155,6 +161,9 @@ public class WorkLogTests(Site site)
         var browser = await WriteLog(pid, cat1, Unique("日历"), Today);
         await browser.Get("worklog/My_Log_Calendar.aspx");
         Assert.Contains("<a href=viewmylog.aspx?t=myview&uid=1&dt=" + Today + " target=_blank", browser.Html);
+        // the day's mark is a square to click, not a 1×1 blank (a GIF's width is at byte 6)
+        var mark = Regex.Match(browser.Html, "dt=" + Today + " target=_blank ?><img src=([^ >]+)").Groups[1].Value;
+        Assert.True((await new HttpClient().GetByteArrayAsync(new Uri(new Uri(browser.Url), mark)))[6] >= 16);
     }
 
     [Fact]
@@ -261,6 +270,8 @@ public class WorkLogTests(Site site)
         await browser.Submit(C + "btn_submit", new() { [C + "ddl_report"] = rid, [C + "ddl_toid"] = "1" });
         await browser.Get("worklog/myaudit.aspx");
         Assert.Contains("WeeklyReport_Detail.aspx?id=" + rid + "\" target=\"_blank\">" + title, browser.Html);
+        await browser.Get("helpdesk/WeeklyReport_Detail.aspx?id=" + rid);
+        Assert.Contains("lbl_reportstart\"></span> ~ <span id=\"ctl00_ContentPlaceHolder1_lbl_reportend\"></span>", browser.Html);
 
         await browser.Get("worklog/mylog_listview.aspx");
         await browser.Submit(C + "btnDel");

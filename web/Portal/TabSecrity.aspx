@@ -11,7 +11,7 @@
 <div class="box">
     <h2>日程共享设置</h2>
     <p><asp:CheckBox ID="cb_defaultpub" runat="server" Text="新建的日程默认公开" AutoPostBack="true" OnCheckedChanged="cb_defaultpub_CheckedChanged" /></p>
-    <p><asp:CheckBox ID="cb_allowdept" runat="server" Text="允许本部门的同事查看我的公开日程" AutoPostBack="true" OnCheckedChanged="cb_allowdept_CheckedChanged" /></p>
+    <p><asp:CheckBox ID="cb_allowdept" runat="server" Text="查看本部门同事的公开日程" AutoPostBack="true" OnCheckedChanged="cb_allowdept_CheckedChanged" /></p>
     <p>以下用户或角色也可以查看我的公开日程:<asp:HyperLink ID="hl_addright" runat="server" Text="添加" /></p>
     <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" DataSourceID="SqlDataSource1" DataKeyNames="id" EmptyDataText="尚未授权给任何用户或角色">
         <Columns>

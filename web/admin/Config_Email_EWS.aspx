@@ -1,21 +1,13 @@
-<%@ Page Language="C#" Inherits="Appform.Admin.Config_Email_EWS" %>
-<!DOCTYPE html>
-<html>
-<head><meta charset="utf-8" /><title>Exchange 邮件设置</title><link href="../css/style.css" rel="stylesheet" /></head>
-<body>
-<form id="form1" runat="server">
-<div class="box">
-    <h2>邮件设置(Exchange)</h2> <a href="Config_Email.aspx">SMTP 设置</a>
-    <p><asp:CheckBox ID="cb_issendmail" runat="server" Text="发送邮件通知" /></p>
-    <p>EWS 地址 <asp:TextBox ID="txt_ews_exchangewebservice" runat="server" Width="400" /></p>
-    <p>版本 <asp:DropDownList ID="ddl_ews_exchangeversion" runat="server">
-        <asp:ListItem>Exchange2007_SP1</asp:ListItem><asp:ListItem>Exchange2010</asp:ListItem><asp:ListItem>Exchange2010_SP1</asp:ListItem>
-        <asp:ListItem>Exchange2010_SP2</asp:ListItem><asp:ListItem>Exchange2013</asp:ListItem></asp:DropDownList></p>
-    <p>用户名 <asp:TextBox ID="txt_ews_username" runat="server" /> 密码 <asp:TextBox ID="txt_ews_password" runat="server" /> 域 <asp:TextBox ID="txt_ews_domain" runat="server" /></p>
-    <p>邮件地址 <asp:TextBox ID="txt_ews_mail" runat="server" /> 会议组织者 <asp:TextBox ID="txt_organizer" runat="server" /></p>
-    <p><asp:Button ID="Button1" runat="server" Text="保存" OnClick="Button1_Click" /></p>
-    <p>测试收件地址 <asp:TextBox ID="txt_text" runat="server" /> <asp:Button ID="btn_test" runat="server" Text="发送测试邮件" OnClick="btn_test_Click" /></p>
-</div>
-</form>
-</body>
-</html>
+<%@ Page Title="Exchange 邮件设置" Language="C#" MasterPageFile="Admin.master" Inherits="Appform.Admin.Config_Email_EWS" %>
+<asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+<h2>邮件设置(Exchange)</h2> <a href="Config_Email.aspx">SMTP 设置</a>
+<p><asp:CheckBox ID="cb_issendmail" runat="server" Text="发送邮件通知" /></p>
+<p>EWS 地址 <asp:TextBox ID="txt_ews_exchangewebservice" runat="server" Width="400" /></p>
+<p>版本 <asp:DropDownList ID="ddl_ews_exchangeversion" runat="server">
+    <asp:ListItem>Exchange2007_SP1</asp:ListItem><asp:ListItem>Exchange2010</asp:ListItem><asp:ListItem>Exchange2010_SP1</asp:ListItem>
+    <asp:ListItem>Exchange2010_SP2</asp:ListItem><asp:ListItem>Exchange2013</asp:ListItem></asp:DropDownList></p>
+<p>用户名 <asp:TextBox ID="txt_ews_username" runat="server" /> 密码 <asp:TextBox ID="txt_ews_password" runat="server" /> 域 <asp:TextBox ID="txt_ews_domain" runat="server" /></p>
+<p>邮件地址 <asp:TextBox ID="txt_ews_mail" runat="server" /> 会议组织者 <asp:TextBox ID="txt_organizer" runat="server" /></p>
+<p><asp:Button ID="Button1" runat="server" Text="保存" OnClick="Button1_Click" /></p>
+<p>测试收件地址 <asp:TextBox ID="txt_text" runat="server" /> <asp:Button ID="btn_test" runat="server" Text="发送测试邮件" OnClick="btn_test_Click" /></p>
+</asp:Content>

@@ -2,7 +2,7 @@
 -- a second run (the maintenance page's reinstall) starts from empty tables
 DROP VIEW IF EXISTS v_smallcat
 GO
-DROP TABLE IF EXISTS users_users, users_dept, users_roles, users_usersinroles, users_getpwd, worklog_projects, worklog_projectcat, worklog_projectmembers, worklog_project_log, worklog_kpi, worklog_kpi_point, worklog_kpi_users, worklog_list, worklog_list_group, worklog_category, worklog_syscat, worklog_report, worklog_reportdetail, whelpdesk_reportdetail, worklog_commlog, worklog_msg, outlook_list, outlook_meetingrequest, worklog_outlook_setting, worklog_outlook_secrity, worklog_contact_list, worklog_plancat, worklog_plan_info, worklog_plan_sec, worklog_tasks, worklog_assignme_tasks, tb_milestones, tb_target, tb_UpdateLogs
+DROP TABLE IF EXISTS users_users, users_dept, users_roles, users_usersinroles, users_getpwd, worklog_projects, worklog_projectcat, worklog_projectmembers, worklog_project_log, worklog_kpi, worklog_kpi_point, worklog_kpi_users, worklog_list, worklog_list_group, worklog_category, worklog_syscat, worklog_report, worklog_reportdetail, worklog_commlog, worklog_msg, outlook_list, outlook_meetingrequest, worklog_outlook_setting, worklog_outlook_secrity, worklog_contact_list, worklog_plancat, worklog_plan_info, worklog_plan_sec, worklog_tasks, worklog_assignme_tasks, tb_milestones, tb_target, tb_UpdateLogs
 GO
 CREATE TABLE users_users (
   uid int IDENTITY(1,1) PRIMARY KEY,
@@ -204,11 +204,6 @@ CREATE TABLE worklog_reportdetail (
   contents nvarchar(max) NULL,
   types nvarchar(50) NULL,
   per int NULL DEFAULT (0)
-)
-GO
-CREATE TABLE whelpdesk_reportdetail (
-  id int IDENTITY(1,1) PRIMARY KEY,
-  rid int NOT NULL
 )
 GO
 CREATE TABLE worklog_commlog (

@@ -1,6 +1,8 @@
 <%@ Page Language="C#" MasterPageFile="worklog.master" Inherits="Worklog.Worklog.Project_Addedit" Title="项目" %>
+<%@ Register TagPrefix="uc" TagName="proj" Src="~/usercontrols/proj.ascx" %>
 <asp:Content ContentPlaceHolderID="head" runat="server"><script src="../js/worklog.js"></script></asp:Content>
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+<uc:proj ID="proj1" runat="server" CurrentIndex="1" />
 <asp:ScriptManager ID="ScriptManager1" runat="server" />
 <asp:PlaceHolder ID="ph_back" runat="server"><a href="Project_home.aspx">返回我的项目</a></asp:PlaceHolder>
 <asp:PlaceHolder ID="ph_back2" runat="server"><a href="../admin/dept_log.aspx">返回</a></asp:PlaceHolder>

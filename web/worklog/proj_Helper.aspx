@@ -1,5 +1,7 @@
 <%@ Page Language="C#" MasterPageFile="worklog.master" Inherits="Worklog.worklog.Project_Helper" Title="项目帮助" %>
+<%@ Register TagPrefix="uc" TagName="proj" Src="~/usercontrols/proj.ascx" %>
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+<uc:proj ID="proj1" runat="server" CurrentIndex="5" />
 <h3>项目帮助</h3>
 <ol>
     <li>主管在"我的项目"里新建项目,填写名称、描述、负责人、状态、可见、开始日期、工期、权重和排序。</li>

@@ -1,6 +1,8 @@
 <%@ Page Language="C#" MasterPageFile="worklog.master" Inherits="Worklog.Worklog.project" Title="项目日志" %>
+<%@ Register TagPrefix="uc" TagName="proj" Src="~/usercontrols/proj.ascx" %>
 <%@ Register TagPrefix="uc" TagName="Casddl" Src="~/usercontrols/Casddl.ascx" %>
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+<uc:proj ID="proj1" runat="server" CurrentIndex="2" />
 <div>
     项目 <uc:Casddl ID="casddl1" runat="server" OnCasChanged="Casddl_changed" />
     从 <asp:TextBox ID="txt_start" runat="server" Width="90px" /> 到 <asp:TextBox ID="txt_end" runat="server" Width="90px" />

@@ -1,7 +1,10 @@
 <%@ Page Language="C#" MasterPageFile="worklog.master" Inherits="Worklog.worklog.Stat_Proj" Title="项目统计" %>
+<%@ Register TagPrefix="uc" TagName="proj" Src="~/usercontrols/proj.ascx" %>
 <%@ Import Namespace="System.Data" %>
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+<uc:proj ID="proj1" runat="server" CurrentIndex="4" />
 <h3>项目统计</h3>
+<a href="stat_project.aspx">项目分类统计</a>
 <table>
     <tr><th>项目</th><th>负责人</th><th>状态</th><th>日志数</th><th>人数</th><th>工时</th></tr>
 <%  //各可见项目的日志条数、人数和工时合计

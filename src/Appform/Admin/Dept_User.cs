@@ -62,6 +62,11 @@ namespace Appform.Admin
         protected void btnFilter(object sender, System.EventArgs e)
         {
             string key = ((LinkButton)sender).CommandArgument;
+            BindCat();
+            dv = DBHelper.Instance.ExeDataSet(users).Tables[0].DefaultView;
+            dv.RowFilter = "keys='" + key.Replace("'", "''") + "'";
+            rpt_lists.DataSource = dv;
+            rpt_lists.DataBind();
         }
 
         protected void rbl_types_SelectedIndexChanged(object sender, System.EventArgs e)

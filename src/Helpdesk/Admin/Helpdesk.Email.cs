@@ -196,9 +196,9 @@ namespace Appform.Admin
         protected void Button1_Click(object sender, System.EventArgs e)
         {
 
+            update();
             Helper.UpdateWebconfig("issendmail", this.cb_issendmail.Checked ? "1" : "0");
             Helper.UpdateWebconfig("isusenetsendmail", "0");
-            update();
             Helper.Result(this, "保存成功");
         }
 

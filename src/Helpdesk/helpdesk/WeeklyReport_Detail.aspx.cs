@@ -43,11 +43,11 @@ namespace helpdesk.helpdesk
                 this.lbl_types.Text = HttpUtility.HtmlEncode(dr["types"].ToString());
                 this.lbl_contents.Text = dr["contents"].ToString();
                 this.lbl_subject.Text = HttpUtility.HtmlEncode(dr["subject"].ToString());
-                this.lbl_reportend.Text = DateTime.Parse(dr["reportend"].ToString()).ToString("yyyy-MM-dd");
-                this.lbl_reportstart.Text = DateTime.Parse(dr["reportstart"].ToString()).ToString("yyyy-MM-dd");
+                this.lbl_reportend.Text = dr["reportend"] == DBNull.Value ? "" : DateTime.Parse(dr["reportend"].ToString()).ToString("yyyy-MM-dd");
+                this.lbl_reportstart.Text = dr["reportstart"] == DBNull.Value ? "" : DateTime.Parse(dr["reportstart"].ToString()).ToString("yyyy-MM-dd");
 
-                this.lbl_planend.Text = DateTime.Parse(dr["planend"].ToString()).ToString("yyyy-MM-dd");
-                this.lbl_planstart.Text = DateTime.Parse(dr["planstart"].ToString()).ToString("yyyy-MM-dd");
+                this.lbl_planend.Text = dr["planend"] == DBNull.Value ? "" : DateTime.Parse(dr["planend"].ToString()).ToString("yyyy-MM-dd");
+                this.lbl_planstart.Text = dr["planstart"] == DBNull.Value ? "" : DateTime.Parse(dr["planstart"].ToString()).ToString("yyyy-MM-dd");
             }
 
             this.rpt_report.DataSource = ds.Tables[1];

@@ -113,7 +113,7 @@ namespace Worklog.UserControls
             }
             uids = Helper.FormatIds(uids);
 
-            usernames = Helper.FormatIds(usernames);
+            usernames = usernames.TrimEnd(',');
             ViewState["uids"] = uids;
             ViewState["usernames"] = usernames;
             #endregion

@@ -62,7 +62,7 @@ namespace Worklog.worklog
             DateTime dt2 = dt1.AddMonths(1);   //下个月的开始
 
             string u = Helper.FormatIds(this.ViewState["uids"].ToString());
-            string n = Helper.FormatIds(this.ViewState["displaynames"].ToString());
+            string n = this.ViewState["displaynames"].ToString().TrimEnd(',');
             DataSet dsLogs = DBHelper.Instance.ExeDataSet(" select COUNT(*) c, uid,entrydate from worklog_project_log where uid in (" + u + ") and entrydate>='" + dt1 + "' and entrydate<'" + dt2 + "' group by uid,entrydate");
             DataSet dsAudit = DBHelper.Instance.ExeDataSet(" select khuid,khdate,   point2  from worklog_kpi where khuid in (" + u + ") and khdate>='" + dt1 + "' and khdate<'" + dt2 + "'  ");
 

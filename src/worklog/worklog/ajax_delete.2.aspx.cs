@@ -42,7 +42,7 @@ namespace Worklog.Worklog
                 if (validIds.Count > 0)
                 {
                     ids = string.Join(",", validIds);
-                    string sql = @" delete from worklog_report where id in ( "+ids+" );  delete from whelpdesk_reportdetail where  rid in ( " + ids + " ); ";
+                    string sql = @" delete from worklog_report where id in ( "+ids+" );  delete from worklog_reportdetail where  rid in ( " + ids + " ); ";
                     DBHelper.Instance.ExeNonquery(sql);
                 }
                 
