@@ -32,15 +32,9 @@ public class AdminToolsTests(Site site)
         var admin = await Site.Login();
         var to = "ews" + Guid.NewGuid().ToString("N")[..6] + "@example.com";
         await admin.Get("admin/Config_Email_EWS.aspx");
-        // saving writes email.xml and web.config, which restarts the site; the test mail goes to the saved address
-        await admin.Submit(P + "Button1", new() { [P + "txt_ews_exchangewebservice"] = $"http://127.0.0.1:{Env("EWS_PORT", "2526")}/EWS/Exchange.asmx" });
-        await admin.Get("admin/Config_Email_EWS.aspx");
-        await admin.Submit(P + "btn_test", new() { [P + "txt_text"] = to });
+        await admin.Submit(P + "btn_test", new() { [P + "txt_ews_exchangewebservice"] = $"http://127.0.0.1:{Env("EWS_PORT", "2526")}/EWS/Exchange.asmx", [P + "txt_text"] = to });
         Assert.Equal("请检查邮箱", admin.Alert);
         Assert.Contains(Directory.GetFiles(Env("EWS_DIR", "data/run/ews")), f => File.ReadAllText(f).Contains("<t:EmailAddress>" + to));
-        // the other tests' mail goes through SMTP again
-        await admin.Get("admin/Config_Email.aspx");
-        await admin.Submit(P + "save");
     }
 
     /// <summary>Uploads and crops a picture (the avatar pages): a file in uploads/yyyy-MM/ and one in temp/.</summary>
