@@ -63,7 +63,7 @@ namespace Appform.Admin
         {
             string key = ((LinkButton)sender).CommandArgument;
             BindCat();
-            dv = DBHelper.Instance.ExeDataSet(users).Tables[0].DefaultView;
+            dv = ((DataSet)rpt_lists.DataSource).Tables[0].DefaultView;
             dv.RowFilter = "keys='" + key.Replace("'", "''") + "'";
             rpt_lists.DataSource = dv;
             rpt_lists.DataBind();
