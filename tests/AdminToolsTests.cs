@@ -134,4 +134,49 @@ public class AdminToolsTests(Site site)
         await admin.Submit("Button1", files: new() { ["fudExcel"] = ("users.csv", "a,b"u8.ToArray()) });
         Assert.Equal("上传文件扩展必须是(xls/xlsx)文件！", admin.Alert);
     }
+
+    /// <summary>An .xlsx workbook whose sheet has the import template's columns and two people, {id}a and {id}b.</summary>
+    static byte[] Workbook(string sheetName, string id, string display)
+    {
+        var workbook = new NPOI.XSSF.UserModel.XSSFWorkbook();
+        var sheet = workbook.CreateSheet(sheetName);
+        string[][] rows = [["登录名", "显示名", "密码", "员工号", "部门", "邮件", "电话"],
+            [id + "a", display + "甲", "pa", "1001", "研发部", id + "a@example.com", "5551"],
+            [id + "b", display + "乙", "pb", "1002", "默认部门", id + "b@example.com", "5552"]];
+        for (var r = 0; r < rows.Length; r++)
+            for (var c = 0; c < rows[r].Length; c++)
+                (sheet.GetRow(r) ?? sheet.CreateRow(r)).CreateCell(c).SetCellValue(rows[r][c]);
+        var stream = new MemoryStream();
+        workbook.Write(stream);
+        return stream.ToArray();
+    }
+
+    [Fact]
+    public async Task ExcelImport_AddsThePeopleOfTheSheet_UpdatesThemOnTheNextImport_OnBothImportPages()
+    {
+        var admin = await Site.Login();
+        var id = "x" + Guid.NewGuid().ToString("N")[..6];
+        async Task Import(string page, string prefix, string sheet, string display)
+        {
+            await admin.Get(page);
+            await admin.Submit(prefix + "Button1", files: new() { [prefix + "fudExcel"] = ("users.xlsx", Workbook(sheet, id, display)) });
+        }
+        await Import("admin/Imports_Excel_Users.aspx", "", "员工模板", "旧");
+        Assert.Equal("导入成功", admin.Alert);
+        Assert.Contains("/worklog/", (await Site.Login(id + "a", "pa")).Url);
+        Assert.Contains("/worklog/", (await Site.Login(id + "b", "pb")).Url);
+
+        await Import("admin/Imports_Excel_Users.aspx", "", "员工模板", "新");
+        await Sql(admin, $"select username, displayname, staffcode, department, email, tel from users_users where username like '{id}%' order by username");
+        Assert.Contains($"<tr><td>{id}a</td><td>新甲</td><td>1001</td><td>研发部</td><td>{id}a@example.com</td><td>5551</td></tr>"
+            + $"<tr><td>{id}b</td><td>新乙</td><td>1002</td><td>默认部门</td><td>{id}b@example.com</td><td>5552</td></tr></table>", Regex.Replace(admin.Html, @"\s", ""));
+
+        await Import("admin/Imports_Excel_Users.aspx", "", "Sheet1", "新");
+        Assert.Equal("没有找到‘员工模板’工作表", admin.Alert);
+
+        id = "y" + id;
+        await Import("admin/ImportMember.aspx", P, "员工模板", "旧");
+        Assert.Equal("导入成功", admin.Alert);
+        Assert.Contains("/worklog/", (await Site.Login(id + "a", "pa")).Url);
+    }
 }
