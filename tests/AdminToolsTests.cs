@@ -144,8 +144,11 @@ public class AdminToolsTests(Site site)
             [id + "a", display + "甲", "pa", "1001", "研发部", id + "a@example.com", "5551"],
             [id + "b", display + "乙", "pb", "1002", "默认部门", id + "b@example.com", "5552"]];
         for (var r = 0; r < rows.Length; r++)
+        {
+            var row = sheet.CreateRow(r);
             for (var c = 0; c < rows[r].Length; c++)
-                (sheet.GetRow(r) ?? sheet.CreateRow(r)).CreateCell(c).SetCellValue(rows[r][c]);
+                row.CreateCell(c).SetCellValue(rows[r][c]);
+        }
         var stream = new MemoryStream();
         workbook.Write(stream);
         return stream.ToArray();
