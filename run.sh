@@ -33,8 +33,9 @@ mkdir -p "$RUN" "$SQL_DATA"
 dotnet build Site.csproj -nologo -v q
 dotnet build stubs/SqlServer/SqlServer.csproj -nologo -v q -o data/sqlserver
 if [ "$MODE" = test ]; then
-    # the test run sends mail, to the sink on $SMTP_PORT, and has the file and database managers on
+    # the test run sends mail, to the sink on $SMTP_PORT, has the file and database managers on, and its own address as web.config url
     sed -i 's#"issendmail" value="0"#"issendmail" value="1"#' site/web.config
+    sed -i "s#\"url\" value=\"[^\"]*\"#\"url\" value=\"http://localhost:$WEB_PORT/\"#" site/web.config
     sed -i 's#<value>0</value>#<value>1</value>#' site/app_data/tool.xml
     sed -i "s#127.0.0.1:[0-9]*/DC=#127.0.0.1:$LDAP_PORT/DC=#" site/app_data/ad.xml
     sed -i "s#<name>port</name><value>[0-9]*</value>#<name>port</name><value>$SMTP_PORT</value>#" site/app_data/email.xml

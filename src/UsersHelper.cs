@@ -66,22 +66,23 @@ public class UsersHelper
         return DBHelper.Instance.ExeDataSet("select * from users_users where uid=@uid", new SqlParameter("@uid", uid)).Tables[0];
     }
     /// <summary>
-    /// 添加用户,用户名已存在时返回 0,否则返回新用户的 uid
+    /// 添加用户,用户名已存在时返回 0,否则返回新用户的 uid;isstaff/ismgr/issec 为员工、经理、秘书标记
     /// </summary>
     public static int AddUser(string username, string password, string displayname, string office, string fax, string tel, string email,
-        string department, string avtor, string sex, string title, string staffcode, string intro)
+        string department, string avtor, string sex, string title, string staffcode, string intro, string isstaff = "1", string ismgr = "0", string issec = "0")
     {
         object o = DBHelper.Instance.ExeScalar("select count(*) from users_users where username=@username", new SqlParameter("@username", username));
         if (Convert.ToInt32(o) > 0)
         {
             return 0;
         }
-        o = DBHelper.Instance.ExeScalar(@"insert into users_users(username,password,displayname,office,fax,tel,email,department,avtor,sex,title,staffcode,intro,isstaff,createdate,lastlogin)
-            values(@username,@password,@displayname,@office,@fax,@tel,@email,@department,@avtor,@sex,@title,@staffcode,@intro,1,getdate(),getdate()); select scope_identity()",
+        o = DBHelper.Instance.ExeScalar(@"insert into users_users(username,password,displayname,office,fax,tel,email,department,avtor,sex,title,staffcode,intro,isstaff,ismgr,issec,createdate,lastlogin)
+            values(@username,@password,@displayname,@office,@fax,@tel,@email,@department,@avtor,@sex,@title,@staffcode,@intro,@isstaff,@ismgr,@issec,getdate(),getdate()); select scope_identity()",
             new SqlParameter("@username", username), new SqlParameter("@password", Helper.Encrypt(password)), new SqlParameter("@displayname", displayname),
             new SqlParameter("@office", office), new SqlParameter("@fax", fax), new SqlParameter("@tel", tel), new SqlParameter("@email", email),
             new SqlParameter("@department", department), new SqlParameter("@avtor", avtor == "" ? "images/avtor.jpg" : avtor), new SqlParameter("@sex", sex),
-            new SqlParameter("@title", title), new SqlParameter("@staffcode", staffcode), new SqlParameter("@intro", intro));
+            new SqlParameter("@title", title), new SqlParameter("@staffcode", staffcode), new SqlParameter("@intro", intro),
+            new SqlParameter("@isstaff", isstaff), new SqlParameter("@ismgr", ismgr), new SqlParameter("@issec", issec));
         return Convert.ToInt32(o);
     }
 
@@ -109,22 +110,25 @@ public class UsersHelper
     }
 
     /// <summary>
-    /// 同上,另外更新手机;company 为空时不修改
+    /// 同上,另外更新手机;company 为空时不修改;isstaff 为 null 时不修改员工、经理、秘书标记
     /// </summary>
     public static void UpdateUser(int uid, string username, string password, string email, string department, string displayname, string tel,
-        string fax, string office, string title, string staffcode, string avtor, string sex, string intro, string mobile, string company)
+        string fax, string office, string title, string staffcode, string avtor, string sex, string intro, string mobile, string company,
+        string isstaff = null, string ismgr = "0", string issec = "0")
     {
         string sql = @"update users_users set username=@username,email=@email,department=@department,displayname=@displayname,tel=@tel,fax=@fax,
             office=@office,title=@title,staffcode=@staffcode,avtor=@avtor,sex=@sex,intro=@intro";
         if (password != "") sql += ",password=@password";
         if (mobile != null) sql += ",mobile=@mobile";
         if (company != "") sql += ",company=@company";
+        if (isstaff != null) sql += ",isstaff=@isstaff,ismgr=@ismgr,issec=@issec";
         DBHelper.Instance.ExeNonquery(sql + " where uid=@uid",
             new SqlParameter("@username", username), new SqlParameter("@email", email), new SqlParameter("@department", department),
             new SqlParameter("@displayname", displayname), new SqlParameter("@tel", tel), new SqlParameter("@fax", fax), new SqlParameter("@office", office),
             new SqlParameter("@title", title), new SqlParameter("@staffcode", staffcode), new SqlParameter("@avtor", avtor), new SqlParameter("@sex", sex),
             new SqlParameter("@intro", intro), new SqlParameter("@password", Helper.Encrypt(password)), new SqlParameter("@mobile", mobile ?? ""),
-            new SqlParameter("@company", company), new SqlParameter("@uid", uid));
+            new SqlParameter("@company", company), new SqlParameter("@uid", uid),
+            new SqlParameter("@isstaff", isstaff ?? ""), new SqlParameter("@ismgr", ismgr), new SqlParameter("@issec", issec));
         Helper.Refresh("users_users_");
     }
 

@@ -33,12 +33,13 @@ public class AccountTests(Site site)
         var name = "pwd" + Guid.NewGuid().ToString("N")[..6];
         await Register(name, name + "@example.com");
         var browser = new Browser();
-        await browser.Get("getpassword.aspx");
+        // asked through another name of this host, the link still points at the site's address (web.config url)
+        await browser.Get(Browser.BaseUrl.Replace("localhost", "127.0.0.1") + "getpassword.aspx");
         await browser.Submit("btn_getpassword", new() { ["myemail"] = name + "@example.com" });
         Assert.StartsWith("系统已经把账户发送到您的邮件里", browser.Alert);
 
         var link = Regex.Match(Site.Mail(name + "@example.com"), @"href=(\S+)").Groups[1].Value;
-        Assert.Contains("chagepwd.aspx?uid=", link);
+        Assert.StartsWith(Browser.BaseUrl + "chagepwd.aspx?uid=", link);
         await browser.Get(link);
         await browser.Submit("btn_submit", new() { ["pwd"] = "new1" });
         Assert.Equal("修改成功", browser.Alert);
@@ -65,10 +66,11 @@ public class AccountTests(Site site)
         var name = "pro" + Guid.NewGuid().ToString("N")[..6];
         var browser = await Register(name);
         await browser.Get("MyProfile.aspx");
-        await browser.Submit("submit", new() { ["mobile"] = "13800001111", ["txt_displayname"] = "新名字" + name });
+        await browser.Submit("submit", new() { ["mobile"] = "13800001111", ["txt_displayname"] = "新名字" + name, ["cb_ismgr"] = "on" });
         Assert.Equal("操作成功", browser.Alert);
         await browser.Get("MyProfile.aspx");
         Assert.Contains("value=\"13800001111\"", browser.Html);
+        Assert.Matches("cb_ismgr\"[^>]*checked", browser.Html);
         Assert.Contains("新名字" + name, (await Site.Login(name, "p1")).Html);
     }
 

@@ -80,7 +80,7 @@ public class UserAdminTests(Site site)
         await admin.Get("admin/Users_EditUser.aspx");
         Assert.Contains("rel=\"默认部门\"", admin.Html);
         await admin.Submit(P + "add", new() { [P + "username"] = name, [P + "password"] = "p1", [P + "txt_displayname"] = "丙",
-            [P + "txt_department"] = "默认部门", [P + "ddl_sex"] = "女" });
+            [P + "txt_department"] = "默认部门", [P + "ddl_sex"] = "女", [P + "cb_issec"] = "on" });
         Assert.Equal("添加成功", admin.Alert);
         await admin.Submit(P + "add", new() { [P + "username"] = name, [P + "password"] = "p1" });
         Assert.Equal("用户名存在", admin.Alert);
@@ -88,10 +88,13 @@ public class UserAdminTests(Site site)
         await admin.Get("admin/Users_Lists.aspx");
         var uid = Regex.Match(admin.Html, "value=\"(\\d+)\" /></td><td>" + name + "<").Groups[1].Value;
         await admin.Get("admin/Users_EditUser.aspx?id=" + uid);
-        await admin.Submit(P + "update", new() { [P + "txt_displayname"] = "丙二", [P + "office"] = "B12" });
+        await admin.Submit(P + "update", new() { [P + "txt_displayname"] = "丙二", [P + "office"] = "B12", [P + "cb_ismgr"] = "on" });
         Assert.Equal("更新成功", admin.Alert);
         await admin.Get("admin/Users_EditUser.aspx?id=" + uid);
         Assert.Contains("value=\"丙二\"", admin.Html);
+        // the secretary box ticked when adding and the manager box ticked when editing are both kept
+        Assert.Matches("cb_issec\"[^>]*checked", admin.Html);
+        Assert.Matches("cb_ismgr\"[^>]*checked", admin.Html);
         Assert.Contains("<option selected=\"selected\" value=\"女\">", admin.Html);
         Assert.Contains("/worklog/", (await Site.Login(name, "p1")).Url);
 

@@ -63,14 +63,14 @@ namespace Book
             {
 
                 UsersHelper.UpdateUser(UserHelper.GetUserId, username.Text, password.Text, email.Text, department.Text, txt_displayname.Text, tel.Text, fax.Text
-                               , office.Text, txt_title.Text, txt_staffcode.Text, image_small.Text, ddl_sex.SelectedItem.Value, txt_intro.Text, mobile.Text, "");
+                               , office.Text, txt_title.Text, txt_staffcode.Text, image_small.Text, ddl_sex.SelectedItem.Value, txt_intro.Text, mobile.Text, "", isstaff, ismgr, issec);
 
                 Helper.Result(this, "本地更新成功,但是在集成域AD模式下，windows server会在下次登录时，再次覆盖本次更新，请联系管理员在服务器上更新。");
             }
             else
             {
                 UsersHelper.UpdateUser(UserHelper.GetUserId, username.Text, password.Text, email.Text, department.Text, txt_displayname.Text, tel.Text, fax.Text
-                                            , office.Text, txt_title.Text, txt_staffcode.Text, image_small.Text, ddl_sex.SelectedItem.Value, txt_intro.Text, mobile.Text, "");
+                                            , office.Text, txt_title.Text, txt_staffcode.Text, image_small.Text, ddl_sex.SelectedItem.Value, txt_intro.Text, mobile.Text, "", isstaff, ismgr, issec);
                 Helper.Result(this, "操作成功");
                 Helper.Result(this, "更新成功");
             }

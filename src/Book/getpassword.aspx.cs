@@ -51,6 +51,7 @@ public partial class getpassword : System.Web.UI.Page
                 string uid = dr["uid"].ToString();
                 string display = dr["displayname"].ToString();
                 string username = dr["username"].ToString();
+                dr.Close();
 
 
                 //获取 随机数
@@ -60,31 +61,33 @@ public partial class getpassword : System.Web.UI.Page
 
 
                  string apppath= AppHelper.GetAppPath();
+                 // 链接的主机和端口取 web.config 的站点地址(url),不取请求里的主机名
+                 Uri siteurl = new Uri(Helper.GetWebconfig("url"));
                  string url = "";
                  if (apppath == "/")
                  {
-                     if (currentContext.Request.Url.Port == 80)
+                     if (siteurl.Port == 80)
                      {
-                         url = http + currentContext.Request.Url.Host + "/chagepwd.aspx?uid=" + uid + "&code=" + cctmp;
+                         url = http + siteurl.Host + "/chagepwd.aspx?uid=" + uid + "&code=" + cctmp;
 
                      }
                      else
                      {
-                         url = http + currentContext.Request.Url.Host + ":" + currentContext.Request.Url.Port.ToString() + "/chagepwd.aspx?uid=" + uid + "&code=" + cctmp;
+                         url = http + siteurl.Host + ":" + siteurl.Port.ToString() + "/chagepwd.aspx?uid=" + uid + "&code=" + cctmp;
 
                      }
                  }
                  else
                  {
                      if (!apppath.EndsWith("/")) apppath += "/";
-                     if (currentContext.Request.Url.Port == 80)
+                     if (siteurl.Port == 80)
                      {
-                         url = http + currentContext.Request.Url.Host + apppath + "chagepwd.aspx?uid=" + uid + "&code=" + cctmp;
+                         url = http + siteurl.Host + apppath + "chagepwd.aspx?uid=" + uid + "&code=" + cctmp;
 
                      }
                      else
                      {
-                         url = http + currentContext.Request.Url.Host + ":" + currentContext.Request.Url.Port.ToString() + apppath + "chagepwd.aspx?uid=" + uid + "&code=" + cctmp;
+                         url = http + siteurl.Host + ":" + siteurl.Port.ToString() + apppath + "chagepwd.aspx?uid=" + uid + "&code=" + cctmp;
 
                      }
 
@@ -105,6 +108,7 @@ public partial class getpassword : System.Web.UI.Page
                 }
 
             }
+            dr.Close();
             return false;
     }
 }

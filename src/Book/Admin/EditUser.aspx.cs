@@ -149,7 +149,7 @@ namespace Book.Admin
              txt_staffcode.Text,
              imagepath, 
              ddl_sex.SelectedItem.Value, 
-             txt_intro.Text);
+             txt_intro.Text, null, "", s_isstaff, s_ismgr, s_issec);
 
                 Helper.Result(this, "更新成功");
             }
@@ -181,10 +181,10 @@ namespace Book.Admin
                 s_email, 
                 s_department,
                 imagepath,
-                "",
+                ddl_sex.SelectedItem.Value,
                 txt_title.Text, 
                 txt_staffcode.Text,
-                txt_intro.Text
+                txt_intro.Text, cb_isstaff.Checked ? "1" : "0", cb_ismgr.Checked ? "1" : "0", cb_issec.Checked ? "1" : "0"
                 );
 
                 if (rturn > 0)

@@ -108,12 +108,14 @@ namespace Vote.Admin
             // warns that the profile is fetched again from the server at the next login.
             if (Helper.IsUseAd)
             {
-                UsersHelper.UpdateUser(uid, username.Text, password.Text, email.Text, txt_department.Text, txt_displayname.Text, tel.Text, fax.Text, office.Text, txt_title.Text, txt_staffcode.Text, image_small.Text, ddl_sex.SelectedItem.Value, txt_intro.Text);
+                UsersHelper.UpdateUser(uid, username.Text, password.Text, email.Text, txt_department.Text, txt_displayname.Text, tel.Text, fax.Text, office.Text, txt_title.Text, txt_staffcode.Text, image_small.Text, ddl_sex.SelectedItem.Value, txt_intro.Text,
+                    null, "", cb_isstaff.Checked ? "1" : "0", cb_ismgr.Checked ? "1" : "0", cb_issec.Checked ? "1" : "0");
                 Helper.Result(this, "更新成功，但是在AD模式下，系统会再用户下次登陆时，重新从服务器上获取用户资料");
             }
             else
             {
-                UsersHelper.UpdateUser(uid,username.Text, password.Text, email.Text, txt_department.Text, txt_displayname.Text, tel.Text, fax.Text, office.Text, txt_title.Text, txt_staffcode.Text, image_small.Text, ddl_sex.SelectedItem.Value, txt_intro.Text);
+                UsersHelper.UpdateUser(uid,username.Text, password.Text, email.Text, txt_department.Text, txt_displayname.Text, tel.Text, fax.Text, office.Text, txt_title.Text, txt_staffcode.Text, image_small.Text, ddl_sex.SelectedItem.Value, txt_intro.Text,
+                    null, "", cb_isstaff.Checked ? "1" : "0", cb_ismgr.Checked ? "1" : "0", cb_issec.Checked ? "1" : "0");
                 Helper.Result(this, "更新成功");
             }
 
@@ -128,7 +130,8 @@ namespace Vote.Admin
         {
             // This local uid hides the field. A value of 0 or less is taken to mean the user name
             // is already taken.
-            int uid=UsersHelper.AddUser(username.Text, password.Text, txt_displayname.Text, office.Text, fax.Text, tel.Text, email.Text, txt_department.Text, image_small.Text, ddl_sex.SelectedItem.Value, txt_title.Text, txt_staffcode.Text, txt_intro.Text);
+            int uid=UsersHelper.AddUser(username.Text, password.Text, txt_displayname.Text, office.Text, fax.Text, tel.Text, email.Text, txt_department.Text, image_small.Text, ddl_sex.SelectedItem.Value, txt_title.Text, txt_staffcode.Text, txt_intro.Text,
+                cb_isstaff.Checked ? "1" : "0", cb_ismgr.Checked ? "1" : "0", cb_issec.Checked ? "1" : "0");
             if (uid > 0)
             {
                 Helper.ResultRefresh(this, "添加成功");
