@@ -6,7 +6,7 @@ namespace Tests;
 [Collection("site")]
 public class AccountTests(Site site)
 {
-    static async Task<Browser> Register(string username, string email = "")
+    public static async Task<Browser> Register(string username, string email = "")
     {
         var browser = new Browser();
         await browser.Get("register.aspx");

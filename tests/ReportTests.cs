@@ -51,16 +51,22 @@ public class ReportTests(Site site)
     {
         var b = await Site.Login();
         var subject = "周报" + Guid.NewGuid().ToString("N")[..6];
-        var id = await Write(b, subject, per: "30");
+        var id = await Write(b, subject, "接口\"完成\"", per: "30");
+        // another user's save leaves the report as it is
+        var other = await AccountTests.Register("rpt" + Guid.NewGuid().ToString("N")[..6]);
+        await other.Get("helpdesk/WeeklyReport_Edit.aspx?id=" + id);
+        await other.Submit(Name(other, "btnSubmit"), new() { [Name(other, "txt_subject")] = "别人的", ["report"] = "别人的", ["per"] = "0", ["plan"] = "" });
+        await b.Get("helpdesk/WeeklyReport_Detail.aspx?id=" + id);
+        Assert.Contains("<tr><td>接口&quot;完成&quot;</td>", b.Html);
         await b.Get("helpdesk/WeeklyReport_Edit.aspx?id=" + id);
-        Assert.Contains("name=\"report\" value=\"接口完成\"", b.Html);
+        Assert.Contains("name=\"report\" value=\"接口&quot;完成&quot;\"", b.Html);
         Assert.Contains("<option value=\"30\" selected=\"selected\">", b.Html);
         Assert.Contains("name=\"plan\" value=\"联调\"", b.Html);
         await b.Submit(Name(b, "btnSubmit"), new() { [Name(b, "txt_subject")] = subject + "改", ["report"] = "全部完成", ["per"] = "100", ["plan"] = "上线" });
         await b.Get("helpdesk/WeeklyReport_Detail.aspx?id=" + id);
         Assert.Contains(subject + "改", b.Html);
         Assert.Contains("<tr><td>全部完成</td><td><div class=process100></div>", b.Html);
-        Assert.DoesNotContain("接口完成", b.Html);
+        Assert.DoesNotContain("完成&quot;", b.Html);
         Assert.Contains("<td>上线</td>", b.Html);
     }
 

@@ -9,14 +9,14 @@
     <tr><td>报告时间</td><td><asp:Label ID="lbl_reportstart" runat="server" /> ~ <asp:Label ID="lbl_reportend" runat="server" /></td></tr>
     <tr><td>工作要点</td><td><table>
         <asp:Repeater ID="rpt_report" runat="server"><ItemTemplate>
-            <tr><td><%# Eval("contents") %></td><td><%# GetProcess(Eval("per")) %></td><td><%# Eval("per") %>%</td></tr>
+            <tr><td><%# HttpUtility.HtmlEncode(Eval("contents").ToString()) %></td><td><%# GetProcess(Eval("per")) %></td><td><%# HttpUtility.HtmlEncode(Eval("per").ToString()) %>%</td></tr>
         </ItemTemplate></asp:Repeater>
     </table></td></tr>
     <tr><td>工作总结</td><td><asp:Label ID="lbl_contents" runat="server" /></td></tr>
     <tr><td>计划时间</td><td><asp:Label ID="lbl_planstart" runat="server" /> ~ <asp:Label ID="lbl_planend" runat="server" /></td></tr>
     <tr><td>计划要点</td><td><table>
         <asp:Repeater ID="rpt_plan" runat="server"><ItemTemplate>
-            <tr><td><%# Eval("contents") %></td></tr>
+            <tr><td><%# HttpUtility.HtmlEncode(Eval("contents").ToString()) %></td></tr>
         </ItemTemplate></asp:Repeater>
     </table></td></tr>
 </table>

@@ -89,6 +89,7 @@ namespace Helpdesk.Install
             catch (Exception ex)
             {
                 Response.Write(string.Format("An error occured: {0}", ex.ToString()));
+                return;
             }
             finally
             {
@@ -109,7 +110,11 @@ namespace Helpdesk.Install
             #endregion
 
 
-            WriteWebConfig(Server.MapPath("~/web.config"), conn, apppath);
+            if (!WriteWebConfig(Server.MapPath("~/web.config"), conn, apppath))
+            {
+                Helper.Result(this, "无法写入web.config");
+                return;
+            }
             System.IO.File.WriteAllText(Server.MapPath("lock.txt"), "1");
             Response.Redirect("../");
 

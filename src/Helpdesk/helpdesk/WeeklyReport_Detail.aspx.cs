@@ -68,7 +68,7 @@ namespace helpdesk.helpdesk
                 return "<div class=process100></div>";
             }
             else
-                return "<div class='process0'><div class='process100' style='width:" + i + "%'></div> </div>";
+                return "<div class='process0'><div class='process100' style='width:" + HttpUtility.HtmlEncode(i.ToString()) + "%'></div> </div>";
 
         }
     }

@@ -30,15 +30,19 @@ namespace helpdesk.helpdesk
             int userid = UserHelper.GetUserId;
             string userName = UserHelper.GetUserName;
             string subject = txt_subject.Text;
-            string[] worklogs = Request.Params.GetValues("report");
-            string[] pers = Request.Params.GetValues("per");
-            string[] plans = Request.Params.GetValues("plan");
+            string[] worklogs = Request.Params.GetValues("report") ?? new string[0];
+            string[] pers = Request.Params.GetValues("per") ?? new string[0];
+            string[] plans = Request.Params.GetValues("plan") ?? new string[0];
             var planstart = txt_planstart.Text;
             var planend = txt_planend.Text;
             var reportstart = txt_reportstart.Text;
             var reportend = txt_reportend.Text;
             var types = ddl_types.SelectedItem.Value;
-          
+            // 只能修改自己的报告
+            if (Convert.ToInt32(DBHelper.Instance.ExeScalar("select count(*) from worklog_report where id=@id and uid=@uid", new SqlParameter("@id", id), new SqlParameter("@uid", userid))) == 0)
+            {
+                return;
+            }
             string sql = @" update  worklog_report set  subject=@subject,contents=@contents, reportstart=@reportstart, reportend=@reportend, planstart=@planstart,planend=@planend,types=@types where id=@id ; 
        
       select scope_identity(); ";
@@ -64,7 +68,7 @@ namespace helpdesk.helpdesk
             for (int i = 0; i < len; i++)
             {
                 string vv = worklogs[i].Replace("'", "’");
-                string per = pers[i];
+                string per = i < pers.Length ? pers[i] : "";
                 if (!string.IsNullOrEmpty(vv))
                 {
                     mm += (" insert into worklog_reportdetail(contents,rid,types,per) values (@report" + i + ", " + rid + ", 'worklog',@per" + i + ")");
@@ -135,7 +139,7 @@ namespace helpdesk.helpdesk
 
                 var inner = File.ReadAllText(Server.MapPath("../template/table1.txt"));
                 var value = each["contents"].ToString();
-                inner =  inner.Replace("$Value$", value);
+                inner =  inner.Replace("$Value$", HttpUtility.HtmlEncode(value));
                 inner = inner.Replace("$Process$", GetProcess(each["per"].ToString()));
                 table += inner;
 
@@ -156,7 +160,7 @@ namespace helpdesk.helpdesk
             {
                 var inner = File.ReadAllText(Server.MapPath("../template/table2.txt"));
                 var value = each["contents"].ToString();
-                inner = inner.Replace("$Value$", value);
+                inner = inner.Replace("$Value$", HttpUtility.HtmlEncode(value));
                 table += inner;
 
             }
@@ -174,7 +178,7 @@ namespace helpdesk.helpdesk
             string template = "";
             if (per == "")
                 per = "0";
-            template = File.ReadAllText(Server.MapPath("../template/p"+per+".txt"));
+            template = File.ReadAllText(Server.MapPath("../template/" + Path.GetFileName("p"+per+".txt")));
            
         
          

@@ -26,9 +26,9 @@ namespace helpdesk.helpdesk
             int userid = UserHelper.GetUserId;
             string userName = UserHelper.GetUserName;
             string subject = txt_subject.Text;
-            string[] worklogs = Request.Params.GetValues("report");
-            string[] pers = Request.Params.GetValues("per");
-            string[] plans = Request.Params.GetValues("plan");
+            string[] worklogs = Request.Params.GetValues("report") ?? new string[0];
+            string[] pers = Request.Params.GetValues("per") ?? new string[0];
+            string[] plans = Request.Params.GetValues("plan") ?? new string[0];
             var planstart = txt_planstart.Text;
             var planend = txt_planend.Text;
             var reportstart = txt_reportstart.Text;
@@ -57,7 +57,7 @@ namespace helpdesk.helpdesk
             for (int i = 0; i < len; i++)
             {
                 string vv = worklogs[i].Replace("'", "’");
-                string per = pers[i];
+                string per = i < pers.Length ? pers[i] : "";
                 if (!string.IsNullOrEmpty(vv))
                 {
                     mm += (" insert into worklog_reportdetail(contents,rid,types,per) values (@report" + i + ", " + rid + ", 'worklog',@per" + i + ")");
