@@ -11,7 +11,7 @@ using System.Web.UI.WebControls;
         public static  string sql = "";
         public static DataSet  GetPlanCategory(int uid)
         {
-            sql = " SELECT * FROM [worklog_plancat] WHERE ([parentid] = 0) and uid=" + uid.ToString() + " order by orderid  ";
+            string sql = " SELECT * FROM [worklog_plancat] WHERE ([parentid] = 0) and uid=" + uid.ToString() + " order by orderid  ";
             DataSet ds = DBHelper.Instance.ExeDataSet(sql);
           return ds;
         }

@@ -35,11 +35,11 @@ public partial class SimlpeUploadFile : System.Web.UI.Page
         string str1 = "";
         if (title == "")
         {
-            str1 = " <a target=_blank  href=\"" + f2 +  "\">" + shortfilename + "</a>";
+            str1 = " <a target=_blank  href=\"" + f2 +  "\">" + HttpUtility.HtmlEncode(shortfilename) + "</a>";
         }
         else
         {
-            str1 = " <a  target=_blank  href=\"" + f2 +  "\">" + title + "</a>";
+            str1 = " <a  target=_blank  href=\"" + f2 +  "\">" + HttpUtility.HtmlEncode(title) + "</a>";
         }
 
 
@@ -47,7 +47,7 @@ public partial class SimlpeUploadFile : System.Web.UI.Page
         if (Request.QueryString["f"]  == "worklog")
         {
             string cid = Request.QueryString["cid"];
-            this.Page.RegisterClientScriptBlock("uploads", "<script>parent.SetHtml('" + str1 + "');  var index = parent.layer.getFrameIndex(window.name);parent.layer.close(index);</script>");
+            this.Page.RegisterClientScriptBlock("uploads", "<script>parent.SetHtml('" + HttpUtility.JavaScriptStringEncode(str1) + "');  var index = parent.layer.getFrameIndex(window.name);parent.layer.close(index);</script>");
 
         }
     }

@@ -28,7 +28,7 @@ using Worklog.BLL;
      inner join users_users
       on worklog_kpi_users.kid=users_users.uid where cuid="+uid+" order by  username asc ";
 
-      DataSet userDt = Helper.GetSession(WorklogStatus.Worklog_KPI_Users,sql) as DataSet;
+      DataSet userDt = Helper.GetSession(WorklogStatus.Worklog_KPI_Users + uid, sql) as DataSet;
   
       return userDt;
     }

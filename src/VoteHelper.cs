@@ -80,9 +80,8 @@ public class VoteHelper
         //使用代理
         bool isuseproxy = Helper.ReadConfigValue(dt, "isuseproxy").ToString() == "1" ? true : false;
         string ip = Helper.ReadConfigValue(dt, "ip").ToString();
-        // A non-numeric port throws even when the proxy is not in use, because it is parsed before
-        // the check.
-        int port = int.Parse(Helper.ReadConfigValue(dt, "port").ToString());
+        // The port is parsed only when the proxy is in use, so an empty port does no harm otherwise.
+        int port = isuseproxy ? int.Parse(Helper.ReadConfigValue(dt, "port").ToString()) : 0;
         string proxyusername = Helper.ReadConfigValue(dt, "proxyusername").ToString();
         string proxypassword = Helper.ReadConfigValue(dt, "proxypassword").ToString();
         if (isuseproxy)

@@ -82,8 +82,8 @@ public class WorkLogTests(Site site)
     {
         var browser = await Site.Login();
         await browser.Get("SimlpeUploadFile.aspx?f=worklog");
-        await browser.Submit("Button1", new() { ["TextBox1"] = "说明" }, new() { ["f"] = ("a.txt", "hello"u8.ToArray()) });
-        Assert.Matches(@"parent\.SetHtml\(' <a  target=_blank  href=""/uploads/\d{4}-\d\d/\w+\.txt"">说明</a>'\)", browser.Html);
+        await browser.Submit("Button1", new() { ["TextBox1"] = "说明'<2>'" }, new() { ["f"] = ("a.txt", "hello"u8.ToArray()) });
+        Assert.Matches(@"parent\.SetHtml\(' \\u003ca  target=_blank  href=\\""/uploads/\d{4}-\d\d/\w+\.txt\\""\\u003e说明&#39;&lt;2&gt;&#39;\\u003c/a\\u003e'\)", browser.Html);
 
         await browser.Get("SimlpeUploadFile.aspx?f=worklog");
         await browser.Submit("Button1", null, new() { ["f"] = ("a.exe", "MZ"u8.ToArray()) });

@@ -65,7 +65,7 @@ end
       if (sql != "")
       {
           DBHelper.Instance.ExeNonquery(sql);
-          Session[WorklogStatus.Worklog_KPI_Users] = null;
+          Session[WorklogStatus.Worklog_KPI_Users + UserID] = null;
       }
       
       Page.RegisterClientScriptBlock("op", "<script>window.opener.location=window.opener.location;window.close();</script>");
