@@ -28,7 +28,7 @@ namespace Portal.Portal
                 InitRight();
                 string url = "Tabsecrityadd.aspx?uid="+ Request.QueryString["uid"];
                 hl_addright.NavigateUrl = "###";
-            hl_addright.Attributes.Add("onclick", "window.open('" + url + "','','width=500px,left=200px,top=100px,height=350px'); return false;");
+            hl_addright.Attributes.Add("onclick", "window.open('" + HttpUtility.JavaScriptStringEncode(url) + "','','width=500px,left=200px,top=100px,height=350px'); return false;");
              var  dsfff= DBHelper.Instance.ExeDataSet(" select * from worklog_outlook_setting where uid="+uid);
                 //设置对个人和部门是否启用
                 if (dsfff.Tables[0].Rows.Count>0)
