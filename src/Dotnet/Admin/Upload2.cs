@@ -75,6 +75,8 @@ namespace Dotnet.Admin
 
 
             bmp.Save(Server.MapPath(tpath), System.Drawing.Imaging.ImageFormat.Bmp);
+            bmp.Dispose();
+            img.Dispose();
             //把图片剪切后 改变图片大小
             MakeSLT(Server.MapPath(tpath), Server.MapPath(newpath));
 
@@ -123,6 +125,9 @@ namespace Dotnet.Admin
             p.Param[0] = new EncoderParameter(Encoder.Quality, quality);
 
             map.Save(newImagePath, jpeg, p);
+            map.Dispose();
+            thumb.Dispose();
+            img.Dispose();
         }
 
         public bool ThumbnailCallback()

@@ -53,6 +53,8 @@ namespace Zennemex.Admin
                     bp2.SetPixel(i, j, bp.GetPixel(x1 + i, y1 + j));
                 }
             bp2.Save(Server.MapPath(filenameS), System.Drawing.Imaging.ImageFormat.Bmp);
+            bp2.Dispose();
+            bp.Dispose();
            MakeSLT(Server.MapPath(filenameS), Server.MapPath(filenameSms));
            this.Page.RegisterClientScriptBlock("ok", "<script>window.opener.ResetImg('" + filenameSms + "','" + Session["orginFile"].ToString() + "');  window.close();</script>");
         }
@@ -80,6 +82,9 @@ namespace Zennemex.Admin
             //設定品質だよ〜
             encoderParams.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, KB);
             bmp.Save(newImagePath, jpegEncoder, encoderParams);//保存
+            bmp.Dispose();
+            imgout.Dispose();
+            img.Dispose();
         }
 
         public bool ThumbnailCallback()
