@@ -21,7 +21,7 @@ public class KpiTests(Site site)
         var pid = await ProjectTests.AddProject(admin, "考核" + name, await ProjectTests.AddUser("m" + name, "manager"));
         await ProjectTests.AddMembers(admin, pid, "1", uid);
         var day = new DateTime(DateTime.Today.Year - 4, 6, 10);
-        await AddLog(admin, day.ToString("yyyy-MM-dd"), "2", "六月的日志", uid: uid);
+        await AddLog(await Site.Login(name, "p1"), day.ToString("yyyy-MM-dd"), "2", "六月的日志", uid: uid);
         await admin.Get($"worklog/ajax_comm.aspx?khuid={uid}&khdate={day:yyyy-MM-dd}");
         await admin.Submit("btnsubmit", new() { ["point"] = "rbl_9", ["txt_comm"] = "好样的" + name });
         return (name, uid, day);

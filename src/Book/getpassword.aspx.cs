@@ -93,6 +93,7 @@ public partial class getpassword : System.Web.UI.Page
 
                 string sql2 = " delete from users_getpwd where  datediff(d,getdate(),createdate)<-1 ;  insert into users_getpwd(uid,display) values(" + uid + "," + cctmp + " )";
                 DBHelper.Instance.ExeNonquery(sql2);
+                currentContext.Application.Remove("c" + uid); // 新验证码重新计算修改失败次数
 
                 try
                 {

@@ -13,20 +13,20 @@ namespace Worklog
             string id = base.Request.QueryString["uid"];
             string code = base.Request.QueryString["code"];
             string text = this.pwd.Text;
-            if (base.Session["c"] != null)
+            if (base.Application["c" + id] != null)
             {
-                int num = int.Parse(base.Session["c"].ToString());
+                int num = int.Parse(base.Application["c" + id].ToString());
                 if (num > 5)
                 {
                     Helper.Result(this, "你多次修改失败，系统暂停修改密码");
                     return;
                 }
                 num++;
-                base.Session["c"] = num;
+                base.Application["c" + id] = num;
             }
             else
             {
-                base.Session["c"] = 0;
+                base.Application["c" + id] = 0;
             }
             if (UsersHelper.GetPwd(int.Parse(id), code, text))
             {

@@ -31,7 +31,7 @@ namespace Worklog
             int reportId;
             int.TryParse(id, out reportId);
             string sql = @"
- select * from worklog_report where id=" + reportId + @"; 
+ select * from worklog_report where id=" + reportId + @" and uid=" + UserHelper.GetUserId + @"; 
  select * from worklog_reportdetail where rid=" + reportId + @" and types='worklog';  
  select * from worklog_reportdetail where rid=" + reportId + @" and types='plan'
 

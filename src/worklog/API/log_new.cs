@@ -40,7 +40,7 @@ namespace Worklog.API
             {
                 if (img != "")
                 {
-                    dbImg =dbImg+ "&nbsp;&nbsp;<a target=_blank href=" + img + ">图片"+i.ToString()+".jpg</a> ";
+                    dbImg =dbImg+ "&nbsp;&nbsp;<a target=_blank href=\"" + HttpUtility.HtmlAttributeEncode(img) + "\">图片"+i.ToString()+".jpg</a> ";
                     i++;
                 }
             

@@ -21,8 +21,8 @@ namespace Worklog.BLL
         /// </summary>
         public static string key = "myoutlook";
         /// <summary>
-        /// Static SQL text reassigned by GetLogData, UpdateLogDateData and InsertLogData just
-        /// before each use; DeleteLogData declares a local of the same name instead.
+        /// Static SQL text that no method uses any more: each declares a local of the same name,
+        /// so concurrent requests do not overwrite each other's statement.
         /// </summary>
         public static string _sql = "";
     
@@ -44,6 +44,7 @@ namespace Worklog.BLL
             // The first half of the union lists entries the user owns, and the second lists
             // meetings the user was invited to, with buid always the owner; isall false adds
             // ispub=1 to both halves.
+            string _sql;
             if (isall)
             {
                 // The outer filter keeps the rows that overlap the window from @start to @end.
@@ -76,9 +77,9 @@ select  starttime,endtime,name,outlook_list.id,color,eventtype,outlook_list.uid 
         }
 
         /// <summary>
-        /// An event is deleted whoever owns it. Any other entry type is deleted, together with its
-        /// invitations, only when the caller uid owns it. An unknown id matches neither branch, so
-        /// nothing is deleted.
+        /// An event is deleted only when the caller uid owns it. Any other entry type is deleted,
+        /// together with its invitations, only when the caller uid owns it. An unknown id matches
+        /// neither branch, so nothing is deleted.
         /// </summary>
         public static void DeleteLogData(int id,int uid)
         { 
@@ -94,7 +95,7 @@ select @uid=uid , @eventtype=eventtype from outlook_list where id=@id
   
 if(@eventtype='event')
 begin
-  delete from outlook_list where id=@id
+  delete from outlook_list where id=@id and uid=@myid
 end
 else
  
@@ -115,7 +116,7 @@ end
         /// </summary>
         public static void UpdateLogDateData(int id, DateTime start,DateTime end,int uid)
         {
-            _sql = @"
+            string _sql = @"
 declare @myid int
 declare @id int 
 declare @starttime  datetime
@@ -168,7 +169,7 @@ end
 
         public static void InsertLogData(string name,DateTime starttime,DateTime endtime,int uid,string username,string color,string ispub,string eventtype)
         {
-           _sql = "insert into outlook_list(name,starttime,endtime,uid,username,color,ispub,eventtype) values(@name,@starttime,@endtime,@uid,@username,@color,@ispub,@eventtype)";
+           string _sql = "insert into outlook_list(name,starttime,endtime,uid,username,color,ispub,eventtype) values(@name,@starttime,@endtime,@uid,@username,@color,@ispub,@eventtype)";
            // Null strings are sent as empty strings, while ispub is passed as given.
            SqlParameter[] parms = new SqlParameter[]{
             new SqlParameter("@name", name ?? "")

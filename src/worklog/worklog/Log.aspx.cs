@@ -63,11 +63,11 @@ namespace worklog.worklog
 
             basicuserinfo1.uid = uid;
 
-            if (!string.IsNullOrEmpty(Request.QueryString["dt"]))
+            if (!Page.IsPostBack && !string.IsNullOrEmpty(Request.QueryString["dt"]))
             {
                 txt_end.Text =txt_from.Text= DateTime.Parse(Request.QueryString["dt"]).ToString("yyyy-MM-dd");
             }
-            else
+            else if (!Page.IsPostBack)
             {
                 if (Request.Cookies["cookielogdt1"] != null)
                 {

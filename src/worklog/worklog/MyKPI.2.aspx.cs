@@ -92,9 +92,9 @@ namespace Worklog.worklog
                 if (clogs.Length > 0)
                 {
                     row = row.Replace("$point$", "<img src=images/audit/" + clogs[0]["point2"] + ".s.gif>");
-                    row = row.Replace("$commuser$", clogs[0]["commusername2"].ToString());
+                    row = row.Replace("$commuser$", HttpUtility.HtmlEncode(clogs[0]["commusername2"].ToString()));
                     row = row.Replace("$commdate$", DateTime.Parse(clogs[0]["opdate"].ToString()).ToString("MM-dd"));
-                    row = row.Replace("$comm$", clogs[0]["comm2"].ToString());
+                    row = row.Replace("$comm$", HttpUtility.HtmlEncode(clogs[0]["comm2"].ToString()));
                 }
                 else
                 {

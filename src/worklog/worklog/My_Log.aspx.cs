@@ -226,7 +226,7 @@ values(@catid,@entrydate,@during,@description,@uid,@username,@status,@pname,@cna
 
 
             DataSet ds = DBHelper.Instance.ExeDataSet(sql, parameters.ToArray());
-            string temppath = "../temp/工作日志" + DateTime.Now.ToString("yyy-MM-dd") +".xlsx";
+            string temppath = "../temp/工作日志" + DateTime.Now.ToString("yyy-MM-dd") + "_" + Guid.NewGuid().ToString() + ".xlsx";
 
             ExcelHelper.TableToExcel(ds.Tables[0], temppath);
 

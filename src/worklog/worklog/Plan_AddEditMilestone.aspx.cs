@@ -40,7 +40,7 @@ namespace Worklog.Worklog
 
         protected void btnDel_Click(object sender, EventArgs e)
         {
-            sql = " delete from worklog_plan_info where id=@id";
+            sql = " delete from worklog_plan_info where id=@id and uid=" + uid;
             System.Data.SqlClient.SqlParameter[] parms = {
                                                              new System.Data.SqlClient.SqlParameter("@id", mid)
                                                          };
@@ -50,7 +50,7 @@ namespace Worklog.Worklog
 
         protected void btnSave_Click(object sender, EventArgs e)
         {
-            sql = " update worklog_plan_info set milestone=@milestone, priority=@priority where id=@id";
+            sql = " update worklog_plan_info set milestone=@milestone, priority=@priority where id=@id and uid=" + uid;
             System.Data.SqlClient.SqlParameter[] parms = {
                                                              new System.Data.SqlClient.SqlParameter("@milestone", txtMilestone.Text),
                                                              new System.Data.SqlClient.SqlParameter("@priority", ddl_priority.SelectedItem.Value),

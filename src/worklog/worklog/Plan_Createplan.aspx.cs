@@ -85,7 +85,7 @@ namespace worklog.worklog
         {
            
             int disabled = cb_disable.Checked ? 1 : 0;
-            sql = " update worklog_plancat set  disabled=" + disabled.ToString() + ", catname=@catname, parentid=@parentid where id=@id";
+            sql = " update worklog_plancat set  disabled=" + disabled.ToString() + ", catname=@catname, parentid=@parentid where id=@id and uid=" + uid.ToString();
             var parms = new SqlParameter[] 
             { 
                 new SqlParameter("@catname", txt_planname.Text),

@@ -28,7 +28,7 @@ namespace Worklog.Worklog
                                                                      new System.Data.SqlClient.SqlParameter("@islock", Request.QueryString["lock"]),
                                                                      new System.Data.SqlClient.SqlParameter("@id", Request.QueryString["Tlock"])
                                                                  };
-                    DBHelper.Instance.ExeNonquery(" update worklog_plan_info set islock=@islock where id=@id", parms);
+                    DBHelper.Instance.ExeNonquery(" update worklog_plan_info set islock=@islock where id=@id and mid in (select id from worklog_plan_info where planid in (select id from v_smallcat where uid=" + uid + "))", parms);
                     Response.Redirect("plan_lights.aspx", true);
                 }
                 else 
@@ -40,7 +40,7 @@ namespace Worklog.Worklog
                             myclose = "1";
                         else
                             myclose = "0";
-                        DBHelper.Instance.ExeNonquery(" update worklog_plan_info set isclose=" + myclose + " where id=" + int.Parse(Request.QueryString["tid"]));
+                        DBHelper.Instance.ExeNonquery(" update worklog_plan_info set isclose=" + myclose + " where id=" + int.Parse(Request.QueryString["tid"]) + " and mid in (select id from worklog_plan_info where planid in (select id from v_smallcat where uid=" + uid + "))");
                         Response.Redirect("plan_lights.aspx",true);
                     }
                     else

@@ -87,7 +87,7 @@ namespace Worklog.Worklog
         }
         protected void Editproj_Click(object sender, EventArgs e)
         {
-            string sql = " update worklog_projects set projectname=@projectname,\r\ndescription=@description, rate=@rate,\r\nduring=@during,status=@status,visible=@visible,mgrid=@mgrid,\r\nmgrname=@mgrname,startdate=@startdate,porder=@porder where id=@id\r\nselect @id \r\n";
+            string sql = " update worklog_projects set projectname=@projectname,\r\ndescription=@description, rate=@rate,\r\nduring=@during,status=@status,visible=@visible,mgrid=@mgrid,\r\nmgrname=@mgrname,startdate=@startdate,porder=@porder where id=@id" + (UserHelper.IsInAnyRoles("administrators") ? "" : " and (uid=@uid or mgrid=@uid)") + "\r\nselect @id \r\n";
             SqlParameter[] sqlpara = new SqlParameter[] {
                 new SqlParameter("@projectname",this.txt_projectname.Text),
                 new SqlParameter("@description",this.txt_description.Text),
@@ -226,7 +226,7 @@ namespace Worklog.Worklog
         }
         protected void del_Click(object sender,EventArgs e)
         {
-            string sql = " delete from worklog_projects  WHERE id=" + this.pid;
+            string sql = " delete from worklog_projects  WHERE id=" + this.pid + (UserHelper.IsInAnyRoles("administrators") ? "" : " and (uid=" + uid + " or mgrid=" + uid + ")");
             DBHelper.Instance.ExeNonquery(sql);
             if (Request.QueryString["returnurl"] == "dept_log")
             {

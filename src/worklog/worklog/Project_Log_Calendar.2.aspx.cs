@@ -114,7 +114,7 @@ namespace Worklog.worklog
                 if (strUids[currentuser] != "")
                 {
                     sb.Append("<tr>");
-                    sb.Append("<td>" + strNames[currentuser] + "</td>");
+                    sb.Append("<td>" + System.Web.HttpUtility.HtmlEncode(strNames[currentuser]) + "</td>");
                     for (int i = 1; i <= dtcount; i++)  //本月每天
                     {
                         _dt = dt1.AddDays(i - 1);

@@ -34,7 +34,7 @@ public class ajax_comm_task : System.Web.UI.Page
 
         DBHelper.Instance.ExeNonquery(sql, ps);
 
-        this.Page.RegisterClientScriptBlock("close", "<script> parent.setcomm(" + uid +"," + point + ");  var index = parent.layer.getFrameIndex(window.name);parent.layer.close(index); </script>");
+        this.Page.RegisterClientScriptBlock("close", "<script> parent.setcomm(" + int.Parse(uid) +"," + point + ");  var index = parent.layer.getFrameIndex(window.name);parent.layer.close(index); </script>");
 
 
     }

@@ -46,10 +46,10 @@ public class Dept_SysCat : System.Web.UI.Page {
 
         SqlParameter[] ps = new SqlParameter[] { 
                 new SqlParameter("@syscat",this.txt_catname.Text),
-                  new SqlParameter("@dept",this.hf_dept.Value),
+                  new SqlParameter("@dept",DBHelper.Instance.ExeScalar("select  department from users_users where uid=" + uid).ToString()),
                     new SqlParameter("@enabled",1),
-                      new SqlParameter("@cuid",this.hf_uid.Value),
-                        new SqlParameter("@cdisplayname",this.hf_displayname.Value),
+                      new SqlParameter("@cuid",uid),
+                        new SqlParameter("@cdisplayname",UserHelper.GetUserName),
            }; 
 
         DBHelper.Instance.ExeNonquery(sql, ps); 

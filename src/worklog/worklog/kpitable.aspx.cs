@@ -245,9 +245,9 @@ users_users where department in
             //替换头像
              template = template.Replace("$avtor$", "<img class=theavtor src=" + dsUsers.Tables[i].Rows[0]["avtor"].ToString() + "> "); 
              //用户名
-             template = template.Replace("$username$", "<div class=theusername>" + dsUsers.Tables[i].Rows[0]["displayname"].ToString() + " </div> ");
+             template = template.Replace("$username$", "<div class=theusername>" + HttpUtility.HtmlEncode(dsUsers.Tables[i].Rows[0]["displayname"].ToString()) + " </div> ");
              //部门
-             template = template.Replace("$dept$", "<div class=thedept>" + dsUsers.Tables[i].Rows[0]["Department"].ToString() + " </div> ");
+             template = template.Replace("$dept$", "<div class=thedept>" + HttpUtility.HtmlEncode(dsUsers.Tables[i].Rows[0]["Department"].ToString()) + " </div> ");
              // 总时间
              template = template.Replace("$totalhour$", "<span class=thetotalhour>" + dsResult1.Tables[i].Rows[0]["during"].ToString() + " </span> ");
              // 总条目
@@ -265,7 +265,7 @@ users_users where department in
 
                  dr = dsResult2.Tables[i].Rows[j];
                  detail += "<tr class=thetr>";
-                 detail += "<td class=thecol3> <div class=thename>  " + dr["name"] + "(<span class=thehour>" + DateTime.Parse(dr["logdate"].ToString()).ToString("yyyy-MM-dd") + "</span>) </div>  </td>";
+                 detail += "<td class=thecol3> <div class=thename>  " + HttpUtility.HtmlEncode(dr["name"].ToString()) + "(<span class=thehour>" + DateTime.Parse(dr["logdate"].ToString()).ToString("yyyy-MM-dd") + "</span>) </div>  </td>";
                  detail += "<td class=thecol2> <img src=images/status/" + dr["status"] + ".jpg> </td>";
                  detail += "<td class=thecol1>" + dr["during"] + "</td>";
                  detail += "</tr>";
@@ -338,7 +338,7 @@ users_users where department in
             foreach (DataRow dr in ds2.Tables[idx].Rows)
             {
 
-                col3 += "<span class=idx>" + idx2 + ".</span>" + dr["name"].ToString() + "<span class=user>(" + dr["username"].ToString() + ")</span> <br>";
+                col3 += "<span class=idx>" + idx2 + ".</span>" + HttpUtility.HtmlEncode(dr["name"].ToString()) + "<span class=user>(" + HttpUtility.HtmlEncode(dr["username"].ToString()) + ")</span> <br>";
                 idx2++;
             }
 

@@ -99,7 +99,7 @@ namespace Worklog.worklog
                 {
                     if (uid != "")
                     {
-                        tempUserWorklog = BindUserDateLog(dsLogs, dsAudit, from.AddDays(i), uid, hf_ismgr.Value == "1" ? true : false, dsUsers);
+                        tempUserWorklog = BindUserDateLog(dsLogs, dsAudit, from.AddDays(i), uid, R.IsSupervisor, dsUsers);
                         sb.Append(tempUserWorklog);
                     }
                 }

@@ -45,7 +45,7 @@ namespace Worklog.Worklog
                 names[i] = "@id" + i.ToString();
                 parms[i] = new System.Data.SqlClient.SqlParameter(names[i], idList[i].Trim());
             }
-            DBHelper.Instance.ExeNonquery(" delete from worklog_msg where id in ( " + string.Join(",", names) + " )", parms);
+            DBHelper.Instance.ExeNonquery(" delete from worklog_msg where toid=" + UserHelper.GetUserId + " and id in ( " + string.Join(",", names) + " )", parms);
             ListView1.DataBind();
         }
     }

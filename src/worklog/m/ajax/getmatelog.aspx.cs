@@ -42,14 +42,14 @@ namespace Worklog.m.ajax
                 DataRow newdr = dtNew.NewRow();
                 uid = dr["uid"].ToString();
                 newdr["uid"] = uid;
-                newdr["username"] = dr["username"].ToString();
+                newdr["username"] = HttpUtility.HtmlEncode(dr["username"].ToString());
                 newdr["logdate"] = dr["logdate"].ToString();
                 string detail = "";
 
                 DataRow[] drSub = ds.Tables[1].Select("uid=" + uid);
                 foreach (DataRow drs in drSub)
                 {
-                    detail += "[" + drs["pname"] + "/" + drs["cname"] + "/" + drs["types"] + "]" + drs["description"] + "(" + drs["during"] + ")<br>";
+                    detail += HttpUtility.HtmlEncode("[" + drs["pname"] + "/" + drs["cname"] + "/" + drs["types"] + "]" + drs["description"] + "(" + drs["during"] + ")") + "<br>";
                 }
                 newdr["detail"] = detail;
 
