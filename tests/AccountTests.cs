@@ -48,6 +48,15 @@ public class AccountTests(Site site)
         await browser.Get(link);
         await browser.Submit("btn_submit", new() { ["pwd"] = "new2" });
         Assert.Equal("修改失败，验证码已经过期", browser.Alert);
+
+        // the mail link opened again in other browsers counts the failed tries for that user all the same
+        for (var i = 0; i < 6; i++)
+        {
+            browser = new Browser();
+            await browser.Get(link);
+            await browser.Submit("btn_submit", new() { ["pwd"] = "new2" });
+        }
+        Assert.Equal("你多次修改失败，系统暂停修改密码", browser.Alert);
     }
 
     [Fact]

@@ -37,11 +37,13 @@ public class ApiTests(Site site)
         Assert.NotEqual("", pid);
 
         var text = Unique("接口日志");
-        await app.Get($"api/log_new.aspx?projid={pid}&pname={project}&catid=1&cname=开发&priority=1&types=1&logdate=2026-11-05&during=2&description={text}&attach=/uploads/a.jpg;&opname=admin&" + App(1));
+        await app.Get($"api/log_new.aspx?projid={pid}&pname={project}&catid=1&cname=开发&priority=1&types=日志&logdate=2026-11-05&during=2&description={text}&attach=/uploads/a.jpg;&opname=admin&" + App(1));
         await app.Get("api/log_my.aspx?month=2026-11-05&" + App(1));
         Assert.Contains("{\"description\":\"" + text + "\",\"date\":\"2026-11-05\"}", app.Html);
         await app.Get("api/log_mate.aspx?month=2026-11&" + App(1));
         Assert.Contains("{\"description\":\"" + text + "\",\"date\":\"2026-11-05\",\"uid\":1,\"username\":\"admin\"}", app.Html);
+        await admin.Get("worklog/viewmylog.aspx?t=myview&uid=1&dt=2026-11-05");
+        Assert.Contains("<a target=_blank href=\"/uploads/a.jpg\">图片1.jpg</a>", admin.Html);
     }
 
     [Fact]

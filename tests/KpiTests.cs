@@ -23,7 +23,7 @@ public class KpiTests(Site site)
         var day = new DateTime(DateTime.Today.Year - 4, 6, 10);
         await AddLog(await Site.Login(name, "p1"), day.ToString("yyyy-MM-dd"), "2", "六月的日志", uid: uid);
         await admin.Get($"worklog/ajax_comm.aspx?khuid={uid}&khdate={day:yyyy-MM-dd}");
-        await admin.Submit("btnsubmit", new() { ["point"] = "rbl_9", ["txt_comm"] = "好样的" + name });
+        await admin.Submit("btnsubmit", new() { ["point"] = "rbl_9", ["txt_comm"] = "<b>好样的</b>" + name });
         return (name, uid, day);
     }
 
@@ -112,7 +112,7 @@ public class KpiTests(Site site)
         await b.PostBack(P + "ddl_year", values: new() { [P + "ddl_year"] = day.Year.ToString() });
         await b.PostBack(P + "lb_m6");
         Assert.Matches("class=\"btn btn-flat btn-xs bg-green\"[^>]*>6月<", b.Html);
-        Assert.Contains($"<td>10日</td><td><img src=images/0.gif title='已写日志'></td><td><img src=images/audit/9.s.gif></td><td>管理员</td><td>{DateTime.Today:MM-dd}</td><td>好样的{name}</td>", b.Html);
+        Assert.Contains($"<td>10日</td><td><img src=images/0.gif title='已写日志'></td><td><img src=images/audit/9.s.gif></td><td>管理员</td><td>{DateTime.Today:MM-dd}</td><td>&lt;b&gt;好样的&lt;/b&gt;{name}</td>", b.Html);
         Assert.Contains($"Pop('viewmylog.aspx?uid={uid}&dt={day:yyyy-MM-dd}'", b.Html);
         Assert.Contains("<td>30日</td>", b.Html);
         Assert.DoesNotContain("<td>31日</td>", b.Html);
@@ -197,10 +197,16 @@ public class KpiTests(Site site)
     public async Task TeamReport_ListsEachDayWithItsWeekday()
     {
         var b = await Site.Login();
+        var item = "<b>粗</b>" + Guid.NewGuid().ToString("N")[..6];
+        await b.Get("worklog/Log.aspx");
+        await b.Submit(P + "AddEntry", new() { [P + "txt_description"] = item, [P + "txt_logdate"] = "2026-03-03", ["hf_color"] = "#ff9999" });
         await b.Get("worklog/kpitable.aspx");
         await b.Submit(P + "btn_gen", new() { [P + "ddl_listbox"] = "1", [P + "txt_from"] = "2026-03-02", [P + "txt_end"] = "2026-03-04", [P + "ddl_types"] = "day" });
         Assert.Contains("<div class=date>2026-03-02</div>周一", b.Html);
         Assert.Contains("<div class=date>2026-03-04</div>周三", b.Html);
         Assert.DoesNotContain("2026-03-05", b.Html);
+        Assert.Contains(".</span>" + System.Net.WebUtility.HtmlEncode(item) + "<span class=user>", b.Html);
+        await b.Submit(P + "btn_gen", new() { [P + "ddl_listbox"] = "1", [P + "txt_from"] = "2026-03-02", [P + "txt_end"] = "2026-03-04", [P + "ddl_types"] = "people" });
+        Assert.Contains("<div class=thename>  " + System.Net.WebUtility.HtmlEncode(item) + "(", b.Html);
     }
 }

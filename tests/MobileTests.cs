@@ -30,7 +30,7 @@ public class MobileTests(Site site)
         var browser = await MobileLogin();
         var text = "移动" + Guid.NewGuid().ToString("N")[..6];
         Assert.Equal("1", await browser.Get("m/ajax/log_new_post.aspx?projid=1&pname=P&catid=1&cname=C&entrydate=2026-11-03&during=2&priority=1&types=1&descript=" + Uri.EscapeDataString(text)));
-        Assert.Equal("1", await browser.Get("m/ajax/addlog.aspx?cid=1&pid=1&logdate=2026-11-04&during=1&uid=1&username=admin&pname=P&cname=C&prio=1&types=1&desc=" + Uri.EscapeDataString(text + "b")));
+        Assert.Equal("1", await browser.Get("m/ajax/addlog.aspx?cid=1&pid=1&logdate=2026-11-04&during=1&pname=P&cname=C&prio=1&types=1&desc=" + Uri.EscapeDataString(text + "b")));
 
         await browser.Get("m/ajax/getmylog.aspx?pageIndex=1&pagesize=20");
         Assert.Contains("\"description\":\"" + text + "\"", browser.Html);
@@ -92,6 +92,8 @@ public class MobileTests(Site site)
         var other = await MobileLogin(mate, "p1");
         await other.Get("m/_matelog.aspx");
         Assert.Matches("mateids='[^']*\\b" + writerid + ";", other.Html);
+        await browser.Get($"m/ajax/addlog.aspx?cid={catid}&pid={pid}&logdate={DateTime.Today:yyyy-MM-dd}&during=1&pname=P&cname=C&prio=1&types=1&desc=" + Uri.EscapeDataString("<b>粗</b>" + text));
         Assert.Contains(text, await other.Get("m/ajax/getmatelog.aspx?sub=0&ids=" + writerid));
+        Assert.Contains("&lt;b&gt;粗&lt;/b&gt;" + text, other.Html);
     }
 }

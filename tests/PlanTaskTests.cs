@@ -114,6 +114,13 @@ public class PlanTaskTests(Site site)
         await browser.Get("worklog/Plan_AddEditMilestone.aspx?mid=" + mid);
         await browser.Submit(P + "btnSave", new() { [P + "txtMilestone"] = target + "新名", [P + "ddl_priority"] = "紧急" });
         Assert.Contains("value=\"" + target + "新名\"", browser.Html);
+        var name = Unique("u");
+        await ProjectTests.AddUser(name);
+        var other = await Site.Login(name, "p1");
+        await other.Get("worklog/Plan_AddEditMilestone.aspx?mid=" + mid);
+        await other.Submit(P + "btnSave", new() { [P + "txtMilestone"] = name, [P + "ddl_priority"] = "紧急" });
+        await browser.Get("worklog/Plan_AddEditMilestone.aspx?mid=" + mid);
+        Assert.Contains("value=\"" + target + "新名\"", browser.Html);
 
         await browser.Get("worklog/Plan_Target.aspx?mid=" + mid + "&tid=" + tid);
         await browser.PostBack("lbSaveTask", "", new() { ["per"] = "60" });

@@ -60,6 +60,12 @@ public class WorkLogTests(Site site)
 
         await browser.Submit(C + "btn_export");
         Assert.EndsWith(".xlsx", browser.Url);
+        var name = Unique("ex");
+        await ProjectTests.AddUser(name);
+        var mate = await Site.Login(name, "p1");
+        await mate.Get("worklog/My_Log.aspx");
+        await mate.Submit(C + "btn_export");
+        Assert.NotEqual(browser.Url, mate.Url);
 
         await browser.Get("worklog/My_Log.aspx");
         await browser.Submit(C + "btn_search", new() { [C + "txt_key"] = text });
@@ -125,6 +131,10 @@ public class WorkLogTests(Site site)
 
         await browser.Submit(C + "btn_export", new() { [C + "txt_key"] = text });
         Assert.Contains(text, browser.Html);
+
+        await browser.Get("worklog/Log.aspx?dt=" + Today);
+        await browser.Submit(C + "btn_search", new() { [C + "txt_from"] = "2020-01-01" });
+        Assert.Contains("value=\"2020-01-01\"", browser.Html);
 
         await browser.Get("worklog/Log.aspx");
         await browser.PostBack(C + "lb_deletes", "", new() { ["hf_ids"] = "0) or (1=1" });
@@ -204,10 +214,12 @@ public class WorkLogTests(Site site)
         var day = new DateTime(2023, 1, 1).AddDays(Random.Shared.Next(360));
         var text = Unique("同事");
         var browser = await WriteLog(pid, cat1, text, day.ToString("yyyy-MM-dd"));
+        await browser.Get($"m/ajax/addlog.aspx?cid={cat1}&pid={pid}&logdate={day:yyyy-MM-dd}&during=1&pname=P&cname=C&prio=1&types=日志&desc=" + Uri.EscapeDataString("<b>粗</b>" + text));
         await browser.Get("worklog/mate_log.aspx");
         Assert.DoesNotContain(text, browser.Html);
         await browser.Submit(C + "btn_search", new() { [C + "txt_from"] = day.ToString("yyyy-MM-dd"), [C + "txt_end"] = day.ToString("yyyy-MM-dd") });
         Assert.Contains(text, browser.Html);
+        Assert.Contains("&lt;b&gt;粗&lt;/b&gt;" + text, browser.Html);
         await browser.Submit(C + "Button5");
         Assert.DoesNotContain(text, browser.Html);
         await browser.Submit(C + "Button4");

@@ -143,7 +143,7 @@ namespace Worklog.worklog
             {
                 if (i == 0)
                 {   //获取日志发布人及日期
-                    username = item["username"].ToString();
+                    username = HttpUtility.HtmlEncode(item["username"].ToString());
                     entrydate = DateTime.Parse(item["entrydate"].ToString()).ToString("yyyy-MM-dd");//提取日志日期
                 }
                 tempType = item["types"].ToString();
@@ -152,25 +152,25 @@ namespace Worklog.worklog
                     case "日志":
                         if (hf_ispc.Value == "1")
                         {
-                            sbr = "<tr><td>" + item["description"].ToString() + "&nbsp;" + item["attach"].ToString() +
- "</td> <td>" + item["cname"].ToString() +
+                            sbr = "<tr><td>" + HttpUtility.HtmlEncode(item["description"].ToString()) + "&nbsp;" + item["attach"].ToString() +
+ "</td> <td>" + HttpUtility.HtmlEncode(item["cname"].ToString()) +
  "</td> <td>" + item["priority"].ToString() +
  "</td> <td>" + item["during"].ToString() + "</td></tr>";
 
                         }
                         else
                         {
-                            sbr = "<tr><td>" + item["description"].ToString() + "&nbsp;" + item["attach"].ToString() + "</td>  </tr>";
+                            sbr = "<tr><td>" + HttpUtility.HtmlEncode(item["description"].ToString()) + "&nbsp;" + item["attach"].ToString() + "</td>  </tr>";
 
                         }
                            
                         sb.Append(sbr);
                         break;
                     case "计划":
-                        sb_plan.Append(item["description"].ToString() + "&nbsp;" + item["attach"].ToString() + "<br>");
+                        sb_plan.Append(HttpUtility.HtmlEncode(item["description"].ToString()) + "&nbsp;" + item["attach"].ToString() + "<br>");
                         break;
                     case "问题反馈":
-                        sb_s.Append(item["description"].ToString() + "&nbsp;" + item["attach"].ToString() + "<br>");
+                        sb_s.Append(HttpUtility.HtmlEncode(item["description"].ToString()) + "&nbsp;" + item["attach"].ToString() + "<br>");
                         break;
                     default:
                         break;
@@ -186,8 +186,8 @@ namespace Worklog.worklog
                 if (rowAudit.Length != 0)
                 {
                     string auditHtml = File.ReadAllText(Server.MapPath("../template/audited.html"));
-                    auditHtml = auditHtml.Replace("$comm$", rowAudit[0]["comm2"].ToString()
-                        + " by " + rowAudit[0]["commusername2"].ToString() + " / " + DateTime.Parse(rowAudit[0]["opdate"].ToString()).ToString("yyyy-MM-dd"));
+                    auditHtml = auditHtml.Replace("$comm$", HttpUtility.HtmlEncode(rowAudit[0]["comm2"].ToString())
+                        + " by " + HttpUtility.HtmlEncode(rowAudit[0]["commusername2"].ToString()) + " / " + DateTime.Parse(rowAudit[0]["opdate"].ToString()).ToString("yyyy-MM-dd"));
 
                     auditHtml = auditHtml.Replace("$num$", rowAudit[0]["point2"].ToString());
                     sb_audit.Append(auditHtml);
