@@ -176,6 +176,13 @@ public class PlanTaskTests(Site site)
         Assert.Contains(milestone, admin.Html);
         Assert.Contains("目标" + milestone, admin.Html);
 
+        var tid = Regex.Match(admin.Html, @"Project_plan.aspx\?TLock=(\d+)&lock=1").Groups[1].Value;
+        await admin.Get($"worklog/Project_plan.aspx?TLock={tid}&lock=1");
+        await admin.Get($"worklog/Project_plan.aspx?TID={tid}");
+        await admin.Get("worklog/Project_plan.aspx?id=4242");
+        Assert.DoesNotContain($"Project_plan.aspx?TLock={tid}&lock=1", admin.Html);
+        Assert.Contains($"Project_plan.aspx?TID={tid}><img src=style/plan/images/open.gif", admin.Html);
+
         await admin.Get($"worklog/Project_plan.aspx?id=4242&mid={mid}");
         Assert.DoesNotContain(milestone, admin.Html);
         Assert.Contains("<td>2</td>", await AdminToolsTests.Sql(admin, $"select count(*) from tb_UpdateLogs where mid={mid} and operate='Delete'"));

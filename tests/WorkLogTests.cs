@@ -289,5 +289,12 @@ public class WorkLogTests(Site site)
         await browser.Submit(C + "btnDel");
         await browser.Get("worklog/mylog_listview.aspx");
         Assert.DoesNotContain(text, browser.Html);
+
+        // a month that spans six weeks (a Sunday starts each week) offers its sixth week
+        var y = DateTime.Today.Year;
+        var m = Enumerable.Range(1, 12).First(m => (int)new DateTime(y, m, 1).DayOfWeek + DateTime.DaysInMonth(y, m) > 35);
+        var last = new DateTime(y, m, DateTime.DaysInMonth(y, m));
+        await browser.PostBack(Regex.Match(browser.Html, @"__doPostBack\(&#39;([^&]*)&#39;,&#39;&#39;\)"">" + m + "月<").Groups[1].Value);
+        Assert.Contains("第 " + ((last.DayOfYear - 1 + (int)new DateTime(y, 1, 1).DayOfWeek) / 7 + 1) + " 周", browser.Html);
     }
 }

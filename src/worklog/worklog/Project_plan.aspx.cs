@@ -27,6 +27,18 @@ namespace Worklog.Worklog
                 {
                     Workplan.DeleteMileStone(Request.QueryString["mid"]);
                 }
+                //锁定/解锁、关闭/打开目标；已锁定的目标只有管理员可以解锁、关闭或打开
+                string locked = UserHelper.IsInAnyRoles("administrators") ? "" : " and islock=0";
+                if (Request.QueryString["TLock"] != null)
+                {
+                    DBHelper.Instance.ExeNonquery(" update tb_target set islock=" + (Request.QueryString["lock"] == "1" ? 1 : 0) + " where id=" + int.Parse(Request.QueryString["TLock"]) + locked);
+                    Response.Redirect("Project_plan.aspx", true);
+                }
+                if (Request.QueryString["TID"] != null)
+                {
+                    DBHelper.Instance.ExeNonquery(" update tb_target set isclose=case when isclose=1 then 0 else 1 end where id=" + int.Parse(Request.QueryString["TID"]) + locked);
+                    Response.Redirect("Project_plan.aspx", true);
+                }
                 if (Request.QueryString["id"] != null)
                 {
                     this.BindMilestone(Request.QueryString["id"]);

@@ -140,12 +140,14 @@ namespace Worklog.Worklog
                     HtmlGenericControl li_week3 = ul_week.FindControl("li_week3") as HtmlGenericControl;
                     HtmlGenericControl li_week4 = ul_week.FindControl("li_week4") as HtmlGenericControl;
                     HtmlGenericControl li_week5 = ul_week.FindControl("li_week5") as HtmlGenericControl;
+                    HtmlGenericControl li_week6 = ul_week.FindControl("li_week6") as HtmlGenericControl;
 
                     LinkButton lb_week1 = li_week1.FindControl("lb_week1") as LinkButton;
                     LinkButton lb_week2 = li_week2.FindControl("lb_week2") as LinkButton;
                     LinkButton lb_week3 = li_week3.FindControl("lb_week3") as LinkButton;
                     LinkButton lb_week4 = li_week4.FindControl("lb_week4") as LinkButton;
                     LinkButton lb_week5 = li_week5.FindControl("lb_week5") as LinkButton;
+                    LinkButton lb_week6 = li_week6.FindControl("lb_week6") as LinkButton;
 
                     lb_m.CommandName = "col";
                     lb_m.Text = Mon;
@@ -219,6 +221,16 @@ namespace Worklog.Worklog
                                     }
                                     lb_week5.CommandArgument = temp;
                                     lb_week5.Text = "第 " + i + " 周<em class='arrow-s'></em><em class='arrow-b'></em>";
+                                    break;
+                                case 5:
+                                    li_week6.Visible = true;
+                                   
+                                    if (currentWeek == temp)
+                                    {
+                                        li_week6.Attributes.Add("class", "active");
+                                    }
+                                    lb_week6.CommandArgument = temp;
+                                    lb_week6.Text = "第 " + i + " 周<em class='arrow-s'></em><em class='arrow-b'></em>";
                                     break;
                             }
                             k++;
