@@ -114,6 +114,13 @@ public class PlanTaskTests(Site site)
         await browser.Get("worklog/Plan_AddEditMilestone.aspx?mid=" + mid);
         await browser.Submit(P + "btnSave", new() { [P + "txtMilestone"] = target + "新名", [P + "ddl_priority"] = "紧急" });
         Assert.Contains("value=\"" + target + "新名\"", browser.Html);
+        var name = Unique("u");
+        await ProjectTests.AddUser(name);
+        var other = await Site.Login(name, "p1");
+        await other.Get("worklog/Plan_AddEditMilestone.aspx?mid=" + mid);
+        await other.Submit(P + "btnSave", new() { [P + "txtMilestone"] = name, [P + "ddl_priority"] = "紧急" });
+        await browser.Get("worklog/Plan_AddEditMilestone.aspx?mid=" + mid);
+        Assert.Contains("value=\"" + target + "新名\"", browser.Html);
 
         await browser.Get("worklog/Plan_Target.aspx?mid=" + mid + "&tid=" + tid);
         await browser.PostBack("lbSaveTask", "", new() { ["per"] = "60" });
@@ -168,6 +175,13 @@ public class PlanTaskTests(Site site)
         Assert.Contains("ContentPlaceHolder1_tv_dept", admin.Html);
         Assert.Contains(milestone, admin.Html);
         Assert.Contains("目标" + milestone, admin.Html);
+
+        var tid = Regex.Match(admin.Html, @"Project_plan.aspx\?TLock=(\d+)&lock=1").Groups[1].Value;
+        await admin.Get($"worklog/Project_plan.aspx?TLock={tid}&lock=1");
+        await admin.Get($"worklog/Project_plan.aspx?TID={tid}");
+        await admin.Get("worklog/Project_plan.aspx?id=4242");
+        Assert.DoesNotContain($"Project_plan.aspx?TLock={tid}&lock=1", admin.Html);
+        Assert.Contains($"Project_plan.aspx?TID={tid}><img src=style/plan/images/open.gif", admin.Html);
 
         await admin.Get($"worklog/Project_plan.aspx?id=4242&mid={mid}");
         Assert.DoesNotContain(milestone, admin.Html);
