@@ -31,12 +31,12 @@ namespace Worklog.Worklog
                 string locked = UserHelper.IsInAnyRoles("administrators") ? "" : " and islock=0";
                 if (Request.QueryString["TLock"] != null)
                 {
-                    DBHelper.Instance.ExeNonquery(" update tb_target set islock=" + (Request.QueryString["lock"] == "1" ? 1 : 0) + " where id=" + int.Parse(Request.QueryString["TLock"]) + locked);
+                    DBHelper.Instance.ExeNonquery(" update tb_target set islock=@islock where id=@id" + locked, new SqlParameter("@islock", Request.QueryString["lock"] == "1" ? 1 : 0), new SqlParameter("@id", int.Parse(Request.QueryString["TLock"])));
                     Response.Redirect("Project_plan.aspx", true);
                 }
                 if (Request.QueryString["TID"] != null)
                 {
-                    DBHelper.Instance.ExeNonquery(" update tb_target set isclose=case when isclose=1 then 0 else 1 end where id=" + int.Parse(Request.QueryString["TID"]) + locked);
+                    DBHelper.Instance.ExeNonquery(" update tb_target set isclose=case when isclose=1 then 0 else 1 end where id=@id" + locked, new SqlParameter("@id", int.Parse(Request.QueryString["TID"])));
                     Response.Redirect("Project_plan.aspx", true);
                 }
                 if (Request.QueryString["id"] != null)
