@@ -189,6 +189,8 @@ public class PlanTaskTests(Site site)
 
         await assignee.Get("worklog/Task_Asign_Me.aspx");
         Assert.Contains(">" + subject + "</a>", assignee.Html);
+        await assignee.PostBack(P + "lb_quick_read", "", new() { ["hf_ids"] = "" });
+        Assert.Contains(">" + subject + "</a>", assignee.Html);
         await assignee.PostBack(P + "lb_quick_process_finished", "", new() { ["hf_ids"] = tid });
         await assignee.PostBack(P + "lb_process");
         Assert.DoesNotContain(">" + subject + "</a>", assignee.Html);

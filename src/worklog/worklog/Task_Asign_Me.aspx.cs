@@ -49,7 +49,7 @@ namespace worklog.worklog
             LinkButton lb = (LinkButton)sender;
             string status = lb.CommandArgument;
             string ids = Request["hf_ids"];
-            ids = ids == null ? null : new string(ids.Where(c => (c >= '0' && c <= '9') || c == ',').ToArray());
+            ids = Helper.FormatIds(ids);
             int uid = UserHelper.GetUserId;
             switch (status)
             {
