@@ -70,6 +70,7 @@ public class MobileTests(Site site)
         var (writer, mate) = (Name("mw"), Name("mm"));
         var writerid = await ProjectTests.AddUser(writer);
         var mateid = await ProjectTests.AddUser(mate);
+        Assert.Contains("==请选择类别==", await (await MobileLogin(writer, "p1")).Get("m/_writelog.aspx"));
         var admin = await Site.Login();
         var pid = await ProjectTests.AddProject(admin, Name("移动项目"), await ProjectTests.AddUser(Name("mp"), "manager"));
         await admin.Submit(P + "lb_addcat", new() { [P + "txt_catname"] = "移动类", [P + "txt_orderid"] = "1" });
@@ -80,6 +81,8 @@ public class MobileTests(Site site)
         await browser.PostBack(P + "ddl_projectlist", "", new() { [P + "ddl_projectlist"] = pid });
         var catid = Regex.Match(browser.Html, "<option value=\"(\\d+)\">移动类<").Groups[1].Value;
         var text = Name("手机日志");
+        await browser.Submit(P + "btn_add", new() { [P + "ddl_projectlist"] = pid, [P + "ddl_categoryList"] = "", [P + "txt_description"] = text, ["total"] = "3" });
+        Assert.Equal("请先设置项目类别", browser.Alert);
         await browser.Submit(P + "btn_add", new() { [P + "ddl_projectlist"] = pid, [P + "ddl_categoryList"] = catid, [P + "txt_description"] = text, ["total"] = "3" },
             new() { ["file1"] = ("minutes.txt", "内容"u8.ToArray()) });
         Assert.Equal("添加成功", browser.Alert);

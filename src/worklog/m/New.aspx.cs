@@ -85,7 +85,7 @@ namespace Worklog.m
         protected void Add_Click(object sender, EventArgs e)
         {
 
-            if (ddl_categoryList.SelectedItem == null)
+            if (ddl_categoryList.SelectedItem == null || ddl_categoryList.SelectedItem.Value == "")
             {
                 Helper.Result(this, "请先设置项目类别");
                 return;

@@ -51,7 +51,7 @@ namespace Worklog.m
             ddl_categoryList.Items.Clear();
             ddl_categoryList.AppendDataBoundItems = true;
             ddl_categoryList.Items.Add(new ListItem("==请选择类别==", ""));
-            if (ddl_projectlist.SelectedItem.Value != "")
+            if (ddl_projectlist.SelectedItem != null && ddl_projectlist.SelectedItem.Value != "")
             {
                 ddl_categoryList.DataSource = ProjectHelper.GetMyProjectCat(int.Parse(ddl_projectlist.SelectedItem.Value));
                 ddl_categoryList.DataTextField = "catname";
@@ -66,7 +66,7 @@ namespace Worklog.m
 
         protected void AddEntry_Click(object sender, EventArgs e)
         {
-            if (ddl_categoryList.SelectedItem == null)
+            if (ddl_categoryList.SelectedItem == null || ddl_categoryList.SelectedItem.Value == "")
             {
                 Helper.Result(this, "请先设置项目类别");
                 return;
