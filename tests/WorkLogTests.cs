@@ -52,6 +52,9 @@ public class WorkLogTests(Site site)
         Assert.DoesNotContain("<td>" + other + "</td>", browser.Html);
         await browser.Submit(C + "btn_search", new() { [C + "txt_key"] = text, [C + "ddl_types2"] = "计划" });
         Assert.Contains("没有日志", browser.Html);
+        await browser.Get("worklog/My_Log.aspx?dt=2020-01-01");
+        await browser.Submit(C + "btn_search", new() { [C + "txt_from"] = Today, [C + "txt_end"] = Today, [C + "txt_key"] = text });
+        Assert.Contains("<td>" + text + "</td>", browser.Html);
 
         await browser.Submit(C + "btn_search", new() { [C + "txt_key"] = text, [C + "ddl_types2"] = "" });
         await browser.Submit(C + "gv_list$ctl02$btn_edit");

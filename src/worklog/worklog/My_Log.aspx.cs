@@ -26,11 +26,11 @@ namespace Worklog.Worklog
             uid = UserHelper.GetUserId;
             username = UserHelper.GetUserName;
             #region 日期
-            if (!string.IsNullOrEmpty(Request.QueryString["dt"]))
+            if (!this.Page.IsPostBack && !string.IsNullOrEmpty(Request.QueryString["dt"]))
             {
                 txt_from.Text = txt_end.Text = DateTime.Parse(Request.QueryString["dt"]).ToString("yyyy-MM-dd");
             }
-            else
+            else if (!this.Page.IsPostBack)
             {
                 if (Request.Cookies["cookielogdt1"] != null)
                 {
