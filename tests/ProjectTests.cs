@@ -91,6 +91,7 @@ public class ProjectTests(Site site)
         await admin.Submit(P + "lb_addcat", new() { [P + "txt_catname"] = "设计阶段", [P + "txt_orderid"] = "2" });
         await admin.Submit(P + "lb_addcat", new() { [P + "txt_catname"] = "需求阶段", [P + "txt_orderid"] = "1" });
         Assert.Matches("需求阶段</td><td>可见</td><td>1</td>(.|\\n)*设计阶段</td><td>可见</td><td>2</td>", admin.Html);
+        Assert.Contains("<td>2</td>", await AdminToolsTests.Sql(admin, $"select count(*) from worklog_projectcat where pid={pid} and startdate is null"));
 
         await AddMembers(admin, pid, memberid);
         Assert.Contains("window.opener.location=window.opener.location;window.close();", admin.Html);
