@@ -40,6 +40,8 @@ public class ApiTests(Site site)
         await app.Get($"api/log_new.aspx?projid={pid}&pname={project}&catid=1&cname=开发&priority=1&types=1&logdate=2026-11-05&during=2&description={text}&attach=/uploads/a.jpg;&opname=admin&" + App(1));
         await app.Get("api/log_my.aspx?month=2026-11-05&" + App(1));
         Assert.Contains("{\"description\":\"" + text + "\",\"date\":\"2026-11-05\"}", app.Html);
+        await app.Get("api/log_mate.aspx?month=2026-11-05&" + App(1));
+        Assert.Contains("{\"description\":\"" + text + "\",\"date\":\"2026-11-05\",\"uid\":1,\"username\":\"admin\"}", app.Html);
         await app.Get("api/log_mate.aspx?month=2026-11&" + App(1));
         Assert.Contains("{\"description\":\"" + text + "\",\"date\":\"2026-11-05\",\"uid\":1,\"username\":\"admin\"}", app.Html);
     }
@@ -91,6 +93,8 @@ public class ApiTests(Site site)
         Assert.Contains("\"displayname\":\"管理员\"", browser.Html);
         await browser.Get("api/staff.aspx?deptname=nodept");
         Assert.Equal("{\"page\":0,\"statuses\":[]}", browser.Html);
+        await browser.Get("api/staff.aspx?pageIndex=2&deptname=" + Uri.EscapeDataString("默认部门"));
+        Assert.Equal("{\"page\":2,\"statuses\":[]}", browser.Html);
         await browser.Get("api/staffdetail.aspx?uid=1");
         Assert.Matches("^\\{\"statuses\":\\[\\{\"avtor\":\"[^\"]*images\\\\/avtor.jpg\",\"dept\":\"默认部门\",\"displayname\":\"管理员\".*\"username\":\"admin\"", browser.Html);
     }

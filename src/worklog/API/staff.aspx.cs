@@ -34,7 +34,7 @@ namespace Worklog.api
             {
                 _deptname = Request.Params["deptname"];
             }
-            DataSet dsMore = StaffHelper.GetStaff(1, _deptname, _pagesize);
+            DataSet dsMore = StaffHelper.GetStaff(_pageIndex == 0 ? 1 : _pageIndex, _deptname, _pagesize);
             thestaff obj;
             List<thestaff> arr = new List<thestaff>();
             foreach (DataRow row in dsMore.Tables[0].Rows)
