@@ -31,7 +31,7 @@ namespace worklog.worklog
 
       
             int planId;
-            int.TryParse(lb_lists.SelectedItem.Value, out planId);
+            int.TryParse(lb_lists.SelectedValue, out planId);
             sql = " select  id as mid, planid,milestone from worklog_plan_info where planid=" + planId + " and ismilestone=1   order by orderid asc , milestone asc ";
             DataSet ds = DBHelper.Instance.ExeDataSet(sql);
             rpt_milestone.DataSource = ds;
