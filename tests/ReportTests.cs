@@ -98,7 +98,7 @@ public class ReportTests(Site site)
     {
         var b = await Site.Login();
         var subject = "周报" + Guid.NewGuid().ToString("N")[..6];
-        var id = await Write(b, subject);
+        var id = await Write(b, subject, plan: string.Concat(Enumerable.Range(0, 50).Select(_ => Guid.NewGuid().ToString("N"))));
         await b.Get("weekly_export.aspx?id=" + id);
         await b.Submit("Button1");
         Assert.EndsWith("/temp/weeklyreport_" + id + ".xlsx", b.Url);
@@ -106,6 +106,15 @@ public class ReportTests(Site site)
         Assert.Contains(subject, text);
         Assert.Contains("接口完成(60%)", text);
         Assert.Contains(">总结<", text);
+        var size = (await new HttpClient().GetByteArrayAsync(b.Url)).Length;
+
+        // exported again after an edit that shortens the report, the file holds the shorter report alone
+        await b.Get("helpdesk/WeeklyReport_Edit.aspx?id=" + id);
+        await b.Submit(Name(b, "btnSubmit"), new() { [Name(b, "txt_subject")] = subject + "改", ["report"] = "全部完成", ["per"] = "100", ["plan"] = "上线" });
+        await b.Get("weekly_export.aspx?id=" + id);
+        await b.Submit("Button1");
+        Assert.Contains(subject + "改", await Xlsx(b.Url));
+        Assert.True((await new HttpClient().GetByteArrayAsync(b.Url)).Length < size);
     }
 
     [Theory]
