@@ -107,7 +107,7 @@ public class ReportTests(Site site)
         var id = await Write(b, subject, plan: string.Concat(Enumerable.Range(0, 50).Select(_ => Guid.NewGuid().ToString("N"))));
         await b.Get("weekly_export.aspx?id=" + id);
         await b.Submit("Button1");
-        Assert.EndsWith("/temp/weeklyreport_" + id + ".xlsx", b.Url);
+        Assert.Matches("/temp/weeklyreport_" + id + "_[0-9a-f-]{36}\\.xlsx$", b.Url);
         var text = await Xlsx(b.Url);
         Assert.Contains(subject, text);
         Assert.Contains("接口完成(60%)", text);

@@ -170,7 +170,7 @@ namespace Worklog
                 rowIndex++;
             }
 
-            string filepath = "~/temp/" + "weeklyreport_" + reportId + ".xlsx";
+            string filepath = "~/temp/" + "weeklyreport_" + reportId + "_" + Guid.NewGuid().ToString() + ".xlsx";
             FileStream file = File.Create(HttpContext.Current.Server.MapPath(filepath));
             hssfworkbook.Write(file);
             file.Close();
