@@ -159,10 +159,10 @@ public class AdminToolsTests(Site site)
     {
         var admin = await Site.Login();
         var id = "x" + Guid.NewGuid().ToString("N")[..6];
-        async Task Import(string page, string prefix, string sheet, string display)
+        async Task Import(string page, string prefix, string sheet, string display, bool delete = false)
         {
             await admin.Get(page);
-            await admin.Submit(prefix + "Button1", files: new() { [prefix + "fudExcel"] = ("users.xlsx", Workbook(sheet, id, display)) });
+            await admin.Submit(prefix + "Button1", delete ? new() { [prefix + "cb_deletemember"] = "on" } : null, new() { [prefix + "fudExcel"] = ("users.xlsx", Workbook(sheet, id, display)) });
         }
         await Import("admin/Imports_Excel_Users.aspx", "", "员工模板", "旧");
         Assert.Equal("导入成功", admin.Alert);
@@ -174,12 +174,16 @@ public class AdminToolsTests(Site site)
         Assert.Contains($"<tr><td>{id}a</td><td>新甲</td><td>1001</td><td>研发部</td><td>{id}a@example.com</td><td>5551</td></tr>"
             + $"<tr><td>{id}b</td><td>新乙</td><td>1002</td><td>默认部门</td><td>{id}b@example.com</td><td>5552</td></tr></table>", Regex.Replace(admin.Html, @"\s", ""));
 
-        await Import("admin/Imports_Excel_Users.aspx", "", "Sheet1", "新");
+        await Import("admin/Imports_Excel_Users.aspx", "", "Sheet1", "新", true);
         Assert.Equal("没有找到‘员工模板’工作表", admin.Alert);
+        Assert.Contains("/worklog/", (await Site.Login(id + "a", "pa")).Url);
 
         id = "y" + id;
         await Import("admin/ImportMember.aspx", P, "员工模板", "旧");
         Assert.Equal("导入成功", admin.Alert);
+        await admin.Get("admin/ImportMember.aspx");
+        await admin.Submit(P + "Button1", new() { [P + "cb_deletemember"] = "on" });
+        Assert.Equal("请选择上传文件！", admin.Alert);
         Assert.Contains("/worklog/", (await Site.Login(id + "a", "pa")).Url);
     }
 }

@@ -21,10 +21,10 @@ namespace Appform.Admin
 
         protected void btnUpload_Click(object sender, EventArgs e)
         {
-
+            string delsql = "";//勾选清除时，检查通过后随导入语句一起执行
             if (cb_deletemember.Checked)
             {
-                DBHelper.Instance.ExeNonquery(" delete from users_users where username<>'"+Convert.ToString(UserHelper.GetLoginName).Replace("'", "''") + "'");
+                delsql = " delete from users_users where username<>'"+Convert.ToString(UserHelper.GetLoginName).Replace("'", "''") + "'; ";
             }
             
 
@@ -98,7 +98,7 @@ namespace Appform.Admin
                     string department = "";
                     string email = "";
                     string tel = "";
-                    string sql="";
+                    string sql=delsql;
 
 
 

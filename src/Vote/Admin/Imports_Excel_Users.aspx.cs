@@ -28,9 +28,10 @@ namespace Vote.Admin
 
         protected void btnUpload_Click(object sender, EventArgs e)
         {
+            string delsql = "";//勾选清除时，检查通过后随导入语句一起执行
             if (cb_deletemember.Checked)
             {
-                DBHelper.Instance.ExeNonquery(" delete from users_users where username<>'"+SqlEscape(UserHelper.GetLoginName)+"'");//清除其他人员（除了介绍人）
+                delsql = " delete from users_users where username<>'"+SqlEscape(UserHelper.GetLoginName)+"'; ";//清除其他人员（除了介绍人）
             }
             if (string.IsNullOrEmpty(fudExcel.FileName))
             {
@@ -88,7 +89,7 @@ namespace Vote.Admin
             string department = "";
             string email = "";
             string tel = "";
-            string sql = "";
+            string sql = delsql;
 
             if (isTrue)
             {
