@@ -205,10 +205,16 @@ public class UserAdminTests(Site site)
         await admin.Submit(P + "btn_add", new() { [P + "txt_catname"] = a, [P + "txt_orderid"] = "900" });
         await admin.Submit(P + "btn_add", new() { [P + "txt_catname"] = b, [P + "txt_orderid"] = "901" });
         Assert.True(admin.Html.IndexOf(a) < admin.Html.IndexOf(b));
+        var c = Name("丙部");
+        await admin.Submit(P + "btn_add", new() { [P + "txt_catname"] = c, [P + "txt_orderid"] = "" });
+        Assert.Contains(c, admin.Html);
 
         var order = Regex.Match(admin.Html, "value=\"900\" name=\"([^\"]*)\"").Groups[1].Value;
-        await admin.PostBack(P + "lb_update_order", "", new() { [order] = "902" });
+        var blank = new Regex("value=\"0\" name=\"([^\"]*)\"").Match(admin.Html, admin.Html.IndexOf(c)).Groups[1].Value;
+        await admin.PostBack(P + "lb_update_order", "", new() { [order] = "902", [blank] = "" });
         Assert.True(admin.Html.IndexOf(b) < admin.Html.IndexOf(a));
+        await admin.PostBack(P + "lb_delete", "", new() { ["hf_ids"] = "" });
+        Assert.Contains(b, admin.Html);
         await admin.Get("admin/Users_EditUser.aspx");
         Assert.Contains("rel=\"" + a + "\"", admin.Html);
 

@@ -44,7 +44,7 @@ namespace Dotnet.Admin
         {
 
 
-            this.sql = " insert into users_dept (catname,orderid) values(N'" + this.txt_catname.Text.Replace("'", "''") + @"'," + int.Parse(this.txt_orderid.Text) + ") ";
+            this.sql = " insert into users_dept (catname,orderid) values(N'" + this.txt_catname.Text.Replace("'", "''") + @"'," + (int.TryParse(this.txt_orderid.Text, out int orderid) ? orderid : 0) + ") ";//顺序为空或非数字时取0
             DBHelper.Instance.ExeNonquery(sql);
             Response.Redirect(Request.Url.PathAndQuery);
 
@@ -63,8 +63,8 @@ namespace Dotnet.Admin
             ids = string.Join(",", (ids ?? "").Split(',').Select(s => s.Trim()).Where(s => int.TryParse(s, out n)).ToArray());
 
             sql = " delete from users_dept where id in (" + ids + ")";
-
-            DBHelper.Instance.ExeNonquery(sql);
+            if (ids != "")//未选中部门时不删除
+                DBHelper.Instance.ExeNonquery(sql);
 
             Response.Redirect(Request.Url.PathAndQuery);
 
@@ -90,7 +90,7 @@ namespace Dotnet.Admin
                 id = (row.FindControl("hf_id") as HiddenField).Value;
                 orderid = (row.FindControl("txt_orderid") as TextBox).Text;
 
-                sql += @" update users_dept set orderid=" + int.Parse(orderid) + @" where id=" + int.Parse(id) + @"; ";
+                sql += @" update users_dept set orderid=" + (int.TryParse(orderid, out int order) ? order : 0) + @" where id=" + int.Parse(id) + @"; ";
 
             }
 

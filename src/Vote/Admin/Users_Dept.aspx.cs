@@ -21,9 +21,9 @@ namespace Vote.Admin
 
         protected void btn_add_Click(object sender, EventArgs e)
         {
-            // SqlSafe.IdList drops anything that is not an integer, so an empty or non-numeric
-            // order box leaves "values(N'x',)" and the insert fails in SQL.
-            sql = "  insert into users_dept (catname,orderid) values(N'" + SqlSafe.Text(this.txt_catname.Text) + "'," + SqlSafe.IdList(this.txt_orderid.Text) + ") ";
+            // An empty or non-numeric order box is taken as 0, the column's default, so the
+            // department is still added.
+            sql = "  insert into users_dept (catname,orderid) values(N'" + SqlSafe.Text(this.txt_catname.Text) + "'," + (int.TryParse(this.txt_orderid.Text, out int orderid) ? orderid : 0) + ") ";
             DBHelper.Instance.ExeNonquery(sql);
 
             // Redirecting to the same URL reloads the grid and stops a browser refresh from
@@ -41,9 +41,10 @@ namespace Vote.Admin
 
             string uids = Request["hf_ids"];
             // IdList keeps only integers, so "3,x,5" becomes "3,5"; if no id survives, the
-            // statement reads "in ()" and SQL Server rejects it.
+            // statement is not run.
             sql = " delete from users_dept where id in (" + SqlSafe.IdList(uids) + ")";
-            DBHelper.Instance.ExeNonquery(sql);
+            if (SqlSafe.IdList(uids) != "")
+                DBHelper.Instance.ExeNonquery(sql);
             Response.Redirect(this.Request.Url.PathAndQuery);
         }
         //更新顺序
@@ -58,7 +59,7 @@ namespace Vote.Admin
                 orderid = (row.FindControl("txt_orderid") as TextBox).Text;
                 // Every row adds one update to a single batch, so all order changes go to the
                 // database in one round trip.
-                sql += " update users_dept set orderid=" + SqlSafe.IdList(orderid) + " where id=" + SqlSafe.IdList(uid) + "; ";
+                sql += " update users_dept set orderid=" + (int.TryParse(orderid, out int order) ? order : 0) + " where id=" + SqlSafe.IdList(uid) + "; ";
             }
             // An empty grid builds no statements, and the database call is skipped.
             if (sql != "")
