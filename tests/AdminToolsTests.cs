@@ -112,9 +112,15 @@ public class AdminToolsTests(Site site)
         Assert.Equal("恭喜你测试成功，请单击导入数据", admin.Alert);
         await admin.Submit("btn_test", new() { ["txt_ad"] = ldap, ["txt_username"] = "nobody" });
         Assert.Equal("很遗憾，操作失败", admin.Alert);
+        await admin.Submit("btn_imports", new() { ["txt_ad"] = ldap });
+        Assert.Equal("操作完成", admin.Alert);
+        await Sql(admin, "select username from users_users where username='wangwu'");
+        Assert.Contains("<td>wangwu</td>", admin.Html);
 
         await admin.Get("admin/Imports_AD_Dept.aspx");
         await admin.Submit("btn_import");
+        await Sql(admin, "select 'blank' from users_dept where catname=''");
+        Assert.DoesNotContain("<td>blank</td>", admin.Html);
         await admin.Get("admin/Imports_AD_Users.aspx");
         await admin.Submit("btn_import");
         Assert.StartsWith("操作成功", admin.Alert);

@@ -28,8 +28,8 @@ namespace Vote.Admin
             List<Dept> deptlist = new List<Dept>();
             foreach (ADUserInfo user in ad)
             {
-
-                deptlist.Add(new Dept(user.Department));
+                if (user.Department != "")//没有部门的用户不建空部门
+                    deptlist.Add(new Dept(user.Department));
             }
             IEnumerable<Dept> deptlist2 = deptlist.Distinct(new DeptComparer());
 

@@ -55,10 +55,10 @@ namespace Vote.Admin
                 {
                     cmd.Parameters.Clear();
                     cmd.Parameters.AddWithValue("@username", rs.Properties["sAMAccountname"][0].ToString());
-                    cmd.Parameters.AddWithValue("@displayname", rs.Properties["DisplayName"][0].ToString());
-                    cmd.Parameters.AddWithValue("@email", rs.Properties["mail"][0].ToString());
-                    cmd.Parameters.AddWithValue("@Department", rs.Properties["Department"][0].ToString());
-                    cmd.Parameters.AddWithValue("@tel", rs.Properties["telephonenumber"][0].ToString());
+                    cmd.Parameters.AddWithValue("@displayname", rs.Properties.Contains("DisplayName") ? rs.Properties["DisplayName"][0].ToString() : "");
+                    cmd.Parameters.AddWithValue("@email", rs.Properties.Contains("mail") ? rs.Properties["mail"][0].ToString() : "");
+                    cmd.Parameters.AddWithValue("@Department", rs.Properties.Contains("Department") ? rs.Properties["Department"][0].ToString() : "");
+                    cmd.Parameters.AddWithValue("@tel", rs.Properties.Contains("telephonenumber") ? rs.Properties["telephonenumber"][0].ToString() : "");
                     cmd.ExecuteNonQuery();
                 }
                 catch
