@@ -145,7 +145,7 @@ namespace Vote.Admin
             string tel = "";
             string staffcode = "";
             string sql = "";
-            // Row 0 is skipped throughout, so the first row of text boxes is never read.
+            // Row 0 is the table's header row (登录名, 密码 ...), so the text boxes start at row 1.
             for (int i = 1; i < Table1.Rows.Count; i++)
             {
                 username = ((TextBox)Table1.Rows[i].Cells[0].Controls[0]).Text;
