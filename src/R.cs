@@ -28,11 +28,11 @@ public class R
         }
     }
 
-    public static Boolean IsGeneralrManager
+    public static Boolean IsGeneralManager
     {
         get
         {
-            return GetRole("IsGeneralrManager", GeneralrManager);
+            return GetRole("IsGeneralManager", GeneralManager);
         }
     }
 
@@ -77,7 +77,7 @@ public class R
 
 
      public static string Administrators = "Administrators";
-     public static string GeneralrManager = "administrators;general manager;";
+     public static string GeneralManager = "administrators;general manager;";
      public static string Manager = "administrators;general manager;manager;";
      public static string Supervisor = "administrators;general manager;manager;supervisor";
 

@@ -3,7 +3,7 @@ using System.Web;
 public static class WorklogStatus
 {
   public  static string Administrator = "administrators";
-    public static    string GeneralrManager = "administrators;general manager;";
+    public static    string GeneralManager = "administrators;general manager;";
         public   static string Manager = "administrators;general manager;manager;";
             public static string Supervisor = "administrators;general manager;manager;supervisor";
 
