@@ -8,14 +8,13 @@ using System.Web.UI.WebControls;
 
     public class PlanHelper
     {
-        public static  string sql = "";
         public static DataSet  GetPlanCategory(int uid)
         {
             string sql = " SELECT * FROM [worklog_plancat] WHERE ([parentid] = 0) and uid=" + uid.ToString() + " order by orderid  ";
             DataSet ds = DBHelper.Instance.ExeDataSet(sql);
           return ds;
         }
-        public static  string XXXXX( object IsClosed , object planStartDate , object planEndDate , object actureStartDate ,object actureEndDate )
+        public static  string GetPlanStatus( object IsClosed , object planStartDate , object planEndDate , object actureStartDate ,object actureEndDate )
         {
             DateTime pstart =  DateTime.Parse( planStartDate.ToString()  );
             DateTime pend = DateTime.Parse(planEndDate.ToString());
