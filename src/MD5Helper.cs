@@ -9,11 +9,11 @@ using System.Text;
         {
             MD5 provider = new MD5CryptoServiceProvider();
             byte[] bytes = Encoding.UTF8.GetBytes(myString);
-            byte[] buffer2 = provider.ComputeHash(bytes);
+            byte[] hash = provider.ComputeHash(bytes);
             string str=   null;
-            for (int i = 0; i < buffer2.Length; i++)
+            for (int i = 0; i < hash.Length; i++)
             {
-                str = str + buffer2[i].ToString("x2");
+                str = str + hash[i].ToString("x2");
             }
             return str;
         }

@@ -29,17 +29,17 @@ public partial class SimlpeUploadFile : System.Web.UI.Page
            return;
        }
 
-        string f2 = AppHelper.SaveFile(this.f);
+        string savePath = AppHelper.SaveFile(this.f);
 
         string title = TextBox1.Text;
-        string str1 = "";
+        string link = "";
         if (title == "")
         {
-            str1 = " <a target=_blank  href=\"" + f2 +  "\">" + HttpUtility.HtmlEncode(shortfilename) + "</a>";
+            link = " <a target=_blank  href=\"" + savePath +  "\">" + HttpUtility.HtmlEncode(shortfilename) + "</a>";
         }
         else
         {
-            str1 = " <a  target=_blank  href=\"" + f2 +  "\">" + HttpUtility.HtmlEncode(title) + "</a>";
+            link = " <a  target=_blank  href=\"" + savePath +  "\">" + HttpUtility.HtmlEncode(title) + "</a>";
         }
 
 
@@ -47,7 +47,7 @@ public partial class SimlpeUploadFile : System.Web.UI.Page
         if (Request.QueryString["f"]  == "worklog")
         {
             string cid = Request.QueryString["cid"];
-            this.Page.RegisterClientScriptBlock("uploads", "<script>parent.SetHtml('" + HttpUtility.JavaScriptStringEncode(str1) + "');  var index = parent.layer.getFrameIndex(window.name);parent.layer.close(index);</script>");
+            this.Page.RegisterClientScriptBlock("uploads", "<script>parent.SetHtml('" + HttpUtility.JavaScriptStringEncode(link) + "');  var index = parent.layer.getFrameIndex(window.name);parent.layer.close(index);</script>");
 
         }
     }

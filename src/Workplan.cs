@@ -18,41 +18,41 @@ public static class Workplan
         string sql = " select userid,groupid,projectid,departid,createtime,milestonetype,milestones,orderid,tb_target.* from tb_milestones inner join tb_target on tb_milestones.id=tb_target.mid where tb_milestones.id=" + mid;
         DataSet ds = DBHelper.Instance.ExeDataSet(sql);
         SqlConnection connection = new SqlConnection(Helper.GetCon());
-        SqlCommand cmd1 = new SqlCommand();
-        cmd1.Connection = connection;
+        SqlCommand cmd = new SqlCommand();
+        cmd.Connection = connection;
         connection.Open();
         foreach (DataRow dr in ds.Tables[0].Rows)
         {
-            cmd1.Parameters.Clear();
-            cmd1.CommandText = @" insert into tb_UpdateLogs (mid,taskid,userid,groupid,projectid,departid,
+            cmd.Parameters.Clear();
+            cmd.CommandText = @" insert into tb_UpdateLogs (mid,taskid,userid,groupid,projectid,departid,
 milestonecreatedate,milestonetype,milestones,target,PlanStartDate,PlanEndDate,ActualStartDate,ActualEndDate,
 percentage,remarks,isclose,taskcreatedate,operate,note,deleteUserid,reason) values (@mid,@taskid,@userid,@groupid,@projectid,@departid,@milestonecreatedate,@milestonetype,@milestones,@target,@PlanStartDate,@PlanEndDate,@ActualStartDate,@ActualEndDate,@percentage,@remarks,@isclose,@taskcreatedate,@operate,@note,@deleteUserid,@reason)";
-            cmd1.Parameters.AddWithValue("@mid", mid); 
-            cmd1.Parameters.AddWithValue("@taskid", dr["id"].ToString());
-            cmd1.Parameters.AddWithValue("@userId", dr["userid"].ToString());
-            cmd1.Parameters.AddWithValue("@groupid", dr["groupid"].ToString());
-            cmd1.Parameters.AddWithValue("@projectid", dr["projectid"].ToString());
-            cmd1.Parameters.AddWithValue("@departid", dr["departid"].ToString());
-            cmd1.Parameters.AddWithValue("@milestonecreatedate", dr["createtime"].ToString());
-            cmd1.Parameters.AddWithValue("@milestonetype", dr["milestonetype"].ToString());
-            cmd1.Parameters.AddWithValue("@milestones", dr["milestones"].ToString());
-            cmd1.Parameters.AddWithValue("@orderid", dr["orderid"].ToString());
-            cmd1.Parameters.AddWithValue("@target", dr["target"].ToString());
-            cmd1.Parameters.AddWithValue("@PlanStartDate", dr["PlanStartDate"].ToString());
-            cmd1.Parameters.AddWithValue("@PlanEndDate", dr["PlanEndDate"].ToString());
-            cmd1.Parameters.AddWithValue("@ActualStartDate", dr["ActualStartDate"].ToString());
-            cmd1.Parameters.AddWithValue("@ActualEndDate", dr["ActualEndDate"].ToString());
-            cmd1.Parameters.AddWithValue("@percentage", dr["percentage"].ToString());
-            cmd1.Parameters.AddWithValue("@remarks", dr["remarks"].ToString());
-            cmd1.Parameters.AddWithValue("@isclose", dr["isclose"].ToString());
-            cmd1.Parameters.AddWithValue("@reason", dr["reason"]==null?"":dr["reason"].ToString());
+            cmd.Parameters.AddWithValue("@mid", mid); 
+            cmd.Parameters.AddWithValue("@taskid", dr["id"].ToString());
+            cmd.Parameters.AddWithValue("@userId", dr["userid"].ToString());
+            cmd.Parameters.AddWithValue("@groupid", dr["groupid"].ToString());
+            cmd.Parameters.AddWithValue("@projectid", dr["projectid"].ToString());
+            cmd.Parameters.AddWithValue("@departid", dr["departid"].ToString());
+            cmd.Parameters.AddWithValue("@milestonecreatedate", dr["createtime"].ToString());
+            cmd.Parameters.AddWithValue("@milestonetype", dr["milestonetype"].ToString());
+            cmd.Parameters.AddWithValue("@milestones", dr["milestones"].ToString());
+            cmd.Parameters.AddWithValue("@orderid", dr["orderid"].ToString());
+            cmd.Parameters.AddWithValue("@target", dr["target"].ToString());
+            cmd.Parameters.AddWithValue("@PlanStartDate", dr["PlanStartDate"].ToString());
+            cmd.Parameters.AddWithValue("@PlanEndDate", dr["PlanEndDate"].ToString());
+            cmd.Parameters.AddWithValue("@ActualStartDate", dr["ActualStartDate"].ToString());
+            cmd.Parameters.AddWithValue("@ActualEndDate", dr["ActualEndDate"].ToString());
+            cmd.Parameters.AddWithValue("@percentage", dr["percentage"].ToString());
+            cmd.Parameters.AddWithValue("@remarks", dr["remarks"].ToString());
+            cmd.Parameters.AddWithValue("@isclose", dr["isclose"].ToString());
+            cmd.Parameters.AddWithValue("@reason", dr["reason"]==null?"":dr["reason"].ToString());
 
-            cmd1.Parameters.AddWithValue("@taskcreatedate", dr["taskcreatedate"].ToString());
-            cmd1.Parameters.AddWithValue("@operate", "Delete");
-            cmd1.Parameters.AddWithValue("@note", "用户删除了ID为" + mid + " 的任务"); 
-            cmd1.Parameters.AddWithValue("@deleteUserid", UserHelper.GetUserId);      
+            cmd.Parameters.AddWithValue("@taskcreatedate", dr["taskcreatedate"].ToString());
+            cmd.Parameters.AddWithValue("@operate", "Delete");
+            cmd.Parameters.AddWithValue("@note", "用户删除了ID为" + mid + " 的任务"); 
+            cmd.Parameters.AddWithValue("@deleteUserid", UserHelper.GetUserId);      
           
-            cmd1.ExecuteNonQuery(); 
+            cmd.ExecuteNonQuery(); 
         }
         connection.Close();
         DBHelper.Instance.ExeNonquery(" delete from tb_milestones where id=" + mid + " delete from tb_target where mid="+mid);
@@ -74,7 +74,7 @@ percentage,remarks,isclose,taskcreatedate,operate,note,deleteUserid,reason) valu
         return DBHelper.Instance.ExeDataReader(sql);
     }
     //根据任务里程碑ID查明细
-    public static DataSet GetTasksByTreeid(string mid)
+    public static DataSet GetTasksByMid(string mid)
     {
         mid = long.Parse(mid).ToString();
         string sql = "  select * from tb_target where mid=" + mid + " order by orderid";
