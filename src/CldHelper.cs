@@ -48,7 +48,6 @@ public class CldHelper
     }
     public static void InitMonth(ListControl ddl_month)
     {
-        int yy = DateTime.Now.Year;
         for (int i = 1; i <=12 ; i++)
         {
             ddl_month.Items.Add(i.ToString());

@@ -11,7 +11,6 @@ public partial class api_data : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        int lastsecond = DateTime.Now.Second;
         int y = int.Parse(Request["year"]);
         int m= int.Parse(Request["month"]);
 
