@@ -21,33 +21,33 @@ namespace Worklog.m
             if (!this.IsPostBack)
             {
                 DateTime today = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01"));
-                string str1 = "";
-                string str2 = "";
-                string str3 = "";
+                string thisMonth = "";
+                string prevMonth = "";
+                string nextMonth = "";
 
                 
 
                 if (Request.QueryString["dt"] != null)
                 {
                     today = DateTime.Parse(Server.UrlDecode(Request.QueryString["dt"]));
-                    str1 = today.ToString("yyyy-MM-dd");
-                    str2 = today.AddMonths(-1).ToString("yyyy-MM-dd");
-                    str3 = today.AddMonths(1).ToString("yyyy-MM-dd");
+                    thisMonth = today.ToString("yyyy-MM-dd");
+                    prevMonth = today.AddMonths(-1).ToString("yyyy-MM-dd");
+                    nextMonth = today.AddMonths(1).ToString("yyyy-MM-dd");
                 }
                 else
                 {
-                    str1 = today.ToString("yyyy-MM-dd");
-                    str2 = today.AddMonths(-1).ToString("yyyy-MM-dd");
-                    str3 = today.AddMonths(1).ToString("yyyy-MM-dd");
+                    thisMonth = today.ToString("yyyy-MM-dd");
+                    prevMonth = today.AddMonths(-1).ToString("yyyy-MM-dd");
+                    nextMonth = today.AddMonths(1).ToString("yyyy-MM-dd");
                 }
 
-                btn_prev.CommandArgument = str2;
-                btn_next.CommandArgument = str3;
+                btn_prev.CommandArgument = prevMonth;
+                btn_next.CommandArgument = nextMonth;
                 year = today.Year;
                 month = today.Month;
                 day = 1;
 
-                string sql = "  select id as cid,  CONVERT(varchar(8) , starttime, 112 ) as thedt , name AS coursename from   outlook_list where DATEDIFF(m,starttime,'" + str1 + "')=0  ";
+                string sql = "  select id as cid,  CONVERT(varchar(8) , starttime, 112 ) as thedt , name AS coursename from   outlook_list where DATEDIFF(m,starttime,'" + thisMonth + "')=0  ";
                 
 
                 DataSet ds =  DBHelper.Instance.ExeDataSet(sql);
