@@ -30,20 +30,20 @@ namespace Worklog.m
         private int uid = UserHelper.GetUserId;
         protected void Page_Load(object sender, EventArgs e)
         {
-            ArrayList al = ProjectHelper.GetMyMateUid(uid);
+            ArrayList mateUids = ProjectHelper.GetMyMateUid(uid);
             
             string sql = " select uid, displayname,username, avtor from users_users where 1=1 and ( ";
-            bool ok = false;
-            foreach (string cc in al)
+            bool hasMate = false;
+            foreach (string mateUid in mateUids)
             {
-                ok = true;
-                sql += " ( uid=" + cc + " ) or  ";
+                hasMate = true;
+                sql += " ( uid=" + mateUid + " ) or  ";
             }
 
             sql += "  ( uid=-1 ) )";
 
             
-            if (ok)
+            if (hasMate)
             {
                 DataSet ds = DBHelper.Instance.ExeDataSet(sql);
                 string idjs = " mateids='";
