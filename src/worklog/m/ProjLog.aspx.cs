@@ -28,8 +28,6 @@ namespace Worklog.m
         {
             if (!this.Page.IsPostBack)
             {
-                DataSet ds = new DataSet();
-
                 this.GetGPD(out projectId, out catId);
 
                 this.InitPage(projectId, catId);
@@ -87,13 +85,13 @@ namespace Worklog.m
             return DBHelper.Instance.ExeDataSet(sql, ps);
         }
 
-        public void InitPage(string ProjectId, string DepartId)
+        public void InitPage(string ProjectId, string CatId)
         {
 
             
             SqlParameter[] parms = {
                                      new SqlParameter("@projectid", ProjectId),
-                                     new SqlParameter("@catid", DepartId)
+                                     new SqlParameter("@catid", CatId)
                                       
                                   };
 
