@@ -22,10 +22,10 @@ namespace Worklog.m
              }
             if(!this.IsPostBack)
             {
-                string s1=GetCount().ToString();
-                if(s1!="0")
+                string count=GetCount().ToString();
+                if(count!="0")
                 {
-                    lt_c2.Text = "   <span class=mui-badge>" + s1 + "</span>";
+                    lt_c2.Text = "   <span class=mui-badge>" + count + "</span>";
                 }
             }
         }
@@ -33,9 +33,7 @@ namespace Worklog.m
         public object GetCount()
         {
             string sql = "  select count(*) from worklog_msg where isread=0 and toid="+uid.ToString();
-            object count = int.Parse(DBHelper.Instance.ExeScalar(sql).ToString());
-
-            return count;
+            return int.Parse(DBHelper.Instance.ExeScalar(sql).ToString());
         }
 
         

@@ -55,8 +55,7 @@ id, types, description, entrydate,pname, cname, during from worklog_project_log 
           ";
             sql += " select RowNum, id, types, description,pname, cname, CONVERT(varchar(12) , entrydate, 102 ) as logdate,during from  Logs where RowNum BETWEEN @startRowIndex AND (@startRowIndex + @pageSize-1)   order by id desc  ";
 
-            DataSet ds = DBHelper.Instance.ExeDataSet(sql);
-            return ds;
+            return DBHelper.Instance.ExeDataSet(sql);
         }
     }
 }
