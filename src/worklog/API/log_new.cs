@@ -12,8 +12,8 @@ namespace Worklog.API
         protected void Page_Load(object sender, EventArgs e)
         {
 
-            string procid = Request["projid"];
-            string procname = Request["pname"];
+            string projid = Request["projid"];
+            string pname = Request["pname"];
 
             string catid = Request["catid"];
             string catname = Request["cname"];
@@ -60,9 +60,9 @@ values(@catid,@entrydate,@during,@description,@uid,@username,@status,@pname,@cna
                                    new SqlParameter("@uid", uid), 
                                    new SqlParameter("@username", opname), 
                                    new SqlParameter("@status", ""),
-                                   new SqlParameter("@pname", procname),
+                                   new SqlParameter("@pname", pname),
                                    new SqlParameter("@cname", catname),
-                                   new SqlParameter("@projid", procid),
+                                   new SqlParameter("@projid", projid),
                                    new SqlParameter("@attach",dbImg), 
                                   
                                    new SqlParameter("@priority", priority),
