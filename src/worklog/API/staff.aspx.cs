@@ -35,37 +35,37 @@ namespace Worklog.api
                 _deptname = Request.Params["deptname"];
             }
             DataSet dsMore = StaffHelper.GetStaff(_pageIndex == 0 ? 1 : _pageIndex, _deptname, _pagesize);
-            thestaff obj;
+            thestaff item;
             List<thestaff> arr = new List<thestaff>();
             foreach (DataRow row in dsMore.Tables[0].Rows)
             {
-                obj = new thestaff();
-                obj.avtor = url+row["avtor"].ToString();
-                obj.username = row["username"].ToString();
-                obj.username = row["username"].ToString(); 
-                obj.displayname = row["displayname"].ToString();   
-                obj.uid = row["uid"].ToString(); 
-                obj.tel = row["tel"].ToString();  
-                obj.email = row["email"].ToString();     
-                obj.office = row["office"].ToString(); 
-                obj.dept = row["Department"].ToString();  
-                obj.ismgr = row["ismgr"].ToString(); 
-                obj.issec = row["issec"].ToString();  
-                obj.fax = row["fax"].ToString(); 
-                arr.Add(obj);
+                item = new thestaff();
+                item.avtor = url+row["avtor"].ToString();
+                item.username = row["username"].ToString();
+                item.username = row["username"].ToString(); 
+                item.displayname = row["displayname"].ToString();   
+                item.uid = row["uid"].ToString(); 
+                item.tel = row["tel"].ToString();  
+                item.email = row["email"].ToString();     
+                item.office = row["office"].ToString(); 
+                item.dept = row["Department"].ToString();  
+                item.ismgr = row["ismgr"].ToString(); 
+                item.issec = row["issec"].ToString();  
+                item.fax = row["fax"].ToString(); 
+                arr.Add(item);
             }
-            var json = new DataContractJsonSerializer(arr.GetType()); //将集合序列化  
+            var serializer = new DataContractJsonSerializer(arr.GetType()); //将集合序列化  
             MemoryStream msObj = new MemoryStream();
-            json.WriteObject(msObj, arr);
+            serializer.WriteObject(msObj, arr);
             byte[] dataBytes = new byte[msObj.Length];
 
             msObj.Position = 0;
             msObj.Read(dataBytes, 0, (int)msObj.Length);
-            var ss = Encoding.UTF8.GetString(dataBytes);  
+            var json = Encoding.UTF8.GetString(dataBytes);  
 
-            ss = "{\"page\":" + _pageIndex + ",\"statuses\":" + ss + "}";
+            json = "{\"page\":" + _pageIndex + ",\"statuses\":" + json + "}";
             Response.ContentType = "text/plain";
-            Response.Write(ss);
+            Response.Write(json);
         }
         #endregion
     }

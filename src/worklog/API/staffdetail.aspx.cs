@@ -19,48 +19,48 @@ namespace Worklog.api
              
             string url = Helper.GetWebconfig("url");
             DataSet dsMore = StaffHelper.GetUser(int.Parse(Request.QueryString["uid"]));
-            thestaffdetail obj;
+            thestaffdetail item;
             List<thestaffdetail> arr = new List<thestaffdetail>();
             foreach (DataRow row in dsMore.Tables[0].Rows)
             { 
-                obj = new thestaffdetail();
-                obj.avtor = url + row["avtor"].ToString();
-                obj.username = row["username"].ToString();
-                obj.username = row["username"].ToString();
-                obj.displayname = row["displayname"].ToString();
-                obj.uid = row["uid"].ToString();
-                obj.tel = row["tel"].ToString();
-                obj.email = row["email"].ToString();
-                obj.office = row["office"].ToString();
-                obj.dept = row["Department"].ToString();
-                obj.ismgr = row["ismgr"].ToString();
-                obj.issec = row["issec"].ToString();
-                obj.fax = row["fax"].ToString();
+                item = new thestaffdetail();
+                item.avtor = url + row["avtor"].ToString();
+                item.username = row["username"].ToString();
+                item.username = row["username"].ToString();
+                item.displayname = row["displayname"].ToString();
+                item.uid = row["uid"].ToString();
+                item.tel = row["tel"].ToString();
+                item.email = row["email"].ToString();
+                item.office = row["office"].ToString();
+                item.dept = row["Department"].ToString();
+                item.ismgr = row["ismgr"].ToString();
+                item.issec = row["issec"].ToString();
+                item.fax = row["fax"].ToString();
 
-                obj.company = row["company"].ToString();
-                obj.intro = row["intro"].ToString();
-                obj.city = row["city"].ToString();
-                obj.staffcode = row["staffcode"].ToString();
-                obj.sex = row["sex"].ToString();
-                obj.title = row["title"].ToString();
-                obj.isstaff = row["isstaff"].ToString();
+                item.company = row["company"].ToString();
+                item.intro = row["intro"].ToString();
+                item.city = row["city"].ToString();
+                item.staffcode = row["staffcode"].ToString();
+                item.sex = row["sex"].ToString();
+                item.title = row["title"].ToString();
+                item.isstaff = row["isstaff"].ToString();
                  
-                arr.Add(obj);
+                arr.Add(item);
                  
 
             }
-            var json = new DataContractJsonSerializer(arr.GetType()); //将集合序列化  
+            var serializer = new DataContractJsonSerializer(arr.GetType()); //将集合序列化  
             MemoryStream msObj = new MemoryStream();
-            json.WriteObject(msObj, arr);
+            serializer.WriteObject(msObj, arr);
             byte[] dataBytes = new byte[msObj.Length];
 
             msObj.Position = 0;
             msObj.Read(dataBytes, 0, (int)msObj.Length);
-            var ss = Encoding.UTF8.GetString(dataBytes); 
+            var json = Encoding.UTF8.GetString(dataBytes); 
 
-             ss = "{\"statuses\":" + ss + "}";
+             json = "{\"statuses\":" + json + "}";
             Response.ContentType = "text/plain";
-            Response.Write(ss);
+            Response.Write(json);
         }
         #endregion
     }
