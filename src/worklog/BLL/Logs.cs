@@ -193,30 +193,30 @@ end
         public static string GetMateUids(int uid, string loginname)
         {
 
-            string part1 = GetDeptMateID1(uid);
-            string part2 = GetUserMateID2(loginname);
-            string part3 = GetGroupMateID3(uid);
+            string part1 = GetDeptMateIds(uid);
+            string part2 = GetUserMateIds(loginname);
+            string part3 = GetGroupMateIds(uid);
             string newid = part1 + "," + part2 + "," + part3;
             newid = Helper.FormatIds(newid);
             return newid;
 
         }
-        private static string GetDeptMateID1(int uid)
+        private static string GetDeptMateIds(int uid)
         {
             //查询可见部门人员权限
             string _sql = " select  allowdeptaccess from worklog_outlook_setting where uid=" + uid;
-            object schedulerigt = DBHelper.Instance.ExeScalar(_sql);
+            object schedulerRight = DBHelper.Instance.ExeScalar(_sql);
             bool schedulervisible = false;
             // A missing setting row or a NULL value counts as allowed; only a stored value other
             // than "1" hides the department.
-            if (schedulerigt == null || schedulerigt == DBNull.Value)
+            if (schedulerRight == null || schedulerRight == DBNull.Value)
             {
 
                 schedulervisible = true;
             }
             else
             {
-                if (schedulerigt.ToString() == "1")
+                if (schedulerRight.ToString() == "1")
                 {
 
                     schedulervisible = true;
@@ -245,7 +245,7 @@ end
             }
             return deptNewid;
         }
-        private static string GetUserMateID2(string loginname)
+        private static string GetUserMateIds(string loginname)
         {
 
 
@@ -268,7 +268,7 @@ end
             return userNewid;
         }
 
-        private static string GetGroupMateID3(int uid)
+        private static string GetGroupMateIds(int uid)
         {
            
              // Users who granted access to a role the caller holds, matched through
