@@ -65,9 +65,7 @@ namespace Worklog.BLL
 
             sql += " select khdate, point2, commusername2,opdate,comm2 from worklog_kpi where khuid=" + uid.ToString() + " and khdate>='" + dtstart.ToString() + "' and khdate<'" + dtend.ToString() + "';";
 
-            DataSet ds = DBHelper.Instance.ExeDataSet(sql);
-
-            return ds;
+            return DBHelper.Instance.ExeDataSet(sql);
         }
 
         //获取我管理的项目中的人
@@ -89,9 +87,7 @@ where worklog_projectmembers.uid="+ uid.ToString() +" and visible=N'可见'\r\n"
 
             sql += UserRoleHelper.GetMgrIds();
 
-            DataSet ds = Helper.GetSession(key, sql) as DataSet;
-
-            return ds;
+            return Helper.GetSession(key, sql) as DataSet;
         }
 
         //获取我管理的项目中的人
@@ -140,8 +136,7 @@ on worklog_projects.id=worklog_projectmembers.pid  where worklog_projectmembers.
         //获取所有用户
         public static DataSet GetSimpleAllUser()
         {
-            DataSet ds = Helper.GetCache("user_users","select uid,displayname,username, department, avtor from users_users") as DataSet;
-            return ds;
+            return Helper.GetCache("user_users","select uid,displayname,username, department, avtor from users_users") as DataSet;
         }
     }
 }
