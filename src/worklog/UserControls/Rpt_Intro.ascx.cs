@@ -44,7 +44,6 @@ namespace Worklog.UserControls
             if (!Page.IsPostBack)
             {
                 //设置当前日期
-                int year = System.DateTime.Now.Year;
                 int month = System.DateTime.Now.Month;
                 ViewState["month"] = month;
                 InitYear();
@@ -67,7 +66,6 @@ namespace Worklog.UserControls
             System.Web.UI.WebControls.LinkButton lb = (System.Web.UI.WebControls.LinkButton)sender;
             string month = lb.CommandArgument.ToString();
             ViewState["month"] = month;
-            DateTime dt = DateTime.Parse(ddl_year.SelectedItem.Value + "-" + month + "-1");
             setCurrentMonth(int.Parse(month));
             Bind();
 
@@ -130,18 +128,17 @@ namespace Worklog.UserControls
             #endregion
         }
 
-        public void BuildTable(DateTime dt1, DateTime dt2, DataSet dsLog, DataSet dsAudit, string uids, string usernames)
+        public void BuildTable(DateTime firstDay, DateTime lastDay, DataSet dsLog, DataSet dsAudit, string uids, string usernames)
         {
-            DateTime indt = dt1;
-            int daycount = (dt2 - dt1).Days;
+            int daycount = (lastDay - firstDay).Days;
             TheDay theday = new TheDay();
             ArrayList alDays = new ArrayList();
             for (int i = 1; i <= daycount; i++)
             {
                 TheDay td = new TheDay();
                 td.index = i;
-                td.dt = dt1.AddDays(i - 1).ToString("yyyy-MM-dd");
-                td.week = dt1.AddDays(i - 1).DayOfWeek.ToString();
+                td.dt = firstDay.AddDays(i - 1).ToString("yyyy-MM-dd");
+                td.week = firstDay.AddDays(i - 1).DayOfWeek.ToString();
                 alDays.Add(td);
             }
             StringBuilder sb = new StringBuilder();
@@ -177,7 +174,7 @@ namespace Worklog.UserControls
                     sb.Append("<td>" + HttpUtility.HtmlEncode(allUName[i]) + "</td>");
                     for (int j = 1; j <= daycount; j++)
                     {
-                        DateTime day = dt1.AddDays(j - 1);
+                        DateTime day = firstDay.AddDays(j - 1);
                         dvLog = dsLog.Tables[0].DefaultView;
                         dvAudit = dsAudit.Tables[0].DefaultView;
                         filterLog = "uid=" + allUid[i] + " and entrydate='" + day + "'";
@@ -242,8 +239,8 @@ namespace Worklog.UserControls
         public void InitYear()
         {
             int year = System.DateTime.Now.Year;
-            int bginyear = year - 5;
-            for (int i = bginyear; i <= year + 2; i++)
+            int beginYear = year - 5;
+            for (int i = beginYear; i <= year + 2; i++)
             {
                 ddl_year.Items.Add(i.ToString());
             }
