@@ -12,26 +12,26 @@ namespace Worklog
         {
             string id = base.Request.QueryString["uid"];
             string code = base.Request.QueryString["code"];
-            string text = this.pwd.Text;
+            string newPwd = this.pwd.Text;
             if (base.Application["c" + id] != null)
             {
-                int num = int.Parse(base.Application["c" + id].ToString());
-                if (num > 5)
+                int tries = int.Parse(base.Application["c" + id].ToString());
+                if (tries > 5)
                 {
                     Helper.Result(this, "你多次修改失败，系统暂停修改密码");
                     return;
                 }
-                num++;
-                base.Application["c" + id] = num;
+                tries++;
+                base.Application["c" + id] = tries;
             }
             else
             {
                 base.Application["c" + id] = 0;
             }
-            if (UsersHelper.GetPwd(int.Parse(id), code, text))
+            if (UsersHelper.GetPwd(int.Parse(id), code, newPwd))
             {
-                string str3 = "delete from users_getpwd where display=" + int.Parse(base.Request.QueryString["code"]).ToString() + " and uid=" + int.Parse(base.Request.QueryString["uid"]).ToString();
-                DBHelper.Instance.ExeNonquery(str3);
+                string sql = "delete from users_getpwd where display=" + int.Parse(base.Request.QueryString["code"]).ToString() + " and uid=" + int.Parse(base.Request.QueryString["uid"]).ToString();
+                DBHelper.Instance.ExeNonquery(sql);
                 Helper.Result(this, "修改成功", "login.aspx");
             }
             else
