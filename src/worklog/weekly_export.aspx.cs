@@ -37,23 +37,23 @@ namespace Worklog
 
 ";
             MemoryStream ms = new MemoryStream();//这里可以省略
-            var wd = DBHelper.Instance.ExeDataSet(sql);
-            string username = wd.Tables[0].Rows[0]["username"].ToString();
-            string createDate = DateTime.Parse (wd.Tables[0].Rows[0]["createdate"].ToString()).ToString("yyyy-MM-dd");
-            string types = wd.Tables[0].Rows[0]["types"].ToString();
-            string reportstart = DateTime.Parse(wd.Tables[0].Rows[0]["reportstart"].ToString()).ToString("yyyy-MM-dd");
-            string reportend = DateTime.Parse(wd.Tables[0].Rows[0]["reportend"].ToString()).ToString("yyyy-MM-dd");
-            string planend = DateTime.Parse(wd.Tables[0].Rows[0]["planend"].ToString()).ToString("yyyy-MM-dd");
-            string planstart = DateTime.Parse(wd.Tables[0].Rows[0]["planstart"].ToString()).ToString("yyyy-MM-dd");
-            string subject = wd.Tables[0].Rows[0]["subject"].ToString();
-            var contents = wd.Tables[0].Rows[0]["contents"].ToString();
+            var ds = DBHelper.Instance.ExeDataSet(sql);
+            string username = ds.Tables[0].Rows[0]["username"].ToString();
+            string createDate = DateTime.Parse (ds.Tables[0].Rows[0]["createdate"].ToString()).ToString("yyyy-MM-dd");
+            string types = ds.Tables[0].Rows[0]["types"].ToString();
+            string reportstart = DateTime.Parse(ds.Tables[0].Rows[0]["reportstart"].ToString()).ToString("yyyy-MM-dd");
+            string reportend = DateTime.Parse(ds.Tables[0].Rows[0]["reportend"].ToString()).ToString("yyyy-MM-dd");
+            string planend = DateTime.Parse(ds.Tables[0].Rows[0]["planend"].ToString()).ToString("yyyy-MM-dd");
+            string planstart = DateTime.Parse(ds.Tables[0].Rows[0]["planstart"].ToString()).ToString("yyyy-MM-dd");
+            string subject = ds.Tables[0].Rows[0]["subject"].ToString();
+            var contents = ds.Tables[0].Rows[0]["contents"].ToString();
             var WebPageText = "[<].*?[>]";//定义过滤用的正则变量
             contents = Regex.Replace(contents, WebPageText, "");
             contents = contents.Trim();
             string repoDate = reportstart + "~" + reportend; //报告范围
             string planDte = planstart + "~" + planend;
             string works = "";
-           foreach (var row in wd.Tables[1].Rows)
+           foreach (var row in ds.Tables[1].Rows)
             {
                 var rs = row as DataRow;
                 works += (rs["contents"] + "(" + rs["per"] + "%)  \r\n");
@@ -61,7 +61,7 @@ namespace Worklog
             } 
 
           string works2 = "";
-           foreach (var row in wd.Tables[2].Rows)
+           foreach (var row in ds.Tables[2].Rows)
            {
                var rs = row as DataRow;
                works2 += (rs["contents"] + " \r\n");
