@@ -41,11 +41,11 @@ namespace Worklog.Admin
 
                 string sql = @"  select projectname,mgrid from worklog_projects where id=" + int.Parse(Request.QueryString["id"]);
 
-               System.Data.DataSet _ds = DBHelper.Instance.ExeDataSet(sql);
+               System.Data.DataSet ds = DBHelper.Instance.ExeDataSet(sql);
 
                 try
                 {
-                    this.ddl_dept.Items.FindByValue(_ds.Tables[0].Rows[0]["projectname"].ToString()).Selected = true;
+                    this.ddl_dept.Items.FindByValue(ds.Tables[0].Rows[0]["projectname"].ToString()).Selected = true;
                 }
                 catch
                 {
@@ -54,7 +54,7 @@ namespace Worklog.Admin
 
                 try
                 {
-                    this.ddl_mgr.Items.FindByValue(_ds.Tables[0].Rows[0]["mgrid"].ToString()).Selected = true;
+                    this.ddl_mgr.Items.FindByValue(ds.Tables[0].Rows[0]["mgrid"].ToString()).Selected = true;
 
                 }
                 catch
