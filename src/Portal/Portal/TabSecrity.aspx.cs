@@ -29,12 +29,12 @@ namespace Portal.Portal
                 string url = "Tabsecrityadd.aspx?uid="+ Request.QueryString["uid"];
                 hl_addright.NavigateUrl = "###";
             hl_addright.Attributes.Add("onclick", "window.open('" + HttpUtility.JavaScriptStringEncode(url) + "','','width=500px,left=200px,top=100px,height=350px'); return false;");
-             var  dsfff= DBHelper.Instance.ExeDataSet(" select * from worklog_outlook_setting where uid="+uid);
+             var  ds= DBHelper.Instance.ExeDataSet(" select * from worklog_outlook_setting where uid="+uid);
                 //设置对个人和部门是否启用
-                if (dsfff.Tables[0].Rows.Count>0)
+                if (ds.Tables[0].Rows.Count>0)
                 {
-                    cb_defaultpub.Checked = dsfff.Tables[0].Rows[0]["defaultpub"].ToString() == "1" ? true : false;
-                    cb_allowdept.Checked = dsfff.Tables[0].Rows[0]["allowdeptaccess"].ToString() == "1" ? true : false;
+                    cb_defaultpub.Checked = ds.Tables[0].Rows[0]["defaultpub"].ToString() == "1" ? true : false;
+                    cb_allowdept.Checked = ds.Tables[0].Rows[0]["allowdeptaccess"].ToString() == "1" ? true : false;
                 }
                 else
                 {
