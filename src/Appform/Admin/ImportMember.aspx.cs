@@ -24,7 +24,7 @@ namespace Appform.Admin
             string delsql = "";//勾选清除时，检查通过后随导入语句一起执行
             if (cb_deletemember.Checked)
             {
-                delsql = " delete from users_users where username<>'"+Convert.ToString(UserHelper.GetLoginName).Replace("'", "''") + "'; ";
+                delsql = " delete from users_users where username<>'"+UserHelper.GetLoginName.Replace("'", "''") + "'; ";
             }
             
 
