@@ -22,8 +22,8 @@ namespace Zennemex.Admin
         {
             if (f.HasFile)
             {
-                string filenamemac = AppHelper.SavePicture(f, 1000, 900);
-                Session["orginFile"] = filenamemac;
+                string savepath = AppHelper.SavePicture(f, 1000, 900);
+                Session["orginFile"] = savepath;
                 Response.Redirect("upload2.aspx");
             }
         }

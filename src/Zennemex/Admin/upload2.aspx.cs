@@ -35,16 +35,16 @@ namespace Zennemex.Admin
             {
                 return;
             }
-            string year = AppHelper.GetAppPath() + "uploads/" + DateTime.Now.ToString("yyyy-MM") + "/";
-            if (!Directory.Exists(Server.MapPath(year)))
+            string monthFolder = AppHelper.GetAppPath() + "uploads/" + DateTime.Now.ToString("yyyy-MM") + "/";
+            if (!Directory.Exists(Server.MapPath(monthFolder)))
             {
-                Directory.CreateDirectory(Server.MapPath(year));
+                Directory.CreateDirectory(Server.MapPath(monthFolder));
             }
 
             string filenameb = DateTime.Now.ToString("yyyyMMddhhmmss") ;
             string filenameS = AppHelper.GetAppPath() + "temp/T" + filenameb + ".jpg";
 
-            string filenameSms = year+"S"+filenameb + ".jpg";
+            string filenameSms = monthFolder+"S"+filenameb + ".jpg";
             Bitmap bp = new Bitmap(Server.MapPath(Session["orginFile"].ToString()));
             Bitmap bp2 = new Bitmap(x2 - x1, y2 - y1);
             for (int i = 0; i < x2 - x1; i++)
@@ -62,12 +62,12 @@ namespace Zennemex.Admin
         private void MakeSLT(string oldImagePath, string newImagePath)
         {
             int NEW_WIDTH = 200;//生成后的宽度
-            int NEW_HOUGH = 250;//生成后的高度
+            int NEW_HEIGHT = 250;//生成后的高度
             int KB = 100;//KB值越小质量越差，清晰度越低
             //1）原始 Image 対象を作成する
             System.Drawing.Image img = System.Drawing.Image.FromFile(oldImagePath);
             //2）Image オブジェクトのサムネイル イメージを作成する
-            System.Drawing.Image imgout = img.GetThumbnailImage(NEW_WIDTH, NEW_HOUGH, new
+            System.Drawing.Image imgout = img.GetThumbnailImage(NEW_WIDTH, NEW_HEIGHT, new
             System.Drawing.Image.GetThumbnailImageAbort(ThumbnailCallback), IntPtr.Zero);
             //3）Image オブジェクトからサムネイル イメージを 100% に作成する
             Bitmap bmp = new Bitmap(imgout);
