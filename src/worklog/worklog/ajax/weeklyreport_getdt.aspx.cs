@@ -23,7 +23,7 @@ namespace Worklog.Worklog.ajax
 
             if (Request["types"] == "weekly")
             {
-                DateTime d1 = GetWeeyStart(today, 1);
+                DateTime d1 = GetWeekStart(today, 1);
 
                     str = "{ 'd1':'" + d1.ToString("yyyy-MM-dd") + "', 'd2':'" + d1.AddDays(4).ToString("yyyy-MM-dd") + "' ,";
                     str = str + "  'd3':'" + d1.AddDays(7).ToString("yyyy-MM-dd") + "', 'd4':'" + d1.AddDays(11).ToString("yyyy-MM-dd") + "' } ";
@@ -82,19 +82,19 @@ namespace Worklog.Worklog.ajax
         /// 计算一个给定日期的所在周的开始日期
         /// </summary>
         /// <param name="startDate">给定的日期</param>
-        /// <param name="weeekStart">指定一周的第一天，0代表周日，1代表周一</param>
+        /// <param name="weekStart">指定一周的第一天，0代表周日，1代表周一</param>
         /// <returns>所在周的开始日期</returns>
-        public DateTime GetWeeyStart(DateTime startDate, int weeekStart)
+        public DateTime GetWeekStart(DateTime startDate, int weekStart)
         {
             int currentWeekNow = Convert.ToInt32(startDate.DayOfWeek);
-            if (currentWeekNow > weeekStart)
+            if (currentWeekNow > weekStart)
             {
-                return startDate.AddDays(weeekStart - currentWeekNow);
+                return startDate.AddDays(weekStart - currentWeekNow);
 
             }
-            else if (currentWeekNow < weeekStart)
+            else if (currentWeekNow < weekStart)
             {
-                return startDate.AddDays(weeekStart - currentWeekNow - 7);
+                return startDate.AddDays(weekStart - currentWeekNow - 7);
 
             }
             else
