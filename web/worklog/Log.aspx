@@ -34,8 +34,8 @@
     <asp:LinkButton ID="lb_pub2" runat="server" Text="取消公开" CommandArgument="unPub" OnClick="lb_pub_Click" OnClientClick="return setids('chk_id');" />
     <asp:LinkButton ID="lb_mingtian" runat="server" Text="调到明天" OnClick="lb_mingtian_Click" OnClientClick="return setids('chk_id');" />
     <asp:LinkButton ID="lb_houtian" runat="server" Text="调到后天" OnClick="lb_houtian_Click" OnClientClick="return setids('chk_id');" />
-    <asp:LinkButton ID="LinkButton1" runat="server" Text="提前一天" OnClick="lb_3_Click" OnClientClick="return setids('chk_id');" />
-    <asp:LinkButton ID="LinkButton2" runat="server" Text="推后一天" OnClick="lb_4_Click" OnClientClick="return setids('chk_id');" /></p>
+    <asp:LinkButton ID="LinkButton1" runat="server" Text="提前一天" OnClick="lb_tiqian_Click" OnClientClick="return setids('chk_id');" />
+    <asp:LinkButton ID="LinkButton2" runat="server" Text="推后一天" OnClick="lb_tuihou_Click" OnClientClick="return setids('chk_id');" /></p>
 <p>从 <asp:TextBox ID="txt_from" runat="server" onchange="setdtcookie('cookielogdt1',this.value)" />
     到 <asp:TextBox ID="txt_end" runat="server" onchange="setdtcookie('cookielogdt2',this.value)" />
     关键字 <asp:TextBox ID="txt_key" runat="server" />

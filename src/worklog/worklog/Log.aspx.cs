@@ -252,7 +252,7 @@ namespace worklog.worklog
 
         protected void lv_logs_ItemDeleted(object sender, ListViewDeletedEventArgs e)
         {
-            RefreshCalender();
+            RefreshCalendar();
         }
         //调到明天
         protected void lb_mingtian_Click(object sender, EventArgs e)
@@ -267,7 +267,7 @@ namespace worklog.worklog
         }
 
            //提前一天
-        protected void lb_3_Click(object sender, EventArgs e)
+        protected void lb_tiqian_Click(object sender, EventArgs e)
         {         
             string str_ids = Request["hf_ids"];
             if (!string.IsNullOrEmpty(str_ids))
@@ -278,7 +278,7 @@ namespace worklog.worklog
             }
         }
         //推后一天
-        protected void lb_4_Click(object sender, EventArgs e)
+        protected void lb_tuihou_Click(object sender, EventArgs e)
         {
             string str_ids = Request["hf_ids"];
             if (!string.IsNullOrEmpty(str_ids))
@@ -333,7 +333,7 @@ namespace worklog.worklog
         /// <summary>
         /// 刷新日历
         /// </summary>
-      public void RefreshCalender() {
+      public void RefreshCalendar() {
 
           
       }
