@@ -79,8 +79,8 @@ namespace Worklog.worklog
                 DateTime _curday = dt1.AddDays(i - 1);
                 row = rowtemplate;
                 row = row.Replace("$day$", i + "日");
-                DataRow[] clogs = dsAudit.Tables[0].Select("khdate='" + _curday + "'");
-                DataRow[] cdrs = dsLogs.Tables[0].Select("entrydate='" + _curday + "'");
+                DataRow[] auditRows = dsAudit.Tables[0].Select("khdate='" + _curday + "'");
+                DataRow[] logRows = dsLogs.Tables[0].Select("entrydate='" + _curday + "'");
                 if (_curday.DayOfWeek == DayOfWeek.Saturday || _curday.DayOfWeek == DayOfWeek.Sunday)
                 {
                     row = row.Replace("$trclass$", "weekend");
@@ -89,12 +89,12 @@ namespace Worklog.worklog
                 {
                     row = row.Replace("$trclass$", "normal");
                 }
-                if (clogs.Length > 0)
+                if (auditRows.Length > 0)
                 {
-                    row = row.Replace("$point$", "<img src=images/audit/" + clogs[0]["point2"] + ".s.gif>");
-                    row = row.Replace("$commuser$", HttpUtility.HtmlEncode(clogs[0]["commusername2"].ToString()));
-                    row = row.Replace("$commdate$", DateTime.Parse(clogs[0]["opdate"].ToString()).ToString("MM-dd"));
-                    row = row.Replace("$comm$", HttpUtility.HtmlEncode(clogs[0]["comm2"].ToString()));
+                    row = row.Replace("$point$", "<img src=images/audit/" + auditRows[0]["point2"] + ".s.gif>");
+                    row = row.Replace("$commuser$", HttpUtility.HtmlEncode(auditRows[0]["commusername2"].ToString()));
+                    row = row.Replace("$commdate$", DateTime.Parse(auditRows[0]["opdate"].ToString()).ToString("MM-dd"));
+                    row = row.Replace("$comm$", HttpUtility.HtmlEncode(auditRows[0]["comm2"].ToString()));
                 }
                 else
                 {
@@ -103,7 +103,7 @@ namespace Worklog.worklog
                     row = row.Replace("$commdate$", "");
                     row = row.Replace("$comm$", "");
                 }
-                if (cdrs.Length > 0)//有日志
+                if (logRows.Length > 0)//有日志
                 {
                     row = row.Replace("$iswrite$", "<img src=images/0.gif title='已写日志'>");
                     row = row.Replace("$viewlog$", "<a href='#' onclick=\"Pop('viewmylog.aspx?uid=" + uid + "&dt=" + _curday.ToString("yyyy-MM-dd") + "','1000','550','查看日志');return false;\">查看日志</a>");

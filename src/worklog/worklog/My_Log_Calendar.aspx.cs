@@ -54,14 +54,14 @@ namespace Worklog.worklog
         public  string Bind(DateTime _tempdt)
         {
             string str ="";
-            DataRow[] rows1 = dtAudit.Select("khdate='" + _tempdt.ToString() + "'");//考核结果
-            DataRow[] rows2 = dtLogs.Select("entrydate='" + _tempdt.ToString() + "'");//日志记录
+            DataRow[] auditRows = dtAudit.Select("khdate='" + _tempdt.ToString() + "'");//考核结果
+            DataRow[] logRows = dtLogs.Select("entrydate='" + _tempdt.ToString() + "'");//日志记录
 
-            if (rows1.Length!=0)
+            if (auditRows.Length!=0)
             {
                 str = _tempdt.Day.ToString() + "<br> <a href=viewmylog.aspx?t=myview&uid=" + uid.ToString() + "&dt=" + _tempdt.ToString("yyyy-MM-dd") + " target=_blank><img src=images/0.gif ></a>" ;
             }
-            else if (rows2.Length != 0)
+            else if (logRows.Length != 0)
             {
                 str = _tempdt.Day.ToString() + "<br> <a href=viewmylog.aspx?t=myview&uid=" + uid.ToString() + "&dt=" + _tempdt.ToString("yyyy-MM-dd") + " target=_blank ><img src=images/1.gif ></a>";
             }

@@ -89,11 +89,11 @@ namespace Worklog.worklog
             DataSet dsAudit = DBHelper.Instance.ExeDataSet(auditsql);
 
             string[] uidArr = uids.Split(',');
-            int dl = (end - from).Days;
+            int days = (end - from).Days;
 
             StringBuilder sb = new StringBuilder();
             string tempUserWorklog = "";
-            for (int i = dl; i >= 0; i--)
+            for (int i = days; i >= 0; i--)
             {
                 foreach (string uid in uidArr)//循环每个人
                 {
