@@ -85,13 +85,13 @@ using UserInfoControl = global::Worklog.UserControls.UserInfoControl;
       
         protected void rpt_users_ItemCommand(object source, RepeaterCommandEventArgs e)
         {
-            string currentname = e.CommandName.ToString();
-            string commanname=currentname.Split('$')[0];
+            string commandText = e.CommandName.ToString();
+            string commandName=commandText.Split('$')[0];
 
-            ViewState["currentname"] = currentname.Split('$')[1];
+            ViewState["currentname"] = commandText.Split('$')[1];
             string uid = e.CommandArgument.ToString();
             this.ViewState["uid"] = uid;
-            if (commanname.ToLower() == "userinfo")
+            if (commandName.ToLower() == "userinfo")
             {
                 this.pnl_userinfo.Visible = true;
                 pnl_calendar.Visible = false;
@@ -102,7 +102,7 @@ using UserInfoControl = global::Worklog.UserControls.UserInfoControl;
                 ucItem1.Bind();
                 this.pnl_userinfo.Controls.Add(ucItem1);
             }
-            else if (commanname.ToLower() == "calendar")
+            else if (commandName.ToLower() == "calendar")
             {
                 this.pnl_userinfo.Visible = false;
                 pnl_calendar.Visible = true;

@@ -235,7 +235,7 @@ set @sql=@sql+ ' select  users_users.uid   from worklog_outlook_secrity inner jo
             string ids = "";
             string ids2 = "";
             string uids = "";
-            string username = "";
+            string selected = "";
             foreach (ListItem li in cbl_users.Items)
             {
                 //单选
@@ -243,12 +243,12 @@ set @sql=@sql+ ' select  users_users.uid   from worklog_outlook_secrity inner jo
                 {
                     if (li.Value != "")
                     {
-                        username = username + "1";
+                        selected = selected + "1";
                         sql2 = sql2 + " ( Department=''" + li.Text.Replace("'", "''''") + "'' ) or ";
                     }
                 }
             }
-            if (username != "")
+            if (selected != "")
             {
                 sql2 =sql2+ " ( Department=''dotnet'' )) ')";
                 ds = DBHelper.Instance.ExeDataSet(sql2);

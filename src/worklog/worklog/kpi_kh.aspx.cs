@@ -293,14 +293,14 @@ namespace Worklog.worklog
             setCurrentMonth();
             System.DateTime selected_week = System.DateTime.Parse(dt.ToString());
             //当月第一天
-            DateTime firstDayOfMyYear = System.DateTime.Parse(ddl_year.SelectedValue + "-" + ddl_month.SelectedValue + "-1");
-            DateTime lastDayOfMyYear = firstDayOfMyYear.AddMonths(1).AddDays(-1);
+            DateTime firstDayOfMonth = System.DateTime.Parse(ddl_year.SelectedValue + "-" + ddl_month.SelectedValue + "-1");
+            DateTime lastDayOfMonth = firstDayOfMonth.AddMonths(1).AddDays(-1);
             //当月第一天的周次
-            int monthbeginweekindex = CldHelper.weekofyear(firstDayOfMyYear);
+            int monthbeginweekindex = CldHelper.weekofyear(firstDayOfMonth);
             //当月最后一天的周次
-            int monthendweekindex = CldHelper.weekofyear(lastDayOfMyYear);
+            int monthendweekindex = CldHelper.weekofyear(lastDayOfMonth);
             string htmlweek = "";
-            DateTime day1 = CldHelper.getWeekFirstDayMon(firstDayOfMyYear);
+            DateTime day1 = CldHelper.getWeekFirstDayMon(firstDayOfMonth);
             DateTime day2 = day1.AddDays(6);
             int th = 0;
             for (int i = monthbeginweekindex; i <= monthendweekindex; i++)

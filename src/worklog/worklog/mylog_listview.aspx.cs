@@ -158,17 +158,17 @@ namespace Worklog.Worklog
                         div_m.Attributes.Add("class", "timetree-head month active");
                         lb_m.Attributes.Add("class", "active");
                         ul_week.Attributes.Add("style", "display:block");
-                        DateTime oneDayTime = DateTime.Parse(ddl_year.SelectedItem.Value + "-" + currentMonth.Replace("月", "") + "-1");
-                        DateTime lastDayTime = oneDayTime.AddMonths(1).AddDays(-1);
-                        int oneWeekOfYear = 0;
+                        DateTime firstDayTime = DateTime.Parse(ddl_year.SelectedItem.Value + "-" + currentMonth.Replace("月", "") + "-1");
+                        DateTime lastDayTime = firstDayTime.AddMonths(1).AddDays(-1);
+                        int firstWeekOfYear = 0;
                         int lastWeekOfYear = 0;
 
 
-                        oneWeekOfYear = weekofyear(oneDayTime);
+                        firstWeekOfYear = weekofyear(firstDayTime);
                         lastWeekOfYear = weekofyear(lastDayTime);
 
                         int k = 0;
-                        for (int i = oneWeekOfYear; i <= lastWeekOfYear; i++)
+                        for (int i = firstWeekOfYear; i <= lastWeekOfYear; i++)
                         {
                             temp = "第" + i + "周";
                             switch (k)
