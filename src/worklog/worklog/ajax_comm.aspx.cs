@@ -63,7 +63,7 @@ namespace Worklog.Worklog
             DBHelper.Instance.ExeNonquery(sql, parms2);
 
             System.Data.SqlClient.SqlParameter[] parms3 ={
-                                                            new System.Data.SqlClient.SqlParameter("@entrydate",(object)khdate ?? ""),
+                                                            new System.Data.SqlClient.SqlParameter("@entrydate",khdate ?? ""),
                                                             new System.Data.SqlClient.SqlParameter("@uid",khuid)
                                                            };
             DBHelper.Instance.ExeNonquery(" update worklog_project_log set islock=1 where  entrydate=@entrydate and uid=@uid", parms3);

@@ -73,7 +73,7 @@ namespace Worklog.worklog
             {
                 if (item is LinkButton)
                 {
-                    LinkButton l = (LinkButton)(Object)item;
+                    LinkButton l = (LinkButton)item;
                     if (l.CommandArgument.ToString() == month.ToString())
                     {
                         l.CssClass = "btn btn-flat btn-xs bg-green";
