@@ -98,8 +98,6 @@ using DayPilot.Web.Ui.Events;
 
         protected void DayPilotCalendar1_BeforeEventRender(object sender, DayPilot.Web.Ui.Events.BeforeEventRenderEventArgs e)
         {
-            DayPilot.Web.Ui.Events.TagCollection tagCollection = e.Tag;
-
             if (e.Tag.Count > 0)
             {
                 e.DurationBarColor = e.Tag[0];

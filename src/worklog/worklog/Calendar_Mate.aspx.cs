@@ -124,8 +124,6 @@ using UserInfoControl = global::Worklog.UserControls.UserInfoControl;
 
         protected void DayPilotCalendar1_BeforeEventRender(object sender, DayPilot.Web.Ui.Events.BeforeEventRenderEventArgs e)
         {
-            DayPilot.Web.Ui.Events.TagCollection tagCollection = e.Tag;
-
             if (e.Tag.Count > 0)
             {
                 e.DurationBarColor = e.Tag[0];
