@@ -42,28 +42,28 @@ namespace Vote.Admin
             {
                 Helper.Result(this, "上传文件扩展必须是(xls/xlsx)文件！"); return;
             }
-            string exceFile = string.Empty;
-            string exceRelPath = AppHelper.GetAppPath() + "temp/";
-            string exceAbsParh = Server.MapPath(exceRelPath);
+            string excelFile = string.Empty;
+            string excelRelPath = AppHelper.GetAppPath() + "temp/";
+            string excelAbsPath = Server.MapPath(excelRelPath);
             string fileName = DateTime.Now.ToString("yyyyMMddHHmmss") + Path.GetFileName(fudExcel.FileName);
-            exceFile = exceAbsParh + fileName;
-            fudExcel.SaveAs(exceFile);
+            excelFile = excelAbsPath + fileName;
+            fudExcel.SaveAs(excelFile);
 
 
 
-            bool isTrue = false;
+            bool sheetFound = false;
             DataTable dt = new DataTable();
-            string arrshtName = "员工模板$";
+            string sheetName = "员工模板$";
             string connStr = "";
-            if (exceFile.ToLower().EndsWith(".xls"))
+            if (excelFile.ToLower().EndsWith(".xls"))
             {
                 // xls resources 
-                connStr = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + exceFile + "';" + "Extended Properties='Excel 8.0;HDR=YES' ";
+                connStr = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source='" + excelFile + "';" + "Extended Properties='Excel 8.0;HDR=YES' ";
             }
             else
             {
                 // xlsx resources 
-                connStr = "Provider=Microsoft.Ace.OleDb.12.0;Data Source='" + exceFile + "';" + "Extended Properties='Excel 12.0;HDR=YES' ";
+                connStr = "Provider=Microsoft.Ace.OleDb.12.0;Data Source='" + excelFile + "';" + "Extended Properties='Excel 12.0;HDR=YES' ";
             }
             OleDbConnection conn = new OleDbConnection(connStr);
             conn.Open();
@@ -74,9 +74,9 @@ namespace Vote.Admin
             {
                 foreach (System.Data.DataRow dr in sheetnames.Rows)
                 {
-                    if (dr[2].ToString() == arrshtName)
+                    if (dr[2].ToString() == sheetName)
                     {
-                        isTrue = true;
+                        sheetFound = true;
                         break;
                     }
                 }
@@ -91,9 +91,9 @@ namespace Vote.Admin
             string tel = "";
             string sql = delsql;
 
-            if (isTrue)
+            if (sheetFound)
             {
-                OleDbDataAdapter da = new OleDbDataAdapter("select * from [" + arrshtName + "]", connStr);
+                OleDbDataAdapter da = new OleDbDataAdapter("select * from [" + sheetName + "]", connStr);
                 da.Fill(dt);
                
                 foreach (DataRow dr in dt.Rows)
