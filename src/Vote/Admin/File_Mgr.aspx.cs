@@ -66,7 +66,7 @@ namespace Vote.Admin
                 LinkButton lbtnItemName = (LinkButton)args.Row.FindControl("btnItemName");
                 ImageButton btn_del = (ImageButton)args.Row.FindControl("ib_del");
                 ImageButton btn_edit = (ImageButton)args.Row.FindControl("ib_edit");
-                HiddenField hf_foldfer = (HiddenField)args.Row.FindControl("hf_isfolder");
+                HiddenField hf_folder = (HiddenField)args.Row.FindControl("hf_isfolder");
                 if (args.Row.DataItem is DirectoryInfo)
                 {
 
@@ -74,12 +74,12 @@ namespace Vote.Admin
                     imgItemIcon.CommandName = "OpenFolder";
                     lbtnItemName.CommandName = "OpenFolder";
                     btn_edit.Visible = false;
-                    hf_foldfer.Value = "1";
+                    hf_folder.Value = "1";
 
                 }
                 else
                 {
-                    hf_foldfer.Value = "0";
+                    hf_folder.Value = "0";
                     imgItemIcon.CommandName = "OpenFile";
                     lbtnItemName.CommandName = "OpenFile";
                     FileInfo fileInfo = (FileInfo)(args.Row.DataItem);
@@ -114,11 +114,11 @@ namespace Vote.Admin
                     break;
                 case "DeleteFolder":
                     GridViewRow gvrow = (GridViewRow)((ImageButton)args.CommandSource).Parent.Parent;
-                    HiddenField hf_foldfer = (HiddenField)gvrow.FindControl("hf_isfolder");
+                    HiddenField hf_folder = (HiddenField)gvrow.FindControl("hf_isfolder");
                     string iPath = Request.MapPath(CurrentNodeValuePath + "/" + argument);
                     try
                     {
-                        if (hf_foldfer.Value == "1")
+                        if (hf_folder.Value == "1")
                         {
                             System.IO.Directory.Delete(iPath, true);
                         }
@@ -162,7 +162,7 @@ namespace Vote.Admin
             string[] dirs;
             TreeNode newNode;
             string newValue = "";
-            string dir2 = "";
+            string dirName = "";
             try
             {
                 newNode = tn;
@@ -171,19 +171,19 @@ namespace Vote.Admin
 
                 foreach (string dir in dirs)
                 {
-                    dir2 = Path.GetFileName(dir);
+                    dirName = Path.GetFileName(dir);
 
                     try
                     {
                         if (newNode.Value.StartsWith("~"))
                         {
-                            newValue = newNode.Value.TrimEnd(_slashArray) + "/" + dir2;
+                            newValue = newNode.Value.TrimEnd(_slashArray) + "/" + dirName;
                         }
                         else
                         {
-                            newValue = "~" + newNode.Value.TrimEnd(_slashArray) + "/" + dir2;
+                            newValue = "~" + newNode.Value.TrimEnd(_slashArray) + "/" + dirName;
                         }
-                        TreeNode node = new TreeNode(dir2, newValue);
+                        TreeNode node = new TreeNode(dirName, newValue);
                         if (Directory.GetDirectories(dir).Length > 0)
                         {
                             node.PopulateOnDemand = true;
