@@ -33,14 +33,14 @@ namespace Vote.Admin
             DirectorySearcher SearchUser = new DirectorySearcher(AD);
             SearchUser.Filter = "(&(objectClass=user)(objectCategory=person)(|(samaccountname=*)))";
             SearchResult SearchResult = null;
-            SearchResultCollection srol = SearchUser.FindAll();
+            SearchResultCollection results = SearchUser.FindAll();
             con.Open();
             cmd.Connection = con;
-            int rowcount = srol.Count;
+            int rowcount = results.Count;
 
             for (int i = 0; i < rowcount; i++)
             {
-                SearchResult rs = srol[i];
+                SearchResult rs = results[i];
 
 
                 cmd.CommandText = @" 
