@@ -98,20 +98,20 @@ namespace Vote.Admin
         protected void Button1_Click(object sender, EventArgs e)
         {
 
-            ArrayList ali_1 = new ArrayList();
+            ArrayList rightRoles = new ArrayList();
             foreach (ListItem li in ctlRoles.RightItems)
             {
-                ali_1.Add(li.Text);
+                rightRoles.Add(li.Text);
 
             }
 
 
 
             // The roles are read from the right list after the postback.
-            string[] str = (string[])ali_1.ToArray(typeof(string));
+            string[] roles = (string[])rightRoles.ToArray(typeof(string));
             if (uid > 0)
             {
-                UsersHelper.UpdateUserRoles(uid, str);
+                UsersHelper.UpdateUserRoles(uid, roles);
 
                 this.Page.RegisterClientScriptBlock("close", "<script>alert('操作成功');window.location=window.location;</script>");
 
@@ -123,7 +123,7 @@ namespace Vote.Admin
                     string[] users = uids.Split(new char[] { ',' });
 
                     string sql = "";
-                    foreach (string role in str)
+                    foreach (string role in roles)
                     {
                         foreach (string userid in users)
                         {
@@ -163,21 +163,21 @@ namespace Vote.Admin
                 // set, so the final roles are exactly the right list.
                 DBHelper.Instance.ExeNonquery(" delete from users_usersinroles where uid in (" + uids + ") ");
 
-                ArrayList ali_1 = new ArrayList();
+                ArrayList rightRoles = new ArrayList();
                 foreach (ListItem li in ctlRoles.RightItems)
                 {
-                    ali_1.Add(li.Text);
+                    rightRoles.Add(li.Text);
 
                 }
 
 
 
-                string[] str = (string[])ali_1.ToArray(typeof(string));
+                string[] roles = (string[])rightRoles.ToArray(typeof(string));
 
                 string[] users = uids.Split(new char[] { ',' });
 
                 string sql = "";
-                foreach (string role in str)
+                foreach (string role in roles)
                 {
                     foreach (string userid in users)
                     {
