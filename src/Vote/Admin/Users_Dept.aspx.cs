@@ -39,11 +39,11 @@ namespace Vote.Admin
         protected void lb_delete_Click(object sender, EventArgs e)
         {
 
-            string uids = Request["hf_ids"];
+            string ids = Request["hf_ids"];
             // IdList keeps only integers, so "3,x,5" becomes "3,5"; if no id survives, the
             // statement is not run.
-            sql = " delete from users_dept where id in (" + SqlSafe.IdList(uids) + ")";
-            if (SqlSafe.IdList(uids) != "")
+            sql = " delete from users_dept where id in (" + SqlSafe.IdList(ids) + ")";
+            if (SqlSafe.IdList(ids) != "")
                 DBHelper.Instance.ExeNonquery(sql);
             Response.Redirect(this.Request.Url.PathAndQuery);
         }
@@ -51,15 +51,15 @@ namespace Vote.Admin
         protected void lb_update_order_Click(object sender, EventArgs e)
         {
             sql = "";
-            string uid = "";
+            string id = "";
             string orderid = "";
             foreach (GridViewRow row in GridView1.Rows)
             {
-                uid = (row.FindControl("hf_id") as HiddenField).Value;
+                id = (row.FindControl("hf_id") as HiddenField).Value;
                 orderid = (row.FindControl("txt_orderid") as TextBox).Text;
                 // Every row adds one update to a single batch, so all order changes go to the
                 // database in one round trip.
-                sql += " update users_dept set orderid=" + (int.TryParse(orderid, out int order) ? order : 0) + " where id=" + SqlSafe.IdList(uid) + "; ";
+                sql += " update users_dept set orderid=" + (int.TryParse(orderid, out int order) ? order : 0) + " where id=" + SqlSafe.IdList(id) + "; ";
             }
             // An empty grid builds no statements, and the database call is skipped.
             if (sql != "")

@@ -22,9 +22,9 @@ namespace Vote.Admin
         protected void lb_delete_Click(object sender, EventArgs e)
         {
 
-            string uids = Request["hf_ids"];
+            string ids = Request["hf_ids"];
             // Only integer ids pass the filter; an empty list gives "in ()", which SQL rejects.
-            sql = " delete from users_roles where id in (" + SqlSafe.IdList(uids) + ")";
+            sql = " delete from users_roles where id in (" + SqlSafe.IdList(ids) + ")";
             DBHelper.Instance.ExeNonquery(sql);
             Response.Redirect(this.Request.Url.PathAndQuery);
         }
