@@ -24,21 +24,21 @@ namespace Vote.Admin
 
         protected void btn_import_Click(object sender, EventArgs e)
         {
-            List<ADUserInfo> ad = ADHelper.SearchAdUsers("");
+            List<ADUserInfo> adUsers = ADHelper.SearchAdUsers("");
             List<Dept> deptlist = new List<Dept>();
-            foreach (ADUserInfo user in ad)
+            foreach (ADUserInfo user in adUsers)
             {
                 if (user.Department != "")//没有部门的用户不建空部门
                     deptlist.Add(new Dept(user.Department));
             }
-            IEnumerable<Dept> deptlist2 = deptlist.Distinct(new DeptComparer());
+            IEnumerable<Dept> distinctDepts = deptlist.Distinct(new DeptComparer());
 
             SqlConnection con = new SqlConnection(Helper.GetCon());
             SqlCommand cmd = new SqlCommand();
             cmd.Connection = con;
             cmd.CommandTimeout = 900;//15分钟
             con.Open();
-            foreach (Dept dept in deptlist2)
+            foreach (Dept dept in distinctDepts)
             {
 
                 cmd.CommandText = @" 
