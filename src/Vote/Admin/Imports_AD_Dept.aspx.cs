@@ -70,8 +70,7 @@ namespace Vote.Admin
         }
         public int GetHashCode(Dept dept)
         {
-            int hCode = dept.Name == null ? 0 : dept.Name.ToLower().GetHashCode();
-            return hCode;
+            return dept.Name == null ? 0 : dept.Name.ToLower().GetHashCode();
         }
         #endregion
     }
