@@ -60,35 +60,35 @@ namespace helpdesk.helpdesk
             DBHelper.Instance.ExeNonquery(" delete from worklog_reportdetail where rid=" + id);
             //先删除在更新
             object rid = id;
-            string mm = "";
+            string detailSql = "";
             List<SqlParameter> detailParameters = new List<SqlParameter>();
-            int len = worklogs.Length;
-            int len2 = plans.Length;
+            int worklogCount = worklogs.Length;
+            int planCount = plans.Length;
 
-            for (int i = 0; i < len; i++)
+            for (int i = 0; i < worklogCount; i++)
             {
-                string vv = worklogs[i].Replace("'", "’");
+                string content = worklogs[i].Replace("'", "’");
                 string per = i < pers.Length ? pers[i] : "";
-                if (!string.IsNullOrEmpty(vv))
+                if (!string.IsNullOrEmpty(content))
                 {
-                    mm += (" insert into worklog_reportdetail(contents,rid,types,per) values (@report" + i + ", " + rid + ", 'worklog',@per" + i + ")");
-                    detailParameters.Add(new SqlParameter("@report" + i, vv));
+                    detailSql += (" insert into worklog_reportdetail(contents,rid,types,per) values (@report" + i + ", " + rid + ", 'worklog',@per" + i + ")");
+                    detailParameters.Add(new SqlParameter("@report" + i, content));
                     detailParameters.Add(new SqlParameter("@per" + i, per ?? ""));
                 }
             }
             //计划
-            for (int i = 0; i < len2; i++)
+            for (int i = 0; i < planCount; i++)
             {
-                string vv = plans[i].Replace("'", "’");
-                if (!string.IsNullOrEmpty(vv))
+                string content = plans[i].Replace("'", "’");
+                if (!string.IsNullOrEmpty(content))
                 {
-                    mm += (" insert into worklog_reportdetail(contents,rid,types,per) values (@plan" + i + ", " + rid + ", 'plan','"+"')");
-                    detailParameters.Add(new SqlParameter("@plan" + i, vv));
+                    detailSql += (" insert into worklog_reportdetail(contents,rid,types,per) values (@plan" + i + ", " + rid + ", 'plan','"+"')");
+                    detailParameters.Add(new SqlParameter("@plan" + i, content));
                 }
             }
-            if (mm != "")
+            if (detailSql != "")
             {
-                DBHelper.Instance.ExeNonquery(mm, detailParameters.ToArray());
+                DBHelper.Instance.ExeNonquery(detailSql, detailParameters.ToArray());
             }
             Helper.Result(this, "更新成功", "WeeklyReport_My.aspx");
             
@@ -120,7 +120,7 @@ namespace helpdesk.helpdesk
                 txt_planstart.Text = DateTime.Parse(dr["planstart"].ToString()).ToString("yyyy-MM-dd");
             }
             _lt_worklog.Text = ProcessTable(ds.Tables[1]);
-            _lt_plan.Text = ProcessTable2(ds.Tables[2]);
+            _lt_plan.Text = ProcessPlanTable(ds.Tables[2]);
 
 
         }
@@ -153,7 +153,7 @@ namespace helpdesk.helpdesk
         /// </summary>
         /// <param name="dt"></param>
         /// <returns></returns>
-        public string ProcessTable2(DataTable dt)
+        public string ProcessPlanTable(DataTable dt)
         {
             string table = "";
             foreach (DataRow each in dt.Rows)

@@ -49,35 +49,35 @@ namespace helpdesk.helpdesk
            new SqlParameter("@planend", planend)
             };
             object rid = DBHelper.Instance.ExeScalar(sql, parameters);
-            string mm = "";
+            string detailSql = "";
             List<SqlParameter> detailParameters = new List<SqlParameter>();
-            int len = worklogs.Length;
-            int len2 = plans.Length;
+            int worklogCount = worklogs.Length;
+            int planCount = plans.Length;
 
-            for (int i = 0; i < len; i++)
+            for (int i = 0; i < worklogCount; i++)
             {
-                string vv = worklogs[i].Replace("'", "’");
+                string content = worklogs[i].Replace("'", "’");
                 string per = i < pers.Length ? pers[i] : "";
-                if (!string.IsNullOrEmpty(vv))
+                if (!string.IsNullOrEmpty(content))
                 {
-                    mm += (" insert into worklog_reportdetail(contents,rid,types,per) values (@report" + i + ", " + rid + ", 'worklog',@per" + i + ")");
-                    detailParameters.Add(new SqlParameter("@report" + i, vv));
+                    detailSql += (" insert into worklog_reportdetail(contents,rid,types,per) values (@report" + i + ", " + rid + ", 'worklog',@per" + i + ")");
+                    detailParameters.Add(new SqlParameter("@report" + i, content));
                     detailParameters.Add(new SqlParameter("@per" + i, per ?? ""));
                 }
             }
             //计划
-            for (int i = 0; i < len2; i++)
+            for (int i = 0; i < planCount; i++)
             {
-                string vv = plans[i].Replace("'", "’");
-                if (!string.IsNullOrEmpty(vv))
+                string content = plans[i].Replace("'", "’");
+                if (!string.IsNullOrEmpty(content))
                 {
-                    mm += (" insert into worklog_reportdetail(contents,rid,types,per) values (@plan" + i + ", " + rid + ", 'plan','"+"')");
-                    detailParameters.Add(new SqlParameter("@plan" + i, vv));
+                    detailSql += (" insert into worklog_reportdetail(contents,rid,types,per) values (@plan" + i + ", " + rid + ", 'plan','"+"')");
+                    detailParameters.Add(new SqlParameter("@plan" + i, content));
                 }
             }
-            if (mm != "")
+            if (detailSql != "")
             {
-                DBHelper.Instance.ExeNonquery(mm, detailParameters.ToArray());
+                DBHelper.Instance.ExeNonquery(detailSql, detailParameters.ToArray());
             }
             Helper.Result(this, "添加成功", "WeeklyReport_My.aspx");
 
