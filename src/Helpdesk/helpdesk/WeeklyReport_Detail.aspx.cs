@@ -57,18 +57,18 @@ namespace helpdesk.helpdesk
             this.rpt_plan.DataBind();
 
         }
-        public string GetProcess(object i)
+        public string GetProcess(object per)
         {
-            if (i.ToString() == "" || i.ToString()=="0")
+            if (per.ToString() == "" || per.ToString()=="0")
             {
                 return "<div class=process0></div>";
             }
-            else if (i.ToString() == "100")
+            else if (per.ToString() == "100")
             {
                 return "<div class=process100></div>";
             }
             else
-                return "<div class='process0'><div class='process100' style='width:" + HttpUtility.HtmlEncode(i.ToString()) + "%'></div> </div>";
+                return "<div class='process0'><div class='process100' style='width:" + HttpUtility.HtmlEncode(per.ToString()) + "%'></div> </div>";
 
         }
     }
