@@ -63,9 +63,9 @@ select pid from worklog_projectmembers where uid="+UserHelper.GetUserId+@"
         protected void Button1_Click(object sender, EventArgs e)
         {
             string file = Guid.NewGuid().ToString();
-            DataSet ds1 = DBHelper.Instance.ExeDataSet(sql);
+            DataSet ds = DBHelper.Instance.ExeDataSet(sql);
 
-            ExcelHelper.TableToExcel(ds1.Tables[0], "../temp/" + file + ".xlsx");
+            ExcelHelper.TableToExcel(ds.Tables[0], "../temp/" + file + ".xlsx");
             Response.Redirect("../temp/" + file + ".xlsx");
 
         }
