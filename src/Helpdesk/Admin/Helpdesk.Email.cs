@@ -157,8 +157,8 @@ namespace Appform.Admin
 
             try
             {
-                string _v = Helper.ReadConfigValue(dt, "ews_exchangeversion").ToString();
-                this.ddl_ews_exchangeversion.Items.FindByValue(_v).Selected = true;
+                string version = Helper.ReadConfigValue(dt, "ews_exchangeversion").ToString();
+                this.ddl_ews_exchangeversion.Items.FindByValue(version).Selected = true;
 
 
             }
