@@ -58,18 +58,18 @@ namespace Helpdesk.Admin
         protected void btn_del_ext_Click(object sender, System.EventArgs e)
         {
 
-            string sql = GetTable();
+            string sql = GetTruncateSql();
 
             DBHelper.Instance.ExeNonquery(sql);
 
             Helper.Refresh();
         }
 
-        public string GetTable()
+        public string GetTruncateSql()
         {
 
             string keeptables = System.IO.File.ReadAllText(Server.MapPath("~/app_data/keep_db.txt"));
-            string r = "";
+            string sql = "";
             System.Data.SqlClient.SqlDataReader sdr = DBHelper.Instance.ExeDataReader(" select name from sysobjects where type='U' ");
             string tablename ="";
             while (sdr.Read())
@@ -82,11 +82,11 @@ namespace Helpdesk.Admin
                 }
                 else
                 {
-                    r += " truncate table " + tablename  +" ; " ;
+                    sql += " truncate table " + tablename  +" ; " ;
                 }
             }
 
-            return r;
+            return sql;
         }
         #endregion
 
