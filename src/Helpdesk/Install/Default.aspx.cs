@@ -19,7 +19,7 @@ namespace Helpdesk.Install
 
         }
 
-        protected void Button1_Click(object sender, EventArgs ee)
+        protected void Button1_Click(object sender, EventArgs e)
         {
             string apppath = Request.ApplicationPath;
             if (!apppath.EndsWith("/"))
@@ -125,11 +125,11 @@ namespace Helpdesk.Install
 
 
 
-        public static bool WriteWebConfig(string FileName, string conn, string appname)
+        public static bool WriteWebConfig(string FileName, string conn, string apppath)
         {
             try
             {
-                bool flag = false;
+                bool updated = false;
 
                 XmlDocument doc = new XmlDocument();
                 doc.Load(FileName);
@@ -141,7 +141,7 @@ namespace Helpdesk.Install
                         if (node.Attributes["name"].Value.ToLower() == "connectionstring")
                         {
                             node.Attributes["connectionString"].Value = conn;
-                            flag = true;
+                            updated = true;
                             break;
                         }
                     }
@@ -153,14 +153,14 @@ namespace Helpdesk.Install
                     {
                         if (node.Attributes["key"].Value.ToLower() == "apppath")
                         {
-                            node.Attributes["value"].Value = appname;
-                            flag = true;
+                            node.Attributes["value"].Value = apppath;
+                            updated = true;
                             break;
                         }
                     }
                 }
                 doc.Save(FileName);
-                return flag;
+                return updated;
             }
             catch (Exception ex)
             {
