@@ -55,7 +55,7 @@ public partial class getpassword : System.Web.UI.Page
 
 
                 //获取 随机数
-                string cctmp = Helper.GetRand(6);
+                string code = Helper.GetRand(6);
 
 
 
@@ -68,12 +68,12 @@ public partial class getpassword : System.Web.UI.Page
                  {
                      if (siteurl.Port == 80)
                      {
-                         url = http + siteurl.Host + "/chagepwd.aspx?uid=" + uid + "&code=" + cctmp;
+                         url = http + siteurl.Host + "/chagepwd.aspx?uid=" + uid + "&code=" + code;
 
                      }
                      else
                      {
-                         url = http + siteurl.Host + ":" + siteurl.Port.ToString() + "/chagepwd.aspx?uid=" + uid + "&code=" + cctmp;
+                         url = http + siteurl.Host + ":" + siteurl.Port.ToString() + "/chagepwd.aspx?uid=" + uid + "&code=" + code;
 
                      }
                  }
@@ -82,19 +82,19 @@ public partial class getpassword : System.Web.UI.Page
                      if (!apppath.EndsWith("/")) apppath += "/";
                      if (siteurl.Port == 80)
                      {
-                         url = http + siteurl.Host + apppath + "chagepwd.aspx?uid=" + uid + "&code=" + cctmp;
+                         url = http + siteurl.Host + apppath + "chagepwd.aspx?uid=" + uid + "&code=" + code;
 
                      }
                      else
                      {
-                         url = http + siteurl.Host + ":" + siteurl.Port.ToString() + apppath + "chagepwd.aspx?uid=" + uid + "&code=" + cctmp;
+                         url = http + siteurl.Host + ":" + siteurl.Port.ToString() + apppath + "chagepwd.aspx?uid=" + uid + "&code=" + code;
 
                      }
 
                  }
                 string content = "Dear " + display + ":<br> 您已经要求取回密码，24小时内有效，您的用户名是" + username + ", 请单击  <a target=_blank href=" + url + " >" + url + "</a> 更改密码，如果此邮件不是您所申请，可以忽略";
 
-                string sql2 = " delete from users_getpwd where  datediff(d,getdate(),createdate)<-1 ;  insert into users_getpwd(uid,display) values(" + uid + "," + cctmp + " )";
+                string sql2 = " delete from users_getpwd where  datediff(d,getdate(),createdate)<-1 ;  insert into users_getpwd(uid,display) values(" + uid + "," + code + " )";
                 DBHelper.Instance.ExeNonquery(sql2);
                 currentContext.Application.Remove("c" + uid); // 新验证码重新计算修改失败次数
 
