@@ -171,7 +171,7 @@ namespace Book.Admin
             string s_office=office.Text;
             string s_fax=fax.Text;
             
-            int rturn = UsersHelper.AddUser(
+            int newuid = UsersHelper.AddUser(
                 s_username,
                 s_pwd, 
                 txt_displayname.Text,
@@ -187,7 +187,7 @@ namespace Book.Admin
                 txt_intro.Text, cb_isstaff.Checked ? "1" : "0", cb_ismgr.Checked ? "1" : "0", cb_issec.Checked ? "1" : "0"
                 );
 
-                if (rturn > 0)
+                if (newuid > 0)
                 {
                     Helper.Refresh("users_users_");
 
