@@ -27,7 +27,6 @@ namespace Book.Admin
                 // 角色
                 this.ctlRoles.DataSource = UsersHelper.GetAllRoles().DefaultView;
                 this.ctlRoles.DataField = "RoleName";
-                ArrayList values = new ArrayList();
                 this.ctlRoles.SelectedItems = UsersHelper.GetUserRolesString(uid).Split(';');
 
                 this.ctlRoles.DataBind();
