@@ -32,9 +32,7 @@ public class HtmlEdit : System.Web.UI.UserControl
         }
         set
         {
-            Unit w = new Unit(value, UnitType.Pixel);
-
-            this.content.Width = w;
+            this.content.Width = new Unit(value, UnitType.Pixel);
 
         }
     }
@@ -47,9 +45,7 @@ public class HtmlEdit : System.Web.UI.UserControl
         }
         set
         {
-            Unit h = new Unit(value, UnitType.Pixel);
-
-            this.content.Height = h;
+            this.content.Height = new Unit(value, UnitType.Pixel);
 
         }
     }
