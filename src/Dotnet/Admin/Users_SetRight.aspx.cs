@@ -67,10 +67,9 @@ namespace Dotnet.Admin
                     // Rows[0] assumes the id matches a user; an unknown id throws here.
                     lbl_username.Text = UsersHelper.GetUserInfoById(uid).Rows[0]["displayname"].ToString();
                     reset.Visible = false;
-                    string str = UsersHelper.GetUserRolesString(uid);
                     // The role string is semicolon-separated; empty pieces, such as the one after
                     // a trailing semicolon in "a;b;", are skipped by the check below.
-                    string[] userrole = str.Split(';');
+                    string[] userrole = UsersHelper.GetUserRolesString(uid).Split(';');
                     string strarray = "<script>";
                     foreach (string role in userrole)
                     {
