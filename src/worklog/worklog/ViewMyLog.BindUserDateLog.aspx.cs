@@ -29,21 +29,10 @@ namespace Worklog.worklog
             {
 
                 string strinput = temp;
-                StringBuilder sbf = new StringBuilder();
+                StringBuilder sbplan = new StringBuilder();
                 StringBuilder sblog = new StringBuilder();
                 StringBuilder sbcomm = new StringBuilder();
                 StringBuilder sbaudit = new StringBuilder();
-
-                string applyuser = displayname;
-
-                string avtortmp = avtor;
-
-                string rq;
-
-
-
-                rq = dt;
-
 
                 string logstr = "";
                 string totalmsg = "";
@@ -62,7 +51,7 @@ namespace Worklog.worklog
                             sblog.Append(totalmsg);
                             break;
                         case "计划":
-                            sbf.Append(HttpUtility.HtmlEncode(dr["description"].ToString()) + "&nbsp;" + dr["attach"].ToString() + "<br>");
+                            sbplan.Append(HttpUtility.HtmlEncode(dr["description"].ToString()) + "&nbsp;" + dr["attach"].ToString() + "<br>");
                             break;
                         case "问题反馈":
                             sbcomm.Append(HttpUtility.HtmlEncode(dr["description"].ToString()) + "&nbsp;" + dr["attach"].ToString() + "<br>");
@@ -130,16 +119,16 @@ namespace Worklog.worklog
                 }
 
 
-                strinput = strinput.Replace("$username$", HttpUtility.HtmlEncode(applyuser)).Replace("$entrydate$", HttpUtility.HtmlEncode(rq)).Replace("$avtor$", HttpUtility.HtmlAttributeEncode(avtortmp));
+                strinput = strinput.Replace("$username$", HttpUtility.HtmlEncode(displayname)).Replace("$entrydate$", HttpUtility.HtmlEncode(dt)).Replace("$avtor$", HttpUtility.HtmlAttributeEncode(avtor));
                 if (sbcomm.ToString() == "")
                 {
                     sbcomm.Append("&nbsp;");
                 }
-                if (sbf.ToString() == "")
+                if (sbplan.ToString() == "")
                 {
-                    sbf.Append("&nbsp;");
+                    sbplan.Append("&nbsp;");
                 }
-                return strinput.Replace("$worklog$", sblog.ToString()).Replace("$suggest$", sbcomm.ToString()).Replace("$plan$", sbf.ToString()).Replace("$audit$", sbaudit.ToString());
+                return strinput.Replace("$worklog$", sblog.ToString()).Replace("$suggest$", sbcomm.ToString()).Replace("$plan$", sbplan.ToString()).Replace("$audit$", sbaudit.ToString());
 
 
             }
