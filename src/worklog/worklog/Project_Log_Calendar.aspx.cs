@@ -104,12 +104,12 @@ namespace Worklog.worklog
             sb.Append("</tr>");
             string[] strUids = uids.Split(',');
             string[] strNames = usernames.Split(',');
-            int cou = strUids.Length;
+            int userCount = strUids.Length;
             DataView dv = new DataView();
             DataView dv2 = new DataView();
             string filter1 = "   ", filter2 = "   ";
             //根据所有员工生成行的数据
-            for (int currentuser = 0; currentuser < cou; currentuser++)
+            for (int currentuser = 0; currentuser < userCount; currentuser++)
             {
                 if (strUids[currentuser] != "")
                 {
