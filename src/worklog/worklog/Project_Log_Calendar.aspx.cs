@@ -192,7 +192,7 @@ namespace Worklog.worklog
                 if (c is LinkButton)
                 {
                     LinkButton lb = (LinkButton)c;
-                    if (lb.CommandArgument.ToString() == month.ToString())
+                    if (lb.CommandArgument == month.ToString())
                     {
                         lb.CssClass = "btn btn-flat btn-xs bg-green";
                     }
@@ -206,7 +206,7 @@ namespace Worklog.worklog
         public void lbm_click(object sender, EventArgs e)
         {
             LinkButton lb = (LinkButton)sender;
-            string m = lb.CommandArgument.ToString();
+            string m = lb.CommandArgument;
             this.ViewState["month"] = m; //将月份保存至viewstate
 
             DateTime dt1 = DateTime.Parse(this.ddl_year.SelectedItem.Value + "-" + m + "-1");

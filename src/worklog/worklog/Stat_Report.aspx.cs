@@ -39,7 +39,7 @@ namespace Worklog.worklog
                       LinkButton lb = (LinkButton) wc;
                       if (init)
                       {
-                          lb.Text = (year + int.Parse( lb.CommandArgument.ToString() )).ToString();
+                          lb.Text = (year + int.Parse( lb.CommandArgument )).ToString();
                       }
                       if (lb.Text == year.ToString())
                       {
