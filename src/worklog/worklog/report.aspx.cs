@@ -170,7 +170,7 @@ namespace Worklog.worklog
             {
                 txt = initDate.ToString("MM/dd") + " - " + endDate.ToString("MM/dd");
 
-                LinkButton myLb = (LinkButton)ph_month.FindControl("lb_w" + ii) as LinkButton;
+                LinkButton myLb = (LinkButton)ph_month.FindControl("lb_w" + ii);
                 myLb.Visible = true;
                 myLb.CommandArgument = initDate.ToString("yyyy-MM-dd");
                 myLb.Text = txt;
@@ -195,7 +195,7 @@ namespace Worklog.worklog
             {
                 if (c is LinkButton)
                 {
-                    LinkButton myLb = (LinkButton)c as LinkButton;
+                    LinkButton myLb = (LinkButton)c;
                     myLb.Visible = false;
                     myLb.CssClass = "btn btn-default";
                 }
