@@ -165,12 +165,12 @@ namespace Worklog.worklog
             string txt = "";
             DateTime initDate = CldHelper.getWeekFirstDayMon(BeginMonth);
             DateTime endDate = initDate.AddDays(6);
-            int ii = 0;
+            int buttonIndex = 0;
             for (int i = leftIndex; i <= rightIndex; i++)
             {
                 txt = initDate.ToString("MM/dd") + " - " + endDate.ToString("MM/dd");
 
-                LinkButton myLb = (LinkButton)ph_month.FindControl("lb_w" + ii);
+                LinkButton myLb = (LinkButton)ph_month.FindControl("lb_w" + buttonIndex);
                 myLb.Visible = true;
                 myLb.CommandArgument = initDate.ToString("yyyy-MM-dd");
                 myLb.Text = txt;
@@ -181,7 +181,7 @@ namespace Worklog.worklog
                 }
                 initDate = initDate.AddDays(7);
                 endDate = initDate.AddDays(6);
-                ii = ii + 1;
+                buttonIndex = buttonIndex + 1;
 
             }
 
