@@ -43,20 +43,20 @@ namespace worklog.worklog
 
         protected void lb_changestatus_Click(object sender, ImageClickEventArgs e)
         {
-            int flag = int.Parse(((ImageButton)sender).CommandArgument);
+            int disabled = int.Parse(((ImageButton)sender).CommandArgument);
             int pid = int.Parse(((ImageButton)sender).CommandName);
-            if (flag == 0)
+            if (disabled == 0)
             {
-                flag = 1;
+                disabled = 1;
             }
             else
             {
-                flag = 0;
+                disabled = 0;
             }
-            ((ImageButton)sender).CommandArgument = flag.ToString();
-            ((ImageButton)sender).ImageUrl = "images/" + flag.ToString() + ".gif";
+            ((ImageButton)sender).CommandArgument = disabled.ToString();
+            ((ImageButton)sender).ImageUrl = "images/" + disabled.ToString() + ".gif";
 
-            DBHelper.Instance.ExeNonquery("  update worklog_plancat set disabled=" + flag + " where id=" + pid);
+            DBHelper.Instance.ExeNonquery("  update worklog_plancat set disabled=" + disabled + " where id=" + pid);
         }
     }
 }
