@@ -101,8 +101,7 @@ namespace worklog.worklog
             string planEndDate;
             string actualStartDate;
             string actualEndDate;
-            string default1 = "";
-            default1 = planStartDate = planEndDate = actualStartDate = actualEndDate = "1900-1-1";
+            planStartDate = planEndDate = actualStartDate = actualEndDate = "1900-1-1";
             if (txtPlanStartDate.Text != "")
                 planStartDate = txtPlanStartDate.Text;
             if (txtPlanEndDate.Text != "")
