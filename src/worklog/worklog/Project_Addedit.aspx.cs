@@ -70,13 +70,13 @@ namespace Worklog.Worklog
                 }
                 else
                 {
-                    var price = DBHelper.Instance.ExeScalar(" select MAX(porder) from worklog_projects where uid=" + uid);
-                    string s = price != null ? price.ToString() : "";
+                    var maxOrder = DBHelper.Instance.ExeScalar(" select MAX(porder) from worklog_projects where uid=" + uid);
+                    string s = maxOrder != null ? maxOrder.ToString() : "";
                     if (string.IsNullOrEmpty(s))
                     {
-                        price = "1";
+                        maxOrder = "1";
                     }
-                    txt_porder.Text = (int.Parse(price.ToString()) + 5).ToString();
+                    txt_porder.Text = (int.Parse(maxOrder.ToString()) + 5).ToString();
 
                     this.btn_del.Visible = false;
                     this.lb_addProj.Visible = true;
