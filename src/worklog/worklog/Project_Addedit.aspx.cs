@@ -156,7 +156,6 @@ namespace Worklog.Worklog
         protected void lb_addcat_Click(object sender, EventArgs e)
         {
             string sql = " \r\ninsert into worklog_projectcat (pid,orderid,visible,abbr,catname,uid,username,startdate)\r\nvalues(@pid,@orderid,@visible,@abbr,@catname,@uid,@username,@startdate)   ";
-            SqlParameter para6 = new SqlParameter("@startdate", DBNull.Value);
             SqlParameter[] sqlpara = new SqlParameter[] {
                 new SqlParameter("@pid",pid),
                 new SqlParameter("@orderid",this.txt_orderid.Text),
@@ -165,7 +164,7 @@ namespace Worklog.Worklog
                 new SqlParameter("@catname",this.txt_catname.Text),
                 new SqlParameter("@uid",uid),
                 new SqlParameter("@username",username),
-                para6
+                new SqlParameter("@startdate", DBNull.Value)
             };
             DBHelper.Instance.ExeNonquery(sql,sqlpara);
             this.txt_catname.Text = "";
