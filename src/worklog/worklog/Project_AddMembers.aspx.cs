@@ -29,7 +29,7 @@ namespace Worklog.Worklog
             int pid = int.Parse(Request.QueryString["pid"]);
             this.BhMover1.LeftItems.Clear();
 
-            string temp = "";
+            string sql = "";
             string empcode = "";
             List<SqlParameter> sqlpara = new List<SqlParameter>();
             sqlpara.Add(new SqlParameter("@pid", pid));
@@ -40,13 +40,13 @@ namespace Worklog.Worklog
                 empcode = empcode.Split('$')[0];
                 int memberId;
                 if (!int.TryParse(empcode, out memberId)) continue;
-                temp = temp + "        \r\n                if (not exists(select * from worklog_projectmembers where uid=@uid" + n + " and pid=@pid))\r\n                begin\r\n                insert into worklog_projectmembers(uid,pid)values(@uid" + n + ",@pid)\r\n                end; \r\n            ";
+                sql = sql + "        \r\n                if (not exists(select * from worklog_projectmembers where uid=@uid" + n + " and pid=@pid))\r\n                begin\r\n                insert into worklog_projectmembers(uid,pid)values(@uid" + n + ",@pid)\r\n                end; \r\n            ";
                 sqlpara.Add(new SqlParameter("@uid" + n, empcode));
                 n++;
             }
-            if (temp != "")
+            if (sql != "")
             {
-                DBHelper.Instance.ExeNonquery(temp, sqlpara.ToArray());
+                DBHelper.Instance.ExeNonquery(sql, sqlpara.ToArray());
             }
             this.Page.RegisterClientScriptBlock("op", "<script>window.opener.location=window.opener.location;window.close();</script>");
         }
@@ -58,8 +58,8 @@ namespace Worklog.Worklog
         private void SearchAD(string search)
         {
             //搜索AD
-            string f = "";
-            string v = "";
+            string text = "";
+            string value = "";
             DataSet ds = new DataSet();
 
             if (search == "")
@@ -78,9 +78,9 @@ namespace Worklog.Worklog
 
             foreach(DataRow item in ds.Tables[0].Rows)
             {
-                f = item["DisplayName"] + " " + item["UserName"]+"（"+item["Department"]+"）";
-                v = item["Uid"] + "$" + item["UserName"] + "$" + item["DisplayName"] + "$" + item["Department"] + "$" + item["Tel"] + "$" + item["Email"] + "$" + item["StaffCode"];
-                this.BhMover1.LeftItems.Add(new ListItem(f, v));
+                text = item["DisplayName"] + " " + item["UserName"]+"（"+item["Department"]+"）";
+                value = item["Uid"] + "$" + item["UserName"] + "$" + item["DisplayName"] + "$" + item["Department"] + "$" + item["Tel"] + "$" + item["Email"] + "$" + item["StaffCode"];
+                this.BhMover1.LeftItems.Add(new ListItem(text, value));
             }
         }
     }
