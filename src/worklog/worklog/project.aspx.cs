@@ -34,7 +34,7 @@ namespace Worklog.Worklog
                 this.txt_start.Text = DateTime.Today.AddMonths(-1).ToString("yyyy-MM-dd");
                 this.txt_end.Text = DateTime.Today.ToString("yyyy-MM-dd");
 
-                this.GetGPD(out projectId, out catId);
+                this.GetSelectedProjectCat(out projectId, out catId);
                 this.InitPage(projectId, catId);
             }
         }
@@ -42,7 +42,7 @@ namespace Worklog.Worklog
         {
            
         }
-        public void GetGPD(out string projectId, out string catId)
+        public void GetSelectedProjectCat(out string projectId, out string catId)
         {
             projectId = "";
             catId = "";
@@ -84,7 +84,7 @@ namespace Worklog.Worklog
             return DBHelper.Instance.ExeDataSet(sql, sqlpara);
         }
         public static string temp = "";
-        public void InitPage(string ProjectId, string DepartId)
+        public void InitPage(string ProjectId, string CatId)
         {
             DataSet ds_prelist = ProjectHelper.GetMyProject(uid);
             string myprojects = "(-1,";
@@ -93,24 +93,24 @@ namespace Worklog.Worklog
                 myprojects = myprojects + item["id"] + ",";
             }
             myprojects += " -2) ";
-            string spname = " \r\n\r\n    select  projectname,catname ,worklog_projects.id as pid, worklog_projectcat.id as catid from\r\n    worklog_projectcat \r\n    left join worklog_projects on worklog_projectcat.pid=worklog_projects.id\r\n\r\n     where worklog_projects.visible=N'可见'  and worklog_projectcat.visible=N'可见' \r\n     \r\n    and ( \r\n           (worklog_projects.id=@projectid or @projectid='')  and  (worklog_projectcat.id=@catid or @catid='') \r\nand worklog_projects.id in "+ myprojects + "\r\n        )\r\n    order by  worklog_projects.porder asc, worklog_projects.id desc, worklog_projectcat.orderid asc , worklog_projectcat.id desc  \r\n";
+            string sql = " \r\n\r\n    select  projectname,catname ,worklog_projects.id as pid, worklog_projectcat.id as catid from\r\n    worklog_projectcat \r\n    left join worklog_projects on worklog_projectcat.pid=worklog_projects.id\r\n\r\n     where worklog_projects.visible=N'可见'  and worklog_projectcat.visible=N'可见' \r\n     \r\n    and ( \r\n           (worklog_projects.id=@projectid or @projectid='')  and  (worklog_projectcat.id=@catid or @catid='') \r\nand worklog_projects.id in "+ myprojects + "\r\n        )\r\n    order by  worklog_projects.porder asc, worklog_projects.id desc, worklog_projectcat.orderid asc , worklog_projectcat.id desc  \r\n";
             SqlParameter[] sqlpara = new SqlParameter[] {
                 new SqlParameter("@projectid",ProjectId),
-                new SqlParameter("@catid",DepartId)
+                new SqlParameter("@catid",CatId)
             };
-            DataSet ds = DBHelper.Instance.ExeDataSet(spname, sqlpara);
+            DataSet ds = DBHelper.Instance.ExeDataSet(sql, sqlpara);
             this.rpt_entrylist.DataSource = ds;
             this.rpt_entrylist.DataBind();
         }
         public void Casddl_changed(Object sender, CasEventArgs e)
         {
-            GetGPD(out projectId, out catId);
+            GetSelectedProjectCat(out projectId, out catId);
             InitPage(projectId, catId);
         }
 
         protected void Button1_Click(object sender, EventArgs e)
         {
-            GetGPD(out projectId, out catId);
+            GetSelectedProjectCat(out projectId, out catId);
             InitPage(projectId, catId);
         }
     }
