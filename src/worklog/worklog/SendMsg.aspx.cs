@@ -48,7 +48,7 @@ namespace Worklog.Worklog
             {
                 if (person != "")
                 {
-                    SubmitAudit(uid, person, title);
+                    SendMessage(uid, person, title);
                 }
             }
 
@@ -58,7 +58,7 @@ namespace Worklog.Worklog
         /// <summary>
         /// 通过uid发送消息
         /// </summary>
-        public void SubmitAudit(int fromUid, string username, string title)
+        public void SendMessage(int fromUid, string username, string title)
         {
             DataSet dsName = DBHelper.Instance.ExeDataSet(" select uid,email from users_users where displayname='" + username.Replace("'", "''") + "'");
 
