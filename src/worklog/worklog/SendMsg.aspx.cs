@@ -75,15 +75,10 @@ namespace Worklog.Worklog
                 {
                     string subject = title;
                     string content = txt_comm.Text; ;
-                    int i_sendFromUid = fromUid;
-
-
-
-                    int i_sendToUid = uid;
 
                     SqlParameter[] parameters ={
-													 new SqlParameter("@fromid",i_sendFromUid), 
-													 new SqlParameter("@toid",i_sendToUid),
+													 new SqlParameter("@fromid",fromUid), 
+													 new SqlParameter("@toid",uid),
 													 new SqlParameter("@subject",subject),
 													 new SqlParameter("@content",content),
                                                      new SqlParameter("@senddate",DateTime.Now)
@@ -97,9 +92,7 @@ namespace Worklog.Worklog
 
                     if (cb_sendmail.Checked)
                     {
-                        string stitle = title;
-                        string scontent = txt_comm.Text;
-                        Utility.Helper.Sendmail(email, stitle, scontent);
+                        Utility.Helper.Sendmail(email, title, txt_comm.Text);
                     }
                 }
             }
