@@ -61,6 +61,6 @@
     <p>范围 <asp:TextBox ID="txt_rang" runat="server" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="txt_rang" ErrorMessage="请输入范围" ValidationGroup="add" /></p>
     <p>分配给(姓名,以分号分隔) <asp:TextBox ID="txt_assignuser" runat="server" Width="300" /></p>
-    <asp:LinkButton ID="lb_addtask" runat="server" Text="分配任务" OnClick="txt_addtask_Click" ValidationGroup="add" />
+    <asp:LinkButton ID="lb_addtask" runat="server" Text="分配任务" OnClick="lb_addtask_Click" ValidationGroup="add" />
 </ContentTemplate></asp:UpdatePanel>
 </asp:Content>

@@ -59,7 +59,7 @@ namespace worklog.worklog
             username = UserHelper.GetUserName;
         }
 
-        protected void txt_addtask_Click(object sender, EventArgs e)
+        protected void lb_addtask_Click(object sender, EventArgs e)
         {
             string strinsert = @"
 INSERT INTO [worklog_tasks]    ([uid]  ,[username]  ,[begintime] ,[endtime]   ,[per]  ,[subject]     ,[priority]  ,assignto ,during, rang,attr   )
