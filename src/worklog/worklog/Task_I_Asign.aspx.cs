@@ -83,7 +83,7 @@ INSERT INTO [worklog_tasks]    ([uid]  ,[username]  ,[begintime] ,[endtime]   ,[
 
             string staffnames = Formatname(txt_assignuser.Text);
             string[] staffs = staffnames.Split(';');
-            string inserttosql = "";
+            string assignto = "";
             object userid = "0";
             string validusers = "";
             strinsert = "";
@@ -102,7 +102,7 @@ INSERT INTO [worklog_tasks]    ([uid]  ,[username]  ,[begintime] ,[endtime]   ,[
                     {
                         validusers = staff;
 
-                        inserttosql += staff + ";";
+                        assignto += staff + ";";
 
                         strinsert += " insert into worklog_assignme_tasks(tid,uid, username) values(" + taskid + "," + userid + ",'" + validusers.Replace("'", "''") + "'); ";
                     }
@@ -111,7 +111,7 @@ INSERT INTO [worklog_tasks]    ([uid]  ,[username]  ,[begintime] ,[endtime]   ,[
             }
             if (strinsert != "")
             {
-                DBHelper.Instance.ExeNonquery(strinsert + " ; update worklog_tasks set assignto='" + inserttosql.Replace("'", "''") + "' where tid=" + taskid);
+                DBHelper.Instance.ExeNonquery(strinsert + " ; update worklog_tasks set assignto='" + assignto.Replace("'", "''") + "' where tid=" + taskid);
             }
 
             this.lv_task.DataBind();
