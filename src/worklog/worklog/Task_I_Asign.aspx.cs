@@ -85,7 +85,6 @@ INSERT INTO [worklog_tasks]    ([uid]  ,[username]  ,[begintime] ,[endtime]   ,[
             string[] staffs = staffnames.Split(';');
             string assignto = "";
             object userid = "0";
-            string validusers = "";
             strinsert = "";
             bool hasInvalidUsers = false;
 
@@ -100,11 +99,9 @@ INSERT INTO [worklog_tasks]    ([uid]  ,[username]  ,[begintime] ,[endtime]   ,[
                     }
                     else
                     {
-                        validusers = staff;
-
                         assignto += staff + ";";
 
-                        strinsert += " insert into worklog_assignme_tasks(tid,uid, username) values(" + taskid + "," + userid + ",'" + validusers.Replace("'", "''") + "'); ";
+                        strinsert += " insert into worklog_assignme_tasks(tid,uid, username) values(" + taskid + "," + userid + ",'" + staff.Replace("'", "''") + "'); ";
                     }
 
                 }
