@@ -13,7 +13,7 @@
         <asp:BoundField DataField="visible" HeaderText="可见" />
         <asp:BoundField DataField="rate" HeaderText="权重" />
         <asp:BoundField DataField="porder" HeaderText="排序" />
-        <asp:TemplateField><ItemTemplate><%# isshow(Eval("uid"), Eval("mgrid"), Eval("id")) %></ItemTemplate></asp:TemplateField>
+        <asp:TemplateField><ItemTemplate><%# GetProjectLink(Eval("uid"), Eval("mgrid"), Eval("id")) %></ItemTemplate></asp:TemplateField>
     </Columns>
 </asp:GridView>
 </asp:Content>

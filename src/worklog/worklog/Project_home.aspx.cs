@@ -34,7 +34,7 @@ namespace Worklog.Worklog
             }
         }
 
-        public string isshow(object cuid,object mgrid,object id)
+        public string GetProjectLink(object cuid,object mgrid,object id)
         {
             if (cuid.ToString() ==uid.ToString() || mgrid.ToString() == uid.ToString())
             { return "<a href=Project_Addedit.aspx?pid="+id+"  class='btn btn-flat  btn-danger btn-sm' >编辑与删除</a>"; }
