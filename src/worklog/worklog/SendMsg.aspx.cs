@@ -48,7 +48,7 @@ namespace Worklog.Worklog
             {
                 if (person != "")
                 {
-                    SubmitAudit(uid, person, title);
+                    SendMessage(uid, person, title);
                 }
             }
 
@@ -58,7 +58,7 @@ namespace Worklog.Worklog
         /// <summary>
         /// 通过uid发送消息
         /// </summary>
-        public void SubmitAudit(int fromUid, string username, string title)
+        public void SendMessage(int fromUid, string username, string title)
         {
             DataSet dsName = DBHelper.Instance.ExeDataSet(" select uid,email from users_users where displayname='" + username.Replace("'", "''") + "'");
 
@@ -75,15 +75,10 @@ namespace Worklog.Worklog
                 {
                     string subject = title;
                     string content = txt_comm.Text; ;
-                    int i_sendFromUid = fromUid;
-
-
-
-                    int i_sendToUid = uid;
 
                     SqlParameter[] parameters ={
-													 new SqlParameter("@fromid",i_sendFromUid), 
-													 new SqlParameter("@toid",i_sendToUid),
+													 new SqlParameter("@fromid",fromUid), 
+													 new SqlParameter("@toid",uid),
 													 new SqlParameter("@subject",subject),
 													 new SqlParameter("@content",content),
                                                      new SqlParameter("@senddate",DateTime.Now)
@@ -97,9 +92,7 @@ namespace Worklog.Worklog
 
                     if (cb_sendmail.Checked)
                     {
-                        string stitle = title;
-                        string scontent = txt_comm.Text;
-                        Utility.Helper.Sendmail(email, stitle, scontent);
+                        Utility.Helper.Sendmail(email, title, txt_comm.Text);
                     }
                 }
             }

@@ -59,7 +59,7 @@ namespace worklog.worklog
             username = UserHelper.GetUserName;
         }
 
-        protected void txt_addtask_Click(object sender, EventArgs e)
+        protected void lb_addtask_Click(object sender, EventArgs e)
         {
             string strinsert = @"
 INSERT INTO [worklog_tasks]    ([uid]  ,[username]  ,[begintime] ,[endtime]   ,[per]  ,[subject]     ,[priority]  ,assignto ,during, rang,attr   )
@@ -83,9 +83,8 @@ INSERT INTO [worklog_tasks]    ([uid]  ,[username]  ,[begintime] ,[endtime]   ,[
 
             string staffnames = Formatname(txt_assignuser.Text);
             string[] staffs = staffnames.Split(';');
-            string inserttosql = "";
+            string assignto = "";
             object userid = "0";
-            string validusers = "";
             strinsert = "";
             bool hasInvalidUsers = false;
 
@@ -100,18 +99,16 @@ INSERT INTO [worklog_tasks]    ([uid]  ,[username]  ,[begintime] ,[endtime]   ,[
                     }
                     else
                     {
-                        validusers = staff;
+                        assignto += staff + ";";
 
-                        inserttosql += staff + ";";
-
-                        strinsert += " insert into worklog_assignme_tasks(tid,uid, username) values(" + taskid + "," + userid + ",'" + validusers.Replace("'", "''") + "'); ";
+                        strinsert += " insert into worklog_assignme_tasks(tid,uid, username) values(" + taskid + "," + userid + ",'" + staff.Replace("'", "''") + "'); ";
                     }
 
                 }
             }
             if (strinsert != "")
             {
-                DBHelper.Instance.ExeNonquery(strinsert + " ; update worklog_tasks set assignto='" + inserttosql.Replace("'", "''") + "' where tid=" + taskid);
+                DBHelper.Instance.ExeNonquery(strinsert + " ; update worklog_tasks set assignto='" + assignto.Replace("'", "''") + "' where tid=" + taskid);
             }
 
             this.lv_task.DataBind();

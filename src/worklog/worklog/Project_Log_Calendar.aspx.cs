@@ -104,12 +104,12 @@ namespace Worklog.worklog
             sb.Append("</tr>");
             string[] strUids = uids.Split(',');
             string[] strNames = usernames.Split(',');
-            int cou = strUids.Length;
+            int userCount = strUids.Length;
             DataView dv = new DataView();
             DataView dv2 = new DataView();
             string filter1 = "   ", filter2 = "   ";
             //根据所有员工生成行的数据
-            for (int currentuser = 0; currentuser < cou; currentuser++)
+            for (int currentuser = 0; currentuser < userCount; currentuser++)
             {
                 if (strUids[currentuser] != "")
                 {
@@ -192,7 +192,7 @@ namespace Worklog.worklog
                 if (c is LinkButton)
                 {
                     LinkButton lb = (LinkButton)c;
-                    if (lb.CommandArgument.ToString() == month.ToString())
+                    if (lb.CommandArgument == month.ToString())
                     {
                         lb.CssClass = "btn btn-flat btn-xs bg-green";
                     }
@@ -206,7 +206,7 @@ namespace Worklog.worklog
         public void lbm_click(object sender, EventArgs e)
         {
             LinkButton lb = (LinkButton)sender;
-            string m = lb.CommandArgument.ToString();
+            string m = lb.CommandArgument;
             this.ViewState["month"] = m; //将月份保存至viewstate
 
             DateTime dt1 = DateTime.Parse(this.ddl_year.SelectedItem.Value + "-" + m + "-1");
