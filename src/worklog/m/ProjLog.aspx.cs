@@ -28,7 +28,7 @@ namespace Worklog.m
         {
             if (!this.Page.IsPostBack)
             {
-                this.GetGPD(out projectId, out catId);
+                this.GetSelectedProjectCat(out projectId, out catId);
 
                 this.InitPage(projectId, catId);
             }
@@ -36,7 +36,7 @@ namespace Worklog.m
 
  
 
-        public void GetGPD(out string projectId, out string catId)
+        public void GetSelectedProjectCat(out string projectId, out string catId)
         {
 
             projectId = "";
@@ -119,7 +119,7 @@ namespace Worklog.m
         protected void Search_Click(object sender, EventArgs e)
         {
 
-            this.GetGPD(out projectId, out catId);
+            this.GetSelectedProjectCat(out projectId, out catId);
 
             this.InitPage(projectId, catId);
 
